@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using zalroVex.Club;
 using zalroVex;
 using zalroVex.Data;
 using Client.Utils;
-using zalroVex.Ops;
 
 /// <summary>
 /// Password prompt; a correct entry closes this window and opens the sensor backup steps.

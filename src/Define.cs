@@ -62,6 +62,34 @@ public enum SkeletonType
     /// after it.
     /// </summary>
     Club,           //クラブ 21
+
+    // Other names for the same 22 joints: aliases keep the count and the indexes, and come after
+    // the originals so ToString still gives the original names.
+    Waist = Hips,
+    HipR = RightUpLeg,
+    KneesR = RightLeg,
+    AnklesR = RightFoot,
+    HipL = LeftUpLeg,
+    KneesL = LeftLeg,
+    AnklesL = LeftFoot,
+    ShoulderR = RightShoulder,
+    ArmR = RightArm,
+    RArm = RightArm,
+    ForeArmR = RightForeArm,
+    HandR = RightHand,
+    Right_Palm = RightHand,
+    ShoulderL = LeftShoulder,
+    ArmL = LeftArm,
+    LArm = LeftArm,
+    ForeArmL = LeftForeArm,
+    HandL = LeftHand,
+    LeftHandJoint = LeftHand,
+    Spine3 = Neck1,
+    TorsoBox = Neck,
+    UnderTorso = Spine1,
+    HipBox = Spine,
+    ULClubHead = Club,
+    ClubHand = Club,
 }
 
 /// <summary>
@@ -96,7 +124,8 @@ public enum SkeletonTypeUI
     /// HeelHeight (22) exists only in the UI enum, so a SkeletonTypeUI value cannot always be cast
     /// to SkeletonType.
     /// </summary>
-    HeelHeight      //かかと 22
+    HeelHeight,     //かかと 22
+    Pelvis = Hips,
 }
 
 /// <summary>
@@ -193,6 +222,10 @@ public enum PlayTimePoint
     /// No.5.再生終了
     /// </summary>
     PlayEnd,
+    /// <summary>
+    /// Loaded data was let go (RadarMonitor clears the radar list on it).
+    /// </summary>
+    EndLoadData,
 }
 
 public enum PlayerMode {
@@ -230,6 +263,7 @@ public enum SkeleMoveType
 	Sway,
 	Thrust,
 	Lift,
+	Keep = Sway,
 }
 
 /// <summary>
@@ -466,6 +500,7 @@ public enum HitState
     SoftPitching_FootContact,
     SoftPitching_MaxExternalRotation,
     SoftPitching_Release,
+    Address = Idle,
 
     /// <summary>
     /// Max is set to 13 explicitly rather than counted on from SoftPitching_Release.
@@ -486,6 +521,7 @@ public enum PNHitDataEnqueueResult
     P7,
     P10,
     End,
+    P0 = Normal,
 }
 
 
@@ -494,6 +530,7 @@ public enum KeyCalcuTurn
     Shoulder,
     Spine,
     Pelvis,
+    Shoulders = Shoulder,
 }
 public enum KeyCalcuTilt
 {
@@ -508,12 +545,6 @@ public enum ClubModeEnum
     Iron,
     Wedge,
     HyBrid,
-}
-
-public enum ClubType
-{
-    Wood,
-    Iron,
 }
 
 public enum  SyncState
@@ -611,7 +642,8 @@ public enum EnumSenserChannel
     /// Channel names are used as they stand. None is 0, and the channels take 1 to 5 in the order
     /// listed.
     /// </summary>
-    None, C_2482, C_2402, C_2448, C_2475, C_2470
+    None, C_2482, C_2402, C_2448, C_2475, C_2470,
+    none = None,
 }
 public enum EnumConnectionStatus
 {

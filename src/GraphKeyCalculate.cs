@@ -1,6 +1,5 @@
 using System;
 using zalroVex.Data;
-using Client.Utils.Extension;
 using Client.Utils;
 
 public class GraphKeyCalculate {

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System;
-using zalroVex.Dispatcher;
-using zalroVex.IoC;
-using Client.Tables;
 using zalroVex.Data;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using zalroVex.Data;
-using Client.Tables;
 using Client.Utils;
 using System.IO;
 using Client.MiniJson.Extension;

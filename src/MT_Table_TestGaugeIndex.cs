@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System;
-using zalroVex.Dispatcher;
 using System.Linq;
-using zalroVex.IoC;
 using zalroVex.Data;
 
 /// <summary>

@@ -2935,25 +2935,25 @@ public class People : MonoBehaviour {
         // offset and rotation with a parent: hips and spine with the waist, shoulders with Spine1,
         // the club with the gripping hand, bones from Head up to Spine with the next index, and
         // the rest with the previous index.
-        if (index == (int)Client.Utils.SkeletonType.Waist)
+        if (index == (int)SkeletonType.Waist)
         {
 
             skeleton = skeletonLocalArray[index];
         }
         else
-    if (index == (int)Client.Utils.SkeletonType.HipR || index == (int)Client.Utils.SkeletonType.HipL || index == (int)Client.Utils.SkeletonType.Spine)
+    if (index == (int)SkeletonType.HipR || index == (int)SkeletonType.HipL || index == (int)SkeletonType.Spine)
         {
             skeleton.type = skeletonLocalArray[index].type;
-            skeleton.position = skeletonLocalArray[(int)Client.Utils.SkeletonType.Waist].position + Quaternion.Euler(skeletonLocalArray[(int)Client.Utils.SkeletonType.Waist].rotation) * skeletonLocalArray[index].position;
+            skeleton.position = skeletonLocalArray[(int)SkeletonType.Waist].position + Quaternion.Euler(skeletonLocalArray[(int)SkeletonType.Waist].rotation) * skeletonLocalArray[index].position;
             skeleton.speed = skeletonLocalArray[index].speed;
             skeleton.accSpeed = skeletonLocalArray[index].accSpeed;
             skeleton.angleSpeed = skeletonLocalArray[index].angleSpeed;
-            skeleton.rotation = QuaternionHelper.Quaternion2Euler(QuaternionHelper.Cross(skeletonLocalArray[index].rotation, skeletonLocalArray[(int)Client.Utils.SkeletonType.Waist].rotation));
+            skeleton.rotation = QuaternionHelper.Quaternion2Euler(QuaternionHelper.Cross(skeletonLocalArray[index].rotation, skeletonLocalArray[(int)SkeletonType.Waist].rotation));
         }
         else
-    if (index == (int)Client.Utils.SkeletonType.ShoulderR || index == (int)Client.Utils.SkeletonType.ShoulderL)
+    if (index == (int)SkeletonType.ShoulderR || index == (int)SkeletonType.ShoulderL)
         {
-            int lastIndex = (int)Client.Utils.SkeletonType.Spine1;
+            int lastIndex = (int)SkeletonType.Spine1;
             skeleton.type = skeletonLocalArray[index].type;
             skeleton.position = GetValue(skeletonGlobalArray, skeletonLocalArray, lastIndex).position + Quaternion.Euler(GetValue(skeletonGlobalArray, skeletonLocalArray, lastIndex).rotation) * skeletonLocalArray[index].position;
             skeleton.speed = skeletonLocalArray[index].speed;
@@ -2962,7 +2962,7 @@ public class People : MonoBehaviour {
             skeleton.rotation = QuaternionHelper.Quaternion2Euler(QuaternionHelper.Cross(skeletonLocalArray[index].rotation, GetValue(skeletonGlobalArray, skeletonLocalArray, lastIndex).rotation));
         }
         else
-    if (index >= (int)Client.Utils.SkeletonType.Head && index < (int)Client.Utils.SkeletonType.Spine)
+    if (index >= (int)SkeletonType.Head && index < (int)SkeletonType.Spine)
         {
             int lastIndex = index + 1;
             skeleton.type = skeletonLocalArray[index].type;
@@ -2973,16 +2973,16 @@ public class People : MonoBehaviour {
             skeleton.rotation = QuaternionHelper.Quaternion2Euler(QuaternionHelper.Cross(skeletonLocalArray[index].rotation, GetValue(skeletonGlobalArray, skeletonLocalArray, lastIndex).rotation));
         }
         else
-    if (index == (int)Client.Utils.SkeletonType.Club)
+    if (index == (int)SkeletonType.Club)
         {
             int lastIndex = 0;
             if (CurrentSwingUserInfo.userBaseInfo.grasp_ClubeStyle)
             {
-                lastIndex = (int)Client.Utils.SkeletonType.HandR;
+                lastIndex = (int)SkeletonType.HandR;
             }
             else
             {
-                lastIndex = (int)Client.Utils.SkeletonType.HandL;
+                lastIndex = (int)SkeletonType.HandL;
             }
             skeleton.type = skeletonLocalArray[index].type;
             skeleton.position = GetValue(skeletonGlobalArray, skeletonLocalArray, lastIndex).position + Quaternion.Euler(GetValue(skeletonGlobalArray, skeletonLocalArray, lastIndex).rotation) * skeletonLocalArray[index].position;

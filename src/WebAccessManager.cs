@@ -274,7 +274,7 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
                         Debug.LogError("============2222====fileName=========" + fileName);
                         if (File.Exists(fileName))
                         {
-                            string SwingData = FileHelper.ReadJsonFromFileString(fileName);
+                            string SwingData = Client.Utils.FileHelper.ReadJsonFromFileString(fileName);
                             // Passed as a string part, which Post turns into UTF-8 bytes. An empty
                             // file content is dropped from the form.
                             upLoadFile_dic.Add("swingData", SwingData);

@@ -273,14 +273,6 @@ namespace PNLibCSharpImporter
         public float z;
     }
 
-    // Quaternion in PNLib is represented by x y z w 
-    // Which is the Unity3d one(left-hand rule)
-    [StructLayout(LayoutKind.Sequential)]
-    public struct Quaternion4_t
-    {
-        public float x, y, z, w;
-    };
-
     /// <summary>
     /// Every field is private, so managed code only passes this struct through as a block of bytes
     /// whose layout must match native code.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Client.Utils;
 using DG.Tweening;
 using UnityEngine;
-using EDH.GolfSensor;
 
 namespace PnMobile
 {

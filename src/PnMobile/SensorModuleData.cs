@@ -1,5 +1,4 @@
 using System;
-using Com.Torvafen.Prime.PackageProject.Model;
 using Com.Torvafen.WR.Device;
 using UnityEngine;
 using Client.Utils;

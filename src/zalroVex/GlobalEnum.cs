@@ -17,6 +17,8 @@ namespace zalroVex
         SwingClub = 1,
         Bat = 2,
         Pitching = 3,
+        LocalSwing = Bat,
+        ProtoSwing = Bat,
     }
 
     public enum ChartShowMode
@@ -71,6 +73,8 @@ namespace zalroVex
         LW = 5,
         Hybrid = 6,
         Wedge = 7,
+        Driver = Wood,
+        _1_Wood = Wood,
     }
 
     public enum EnumFlex
@@ -101,6 +105,7 @@ namespace zalroVex
         None = 0,
         Normal = 1,
         Sunshine = 2,
+        Black = Sunshine,
     }
 
     /// <summary>
@@ -176,6 +181,7 @@ namespace zalroVex
         FilghtScope = 1,
         TrackMan = 2,
         Calculate = 3,
+        None = none,
     }
 
     public enum ScreenConfigType
@@ -183,6 +189,7 @@ namespace zalroVex
         None = 0,
         zalroVex = 1,
         ZendeVelDynamics = 2,
+        All = None,
     }
 
     /// <summary>
@@ -203,6 +210,11 @@ namespace zalroVex
         None = -1,
         Baseball = 0,
         Softball = 1,
+    }
+
+    public enum SportMode
+    {
+        Baseball = 2,
     }
 
     /// <summary>
@@ -294,6 +306,7 @@ namespace zalroVex
         ForeArmBackSwing = 100,
         HipSpeed = 110,
         PelvisSway = 120,
+        TESTGAUGETYPE_MAXHIPANGLESPEED = HipSpeed,
     }
 
     public enum TestState
@@ -343,6 +356,8 @@ namespace zalroVex
         Student = 2,
         Demo = 3,
         Student_Softball = 4,
+        Baseball = Student,
+        Golfer = Student_Softball,
     }
 
     public enum UserWeightGroup

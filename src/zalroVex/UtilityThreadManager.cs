@@ -62,12 +62,11 @@ namespace zalroVex
 
         private void OnDestroy()
         {
-            // Clearing _isRun ends the loop; Abort also interrupts a thread that is blocked in a
-            // sleep or a DNS call.
+            // Clearing _isRun ends the loop at its next check (Thread.Abort throws on .NET).
             _isRun = false;
             if (_thread != null)
             {
-                _thread.Abort();
+                _thread.Join();
             }
         }
 

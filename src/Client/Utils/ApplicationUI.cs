@@ -377,12 +377,12 @@ namespace Client.Utils
                 ShadowG.SetActive(true);
                 var ShadowLayer = Common.getGameObject(obj.windowObject,WINDOWOBJECT_TYPE.IP_SHADOW.ToString()+"Layer");
                 
-                // The shadow becomes clickable only when isNeenCloseShadow is true, and it records
-                // which window type it belongs to.
+                // The shadow records which window type it belongs to (it closes with that window),
+                // and becomes clickable only when isNeenCloseShadow is true.
+                ShadowG.gameObject.GetComponent<ShadowButton>().WndType = type;
                 if(isNeenCloseShadow)
                 {                    
                     ShadowG.gameObject.GetComponent<Button>().enabled = true;
-                    ShadowG.gameObject.GetComponent<ShadowButton>().WndType = type;
                 }
             }
             // Slide-in moves only x and keeps the current y and z. Targets are RIGHTMOVESHOW 880,
@@ -482,7 +482,7 @@ namespace Client.Utils
             return null;
         }
 
-        public void closeWindowObject(WINDOWOBJECT_TYPE type, SHOW_EFFECT effect,bool isDestroy)
+        public void closeWindowObject(WINDOWOBJECT_TYPE type, SHOW_EFFECT effect = SHOW_EFFECT.NONE, bool isDestroy = true)
         {
             LogManager.Instance.error("closeWindowObject " + type);
             if (objects.ContainsKey(type))

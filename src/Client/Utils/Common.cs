@@ -194,6 +194,25 @@ namespace Client.Utils
             ClearChildren(com.gameObject);
         }
 
+        /// <summary>
+        /// find a child of obj by name, at any depth
+        /// return null if not exist
+        /// </summary>
+        public static GameObject getGameObject(GameObject obj, string name)
+        {
+            if (obj == null)
+                return null;
+            foreach (Transform child in obj.transform)
+            {
+                if (child.name == name)
+                    return child.gameObject;
+                GameObject found = getGameObject(child.gameObject, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
         #endregion
 
         #region Color

@@ -33,5 +33,9 @@ namespace Client.Utils {
         /// -1 means no destroy timer is set.
         /// </summary>
         public int destoryTimeID = -1;
+        /// <summary>
+        /// -1 means no show timer is set.
+        /// </summary>
+        public int showTimeID = -1;
     }
 }

@@ -280,7 +280,7 @@ namespace zalroVex.Data
         /// Rebuilds hitConfigDataList from the swing folders on disk. When isClear is false,
         /// entries already in the list are kept and not re-read.
         /// </summary>
-        public void ReadHitHistoryConfig(bool isClear)
+        public void ReadHitHistoryConfig(bool isClear = false)
         {
             Common.StartCoroutine(ReadHitHistoryProcess(isClear));
         }
@@ -372,7 +372,7 @@ namespace zalroVex.Data
         /// Same scan as the hit history, run against the blank-swing folder and the blank mapping
         /// file.
         /// </summary>
-        public void ReadBlankHistoryConfig(bool isClear)
+        public void ReadBlankHistoryConfig(bool isClear = false)
         {
             Common.StartCoroutine(ReadBlankHistoryProcess(isClear));
         }
@@ -1117,7 +1117,7 @@ namespace zalroVex.Data
 
 
         //------------testHistory
-        public void ReadTestConfigList(bool isClear)
+        public void ReadTestConfigList(bool isClear = false)
         {
             ReadTestConfigListProcess(isClear);
         }

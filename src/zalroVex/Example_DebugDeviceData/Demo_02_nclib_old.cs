@@ -11,6 +11,7 @@ namespace zalroVex.Example_DebugDeviceData
 	using Client.Utils;
 	using System.Linq;
 	using Com.Torvafen.WR.Device;
+	using SensorModuleData = PnMobile.SensorModuleData;
 	
 	/// <summary>
 	/// Developer test screen: OnGUI buttons load four recorded sessions, set body sizes, run the

@@ -11,6 +11,7 @@ using zalroVex.Test;
 using zalroVex.UIManage;
 using zalroVex;
 using Com.Torvafen.WR.Device;
+using SensorModuleData = PnMobile.SensorModuleData;
 
 namespace zalroVex.Example_DebugDeviceData
 {

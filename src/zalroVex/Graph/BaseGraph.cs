@@ -6,8 +6,6 @@ using System;
 using zalroVex.Utls;
 using Client.TableConversion;
 using Client.Utils;
-using Client.Model.Common;
-using Client.Utils.XML;
 
 namespace zalroVex.Graph
 {

@@ -162,7 +162,7 @@ namespace zalroVex.Graph
             SetupAxisLine();
         }
 
-        public override void SetParam(float axisLineSize, Vector2 size, zalroVex.Data.MT_Data_Graph _graph)
+        public override void SetParam(float axisLineSize, Vector2 size, MT_Data_Graph _graph)
         {
             TextureSize = size;
             AxisLineSize = axisLineSize;

@@ -39,7 +39,7 @@ namespace zalroVex.Graph
         {
         }
 
-        public override void SetParam(float axisLineSize, Vector2 size, zalroVex.Data.MT_Data_Graph _graph)
+        public override void SetParam(float axisLineSize, Vector2 size, MT_Data_Graph _graph)
         {
             graphData = _graph;
         }

@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using zalroVex.Data;
-using zalroVex.UMA.PureNodeWrapper;
 using PnMobile;
-using PnMobile.Param;
 using Com.Torvafen.WR.Device;
+using SensorModuleData = PnMobile.SensorModuleData;
 
 
 namespace zalroVex.NCLib

@@ -1,5 +1,6 @@
 using Com.Torvafen.Utils;
 using Com.Torvafen.WR.Device;
+using SensorModuleData = PnMobile.SensorModuleData;
 using zalroVex.Data;
 using zalroVex.Test;
 using PnMobile;

@@ -6,6 +6,7 @@ using zalroVex.Data;
 using Client;
 using Com.Torvafen.Core;
 using Com.Torvafen.WR.Device;
+using SensorModuleData = PnMobile.SensorModuleData;
 using System.IO;
 using Com.Torvafen.Device;
 using PnMobile;

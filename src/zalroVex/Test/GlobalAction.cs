@@ -11,6 +11,7 @@ namespace zalroVex.Test
         None,
         Recording,
         EndRecording,
+        NoStart = None,
     }
 }
 

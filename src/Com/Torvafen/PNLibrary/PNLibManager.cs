@@ -7,11 +7,10 @@ using PNLibCSharpImporter;
 using Client.Utils;
 using zalroVex.Data;
 using PnMobile;
+using Math = System.Math;
 
 namespace Com.Torvafen.PNLibrary
 {
-    using PNLib = PNLibCSharpImporter.PNLib;
-
     /// <summary>
     /// Static facade over the tracking library: one avatar, calibration state, club prop setup,
     /// axis conversion and sensor data rates. All state is static, so the whole process shares a

@@ -2,7 +2,6 @@ using zalroVex.Data;
 using UnityEngine;
 using UnityEngine.UI;
 using Client.Utils;
-using Base;
 namespace zalroVex.UI.Pad
 {
     public class BodyLineUI : MonoBehaviour

@@ -4,9 +4,6 @@ using Client.Language;
 using Client.Utils;
 using System.Collections.Generic;
 using System;
-using Client.Enum;
-using EDH.BinaryChannel;
-using EDH.GolfSensorLocal;
 
 namespace zalroVex.UI.Pad
 {

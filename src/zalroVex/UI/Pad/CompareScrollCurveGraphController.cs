@@ -7,7 +7,6 @@ using Client.TableConversion;
 using System.Linq;
 using DG.Tweening;
 using Client.Utils;
-using zalroVex.UI.Pad.Setting;
 using UnityEngine.UI;
 
 namespace zalroVex.UI.Pad

@@ -1,4 +1,3 @@
-using EDH.Core.Vectors;
 using zalroVex.Data;
 using System.Collections.Generic;
 using UnityEngine;

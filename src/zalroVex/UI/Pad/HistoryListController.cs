@@ -8,10 +8,8 @@ using zalroVex.UI.Pad;
 using zalroVex.Data;
 using System.IO;
 using Client.Skin;
-using Client.Net.down;
 using Client.Utils;
-using Client.Utils.mySquare;
-using Base;
+using static Base;
 
 
 namespace zalroVex.UI.Pad
@@ -50,12 +48,12 @@ namespace zalroVex.UI.Pad
 		// Use this for initialization
 		public void Start ()
 		{
-			zalroVex.Data.OpenDataType openDataType = MainUIContext.Instance.CurrentOpenDataType;
-			if (openDataType == zalroVex.Data.OpenDataType.Swing || openDataType == OpenDataType.Swing_Softball) {
+			OpenDataType openDataType = MainUIContext.Instance.CurrentOpenDataType;
+			if (openDataType == OpenDataType.Swing || openDataType == OpenDataType.Swing_Softball) {
 				zalroVex.Data.DataManager.Instance.ReadHitHistoryConfig ();
-			} else if (openDataType == zalroVex.Data.OpenDataType.Screens || openDataType == OpenDataType.Screen_Softball) {
+			} else if (openDataType == OpenDataType.Screens || openDataType == OpenDataType.Screen_Softball) {
 				zalroVex.Data.DataManager.Instance.ReadTestConfigList ();
-			} else if (openDataType == zalroVex.Data.OpenDataType.Blank) {
+			} else if (openDataType == OpenDataType.Blank) {
 				zalroVex.Data.DataManager.Instance.ReadBlankHistoryConfig ();
 			}
 			
@@ -243,7 +241,7 @@ namespace zalroVex.UI.Pad
 		
 		IEnumerator RefreashIE ()
 		{
-			zalroVex.Data.OpenDataType openDataType = MainUIContext.Instance.CurrentOpenDataType;
+			OpenDataType openDataType = MainUIContext.Instance.CurrentOpenDataType;
 			// Yielding a non-null value waits one frame before the rebuild starts.
 			yield return 5;
 			if (openDataType == OpenDataType.Swing || openDataType == OpenDataType.Swing_Softball) {
@@ -314,7 +312,7 @@ namespace zalroVex.UI.Pad
 				
 				RefreshListByName();
 				ReOrderHistoryDataList ();
-			} else if (openDataType == zalroVex.Data.OpenDataType.Screens || openDataType == OpenDataType.Screen_Softball) {
+			} else if (openDataType == OpenDataType.Screens || openDataType == OpenDataType.Screen_Softball) {
 
 				screensDataTitleObj.gameObject.SetActive (true);
 				swingDataTitleObj.gameObject.SetActive (false);
@@ -416,7 +414,7 @@ namespace zalroVex.UI.Pad
 				
 				//跟新1frame不能操作完所有节点操作  这样会出现layout问题
 				ReOrderHistoryTestDataList ();
-			} else if(openDataType == zalroVex.Data.OpenDataType.Blank){
+			} else if(openDataType == OpenDataType.Blank){
 				swingDataTitleObj.gameObject.SetActive (true);
 				screensDataTitleObj.gameObject.SetActive (false);
 

@@ -57,7 +57,7 @@ namespace zalroVex.UI.Pad
 			isUsed = true;
 			// The stored frame is scaled to timeline resolution, the reverse of the division used
 			// when saving key points.
-			index = _statePointObject.frameIndex * Client.Utils.Base.It.ConfigData.insertFrameCount;
+			index = _statePointObject.frameIndex * Base.It.ConfigData.insertFrameCount;
 		}
 
 		public void init(int _peopleId, UnityEngine.UI.Slider _slider, Action<MakerPoint> ac)

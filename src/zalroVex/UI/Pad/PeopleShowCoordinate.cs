@@ -1,7 +1,6 @@
 using System;
 using Client.Utils;
 using UnityEngine;
-using zalroVex.UI.Main;
 
 namespace zalroVex.UI.Pad
 {

@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using zalroVex.Data;
 using Client.Skin;
-using Client.SkinFunction;
 using System.Collections.Generic;
 using Client.TableConversion;
 using Client.Utils;

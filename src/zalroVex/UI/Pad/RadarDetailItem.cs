@@ -3,7 +3,6 @@ using Client;
 using Client.Language;
 using Client.Utils;
 using zalroVex.Data;
-using zalroVex.UI.PDF;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Text = UnityEngine.UI.Text;

@@ -1,10 +1,7 @@
-using Client.Data;
-using Client.Data.Event;
 using Client.Skin;
 using Client.Utils;
 using DG.Tweening;
 using zalroVex.Data;
-using zalroVex.UI.Win;
 using zalroVex.Utls;
 using System;
 using System.Collections;
@@ -15,7 +12,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 
 namespace zalroVex.UI.Pad
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Client;
-using Client.UIControl;
 using Client.Utils;
 using zalroVex;
 using zalroVex.Data;

@@ -1,10 +1,6 @@
 using UnityEngine;
-using la.ip.mg;
-using zalroVex.Base;
 using zalroVex.Data;
-using com.image.processor;
 using DG.Tweening;
-using zalroVex.Tools;
 using Client.Utils;
 
 namespace zalroVex.UI.Pad

@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using zalroVex.Data;
 using UnityEngine.UI;
 using Client.Utils;
-using zalroVex.Event;
-using zalroVex.NAnalyze;
 using zalroVex;
-using JalleVia.Functional;
-using Client.Net;
-using zalroVex.User;
 
 namespace zalroVex.UI.Pad
 {

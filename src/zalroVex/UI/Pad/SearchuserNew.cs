@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine.UI;
 using zalroVex.Data;
-using Base;
 using Client.Utils;
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Client.Skin;
 using Client.TableConversion;
-using Client.UI;
 using Client.Utils;
 using UI.Pad.Swing;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Client.TableConversion;
 using Client.Utils;
 using zalroVex.Data;
-using zalroVex.Table;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

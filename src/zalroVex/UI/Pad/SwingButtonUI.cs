@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using Client.Utils;
-using Base;
+using static Base;
 using System.Collections.Generic;
 using zalroVex.Data;
 

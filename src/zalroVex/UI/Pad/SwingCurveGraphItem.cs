@@ -6,7 +6,6 @@ using zalroVex.UI;
 using Client.TableConversion;
 using zalroVex.Graph;
 using zalroVex.Data;
-using Client.Utils.UI;
 
 namespace zalroVex.UI.Pad {
     /// <summary>

@@ -3,11 +3,9 @@ using Client;
 using System.Collections.Generic;
 using Client.TableConversion;
 using Client.Utils;
-using SwingResultNS;
 using zalroVex.Data;
 using zalroVex.Graph;
 using zalroVex;
-using Client.UI;
 using UnityEngine.UI;
 using UnityEngine.Profiling;
 

@@ -4,8 +4,6 @@ using zalroVex.Utls;
 using zalroVex.Calculate;
 using Client.Utils;
 using zalroVex.UI;
-using Client.Data;
-using zalroVex.UI.Operation;
 
 namespace zalroVex.UI.Pad
 {

@@ -4,7 +4,6 @@ using Client.Utils;
 using zalroVex;
 using zalroVex.Data;
 using Client;
-using VectrosityDemos;
 using Vectrosity;
 
 namespace zalroVex.UI.Pad

@@ -2,9 +2,7 @@ using UnityEngine;
 using Client;
 using Client.TableConversion;
 using Client.Utils;
-using SwingResultNS;
 using UnityEngine.UI;
-using Client.UI;
 
 namespace zalroVex.UI.Pad
 {

@@ -6,7 +6,6 @@ using zalroVex.Utls;
 using UnityEngine.UI;
 using zalroVex.UI;
 using Client.Utils;
-using Client.Data;
 
 namespace zalroVex.UI.Pad
 {

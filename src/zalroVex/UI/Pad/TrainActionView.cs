@@ -1,19 +1,8 @@
 using UnityEngine;
-using zalroVex.Service.Train;
-using zalroVex.UI.MainUI;
-using Client.Datacenter;
 using Client.Utils;
-using Client.Netacti.Download;
-using DataModels;
-using Client.Report;
 using Client.Skin;
-using Client.Constant;
 using UnityEngine.UI;
 using PdfSharp.Pdf;
-using Client.Charts;
-using Client.FileRW;
-using Client.Middle;
-using Client.Utils.Codec;
 
 namespace zalroVex.UI.Pad
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Client.Utils;
-using Client.Trainning;
-using Client.TrainGame;
 using UnityEngine.EventSystems;
 
 namespace zalroVex.UI.Pad

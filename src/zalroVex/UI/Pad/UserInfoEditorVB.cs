@@ -4,7 +4,6 @@ using zalroVex.Data;
 using System;
 using zalroVex.UI.Pad;
 using Client.Utils;
-using EDH.GolfSensorLocal;
 
 namespace zalroVex.UI.Pad
 {

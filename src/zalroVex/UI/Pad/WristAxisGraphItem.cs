@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using zalroVex.Base;
 
 namespace zalroVex.UI.Pad
 {

@@ -619,6 +619,7 @@ namespace Com.Torvafen.WR.Device
             Receiving,//正在接收传感器数据
             StopReceiving,//停止接收传感器数据
             StopListening,//停止监听
+            Closed = None,//已关闭(同初始状态)
         }
 
         public enum EOperation
