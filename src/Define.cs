@@ -63,8 +63,9 @@ public enum SkeletonType
     /// </summary>
     Club,           //クラブ 21
 
-    // Other names for the same 22 joints: aliases keep the count and the indexes, and come after
-    // the originals so ToString still gives the original names.
+    // Other names for the same 22 joints (aliases keep the indexes). ToString of a value with an
+    // alias may give either name (SkeletonTypeName.Get gives the original), and
+    // Enum.GetValues lists aliases too, so the joint count is (int)Club + 1.
     Waist = Hips,
     HipR = RightUpLeg,
     KneesR = RightLeg,
@@ -90,6 +91,28 @@ public enum SkeletonType
     HipBox = Spine,
     ULClubHead = Club,
     ClubHand = Club,
+}
+
+/// <summary>
+/// The joint's own name: with the aliases above, ToString may give an alias instead.
+/// </summary>
+public static class SkeletonTypeName
+{
+    static readonly string[] names =
+    {
+        nameof(SkeletonType.Hips), nameof(SkeletonType.RightUpLeg), nameof(SkeletonType.RightLeg), nameof(SkeletonType.RightFoot),
+        nameof(SkeletonType.LeftUpLeg), nameof(SkeletonType.LeftLeg), nameof(SkeletonType.LeftFoot),
+        nameof(SkeletonType.RightShoulder), nameof(SkeletonType.RightArm), nameof(SkeletonType.RightForeArm), nameof(SkeletonType.RightHand),
+        nameof(SkeletonType.LeftShoulder), nameof(SkeletonType.LeftArm), nameof(SkeletonType.LeftForeArm), nameof(SkeletonType.LeftHand),
+        nameof(SkeletonType.Head), nameof(SkeletonType.Neck), nameof(SkeletonType.Neck1), nameof(SkeletonType.Spine2),
+        nameof(SkeletonType.Spine1), nameof(SkeletonType.Spine), nameof(SkeletonType.Club),
+    };
+
+    public static string Get(SkeletonType type)
+    {
+        int i = (int)type;
+        return i >= 0 && i < names.Length ? names[i] : type.ToString();
+    }
 }
 
 /// <summary>

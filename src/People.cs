@@ -2678,7 +2678,7 @@ public class People : MonoBehaviour {
                 SkeletonType type = (SkeletonType)System.Enum.ToObject(typeof(SkeletonType), i);
                 skeletonType[i] = type;
                 // The club slot uses the serialized club object instead of a name lookup.
-                Transform tempObj = i == (int)SkeletonType.Club ? currentClubObj : GetSkeletonObject(skeletonName + skeletonType[i].ToString(), Parents);
+                Transform tempObj = i == (int)SkeletonType.Club ? currentClubObj : GetSkeletonObject(skeletonName + SkeletonTypeName.Get(skeletonType[i]), Parents);
                 if (tempObj != null && skeletonList[i] == null)
                 {
                     skeletonList[i] = tempObj;

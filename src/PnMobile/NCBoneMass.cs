@@ -10,7 +10,7 @@ namespace PnMobile
     /// </summary>
     public class NCBoneMass
     {
-        public const int BONE_COUNT = 21;
+        const int BONE_COUNT = 21;
 
         const float HEAD_NECK = 0.0694f;
         const float TRUNK = 0.4346f;

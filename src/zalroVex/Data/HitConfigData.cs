@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Text;
 
-using zalroVex.Control;
 using zalroVex.Utls;
 using System.Linq;
 using Client.MiniJson.Extension;

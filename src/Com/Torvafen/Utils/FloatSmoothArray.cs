@@ -6,7 +6,7 @@ namespace Com.Torvafen.Utils
     /// </summary>
     public static class FloatSmoothArray
     {
-        public const int HALF_WINDOW = 2;
+        private const int HALF_WINDOW = 2;
 
         public static float[] SmoothFloatArray(float[] values)
         {

@@ -14,11 +14,6 @@ namespace Com.Torvafen.Utils
 
         public abstract void clearItem(T item);
 
-        public int Count
-        {
-            get { lock (items) { return items.Count; } }
-        }
-
         public T GetItem()
         {
             lock (items)

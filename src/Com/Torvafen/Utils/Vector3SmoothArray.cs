@@ -10,14 +10,9 @@ namespace Com.Torvafen.Utils
     /// </summary>
     public class Vector3SmoothArray
     {
-        public const int HALF_WINDOW = 2;
+        private const int HALF_WINDOW = 2;
 
         private readonly List<Vector3> values = new List<Vector3>();
-
-        public int Count
-        {
-            get { return values.Count; }
-        }
 
         public void append(Vector3 value)
         {
