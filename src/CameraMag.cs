@@ -7,6 +7,10 @@ using UnityEngine;
 
 public class CameraMag : Client.Utils.MonoSingleton<CameraMag>
 {
+    public static CameraMag It
+    {
+        get { return Instance; }
+    }
     [SerializeField]
     private Camera camera1;
     [SerializeField]

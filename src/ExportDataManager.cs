@@ -1,18 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Text;
+using System.Xml;
 using Client.Language;
 using Client.Utils;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
 using UnityEngine;
 using zalroVex;
 using zalroVex.Data;
 using zalroVex.UI.Pad;
 
 /// <summary>
-/// Writes one recorded swing to an Excel 97 (.xls) workbook: who, when and which club, then one row
-/// per frame with its time and every joint angle of AnatomyDataCounterStore.DataType in degrees.
+/// Writes one recorded swing as an Excel workbook (Excel 2003 XML spreadsheet, which Excel opens
+/// from an .xls file): who, when and which club, then one row per frame with its time and every
+/// joint angle of AnatomyDataCounterStore.DataType in degrees.
 /// </summary>
 public class ExportDataManager
 {
@@ -23,6 +25,7 @@ public class ExportDataManager
         IOSharingViolation,
     }
 
+    private const string SpreadsheetNs = "urn:schemas-microsoft-com:office:spreadsheet";
     private const int MaxRows = 65536;
 
     public void Export(string path, HitConfigData config, Action<ResultCode> callback)
@@ -57,41 +60,15 @@ public class ExportDataManager
         SwingClubData data = config.currentSwingType == OpenDataType.Blank ? dataManager.ReadBlankData(config) : dataManager.ReadSwingClubData(config);
         if (data == null || data.hitData == null) return ResultCode.Failed;
 
-        HSSFWorkbook workbook = new HSSFWorkbook();
-        ISheet sheet = workbook.CreateSheet("SwingData");
         UserInfo user = config.userInfo ?? data.userInfo;
         ClubInfo club = user == null || user.bagInfo == null ? null : user.bagInfo.GetCurrentClub();
-        SetRow(sheet, 0, "Name", UsersUIUtils.getUserName(user));
-        SetRow(sheet, 1, "Date", config.time.ToString("yyyy-MM-dd HH:mm:ss"));
-        SetRow(sheet, 2, "Club", club == null ? string.Empty : club.ClubName);
-
         bool chinese = LocalLanguage.instance != null && LocalLanguage.instance.CurrentLanguage == EnumLanguage.Chinese;
         Array types = Enum.GetValues(typeof(AnatomyDataCounterStore.DataType));
-        IRow header = sheet.CreateRow(4);
-        header.CreateCell(0).SetCellValue("Frame");
-        header.CreateCell(1).SetCellValue("Time(s)");
-        for (int c = 0; c < types.Length; c++)
-        {
-            AnatomyDataCounterStore.DataType type = (AnatomyDataCounterStore.DataType)types.GetValue(c);
-            header.CreateCell(c + 2).SetCellValue(chinese ? AnatomyDataCommon.GetCounterName(type) : AnatomyDataCommon.GetCounterEnglishName(type));
-        }
-
         float framesPerSecond = Base.It.ConfigData.BaseFrameCountPerSecond * Base.It.ConfigData.insertFrameCount;
         Dictionary<SkeletonType, int> skeletonMap = new Dictionary<SkeletonType, int>();
         foreach (SkeletonType t in Enum.GetValues(typeof(SkeletonType)))
         {
             skeletonMap[t] = (int)t;
-        }
-        for (int i = 0; i < data.hitData.Count && i + 5 < MaxRows; i++)
-        {
-            IRow row = sheet.CreateRow(i + 5);
-            row.CreateCell(0).SetCellValue(i);
-            row.CreateCell(1).SetCellValue(Math.Round(i / framesPerSecond, 4));
-            for (int c = 0; c < types.Length; c++)
-            {
-                float value = AnatomyDataCommon.GetCounterData((AnatomyDataCounterStore.DataType)types.GetValue(c), skeletonMap, data.hitData[i].skeletonsData);
-                row.CreateCell(c + 2).SetCellValue(Math.Round(value, 3));
-            }
         }
 
         string dir = Path.GetDirectoryName(path);
@@ -99,17 +76,81 @@ public class ExportDataManager
         {
             Directory.CreateDirectory(dir);
         }
+        XmlWriterSettings settings = new XmlWriterSettings();
+        settings.Encoding = new UTF8Encoding(false);
         using (FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None))
+        using (XmlWriter xml = XmlWriter.Create(stream, settings))
         {
-            workbook.Write(stream);
+            xml.WriteStartDocument();
+            xml.WriteProcessingInstruction("mso-application", "progid=\"Excel.Sheet\"");
+            xml.WriteStartElement("", "Workbook", SpreadsheetNs);
+            xml.WriteAttributeString("xmlns", "ss", null, SpreadsheetNs);
+            xml.WriteStartElement("", "Worksheet", SpreadsheetNs);
+            xml.WriteAttributeString("ss", "Name", SpreadsheetNs, "SwingData");
+            xml.WriteStartElement("", "Table", SpreadsheetNs);
+
+            WriteRow(xml, "Name", UsersUIUtils.getUserName(user));
+            WriteRow(xml, "Date", config.time.ToString("yyyy-MM-dd HH:mm:ss"));
+            WriteRow(xml, "Club", club == null ? string.Empty : club.ClubName);
+            xml.WriteStartElement("", "Row", SpreadsheetNs);
+            xml.WriteAttributeString("ss", "Index", SpreadsheetNs, "5");
+            WriteCell(xml, "Frame");
+            WriteCell(xml, "Time(s)");
+            foreach (AnatomyDataCounterStore.DataType type in types)
+            {
+                WriteCell(xml, chinese ? AnatomyDataCommon.GetCounterName(type) : AnatomyDataCommon.GetCounterEnglishName(type));
+            }
+            xml.WriteEndElement();
+
+            for (int i = 0; i < data.hitData.Count && i + 5 < MaxRows; i++)
+            {
+                xml.WriteStartElement("", "Row", SpreadsheetNs);
+                WriteCell(xml, i);
+                WriteCell(xml, Math.Round(i / framesPerSecond, 4));
+                foreach (AnatomyDataCounterStore.DataType type in types)
+                {
+                    WriteCell(xml, Math.Round(AnatomyDataCommon.GetCounterData(type, skeletonMap, data.hitData[i].skeletonsData), 3));
+                }
+                xml.WriteEndElement();
+            }
+            xml.WriteEndElement();
+            xml.WriteEndElement();
+            xml.WriteEndElement();
+            xml.WriteEndDocument();
         }
         return ResultCode.Success;
     }
 
-    private static void SetRow(ISheet sheet, int index, string label, string value)
+    private static void WriteRow(XmlWriter xml, string label, string value)
     {
-        IRow row = sheet.CreateRow(index);
-        row.CreateCell(0).SetCellValue(label);
-        row.CreateCell(1).SetCellValue(value);
+        xml.WriteStartElement("", "Row", SpreadsheetNs);
+        WriteCell(xml, label);
+        WriteCell(xml, value);
+        xml.WriteEndElement();
+    }
+
+    private static void WriteCell(XmlWriter xml, string text)
+    {
+        WriteCell(xml, "String", text ?? string.Empty);
+    }
+
+    private static void WriteCell(XmlWriter xml, double value)
+    {
+        if (double.IsNaN(value) || double.IsInfinity(value))
+        {
+            WriteCell(xml, "String", string.Empty);
+            return;
+        }
+        WriteCell(xml, "Number", (value == 0 ? 0 : value).ToString("R", CultureInfo.InvariantCulture));
+    }
+
+    private static void WriteCell(XmlWriter xml, string type, string text)
+    {
+        xml.WriteStartElement("", "Cell", SpreadsheetNs);
+        xml.WriteStartElement("", "Data", SpreadsheetNs);
+        xml.WriteAttributeString("ss", "Type", SpreadsheetNs, type);
+        xml.WriteString(text);
+        xml.WriteEndElement();
+        xml.WriteEndElement();
     }
 }

@@ -28,7 +28,7 @@ public class PNHitData
         this.isLastBufferedData = false;
         // One flag per SkeletonType value, so skeleton data arrays are indexed by the enum's
         // numeric value.
-        flagDataNotMissed = new bool[System.Enum.GetValues(typeof(SkeletonType)).Length];
+        flagDataNotMissed = new bool[(int)SkeletonType.Club + 1];
         for (int i = 0; i < flagDataNotMissed.Count(); i++)
             flagDataNotMissed[i] = false;
         hitData = new HitData();

@@ -534,6 +534,11 @@ public class People : MonoBehaviour {
     }
     #endregion
 
+    public void PlayInOneFarme()
+    {
+        PlayInOneFarme(PlayCurrentIndex);
+    }
+
     public void PlayInOneFarme(int index)
     {
         if (hitDatas.Count > index && index >= 0)
@@ -966,10 +971,10 @@ public class People : MonoBehaviour {
 
         Debug.Log("--------StartRecording------------" + Time.time);
 
-        if (MainUIContext.Instance.CurrentOpenDataType == Client.Utils.OpenDataType.Swing
-            || MainUIContext.Instance.CurrentOpenDataType == Client.Utils.OpenDataType.Pitcher
-            || MainUIContext.Instance.CurrentOpenDataType == Client.Utils.OpenDataType.Swing_Softball
-            || MainUIContext.Instance.CurrentOpenDataType == Client.Utils.OpenDataType.Pitching_Softball )
+        if (MainUIContext.Instance.CurrentOpenDataType == OpenDataType.Swing
+            || MainUIContext.Instance.CurrentOpenDataType == OpenDataType.Pitcher
+            || MainUIContext.Instance.CurrentOpenDataType == OpenDataType.Swing_Softball
+            || MainUIContext.Instance.CurrentOpenDataType == OpenDataType.Pitching_Softball )
         {
             swingBufferDatas.Clear();
             // The handler added here is removed in StopRecording and in the Clear methods.
@@ -995,10 +1000,10 @@ public class People : MonoBehaviour {
         Client.Utils.MonoSingleton<SenserManager>.Instance.StopHitDataBroadcasting();
         HitStartTime = 0;
         Debug.LogError("===================StopRecording 1=======================");
-        if (MainUIContext.Instance.CurrentOpenDataType == Client.Utils.OpenDataType.Swing
-            || MainUIContext.Instance.CurrentOpenDataType == Client.Utils.OpenDataType.Pitcher
-            || MainUIContext.Instance.CurrentOpenDataType == Client.Utils.OpenDataType.Swing_Softball
-            || MainUIContext.Instance.CurrentOpenDataType == Client.Utils.OpenDataType.Pitching_Softball)
+        if (MainUIContext.Instance.CurrentOpenDataType == OpenDataType.Swing
+            || MainUIContext.Instance.CurrentOpenDataType == OpenDataType.Pitcher
+            || MainUIContext.Instance.CurrentOpenDataType == OpenDataType.Swing_Softball
+            || MainUIContext.Instance.CurrentOpenDataType == OpenDataType.Pitching_Softball)
         {
             // This cancels the 15 s timeout, so a manual stop is not followed by a second stop.
             CancelInvoke("StopRecording");

@@ -10,8 +10,6 @@ using Client.Utils;
 using Client.MiniJson.Extension;
 using zalroVex;
 using System;
-using EDH.GolfSensorLocal;
-using zalroVex.AI;
 public class PeopleMag : Client.Utils.MonoSingleton<PeopleMag>
 {
     static PeopleMag _this = null;

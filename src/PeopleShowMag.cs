@@ -727,6 +727,18 @@ public class PeopleShowMag : MonoSingleton<PeopleShowMag>
         SetRenderVis(isShow, index, peoples[0]);
     }
 
+    public void ShowBodysObj(bool isShow)
+    {
+        for (var i = 0; i < peoples[0].renderArray.Length; i++)
+        {
+            SetRenderVis(isShow, i, peoples[0]);
+        }
+        for (var i = 0; i < peoples[1].renderArray.Length; i++)
+        {
+            SetRenderVis(isShow, i, peoples[1]);
+        }
+    }
+
     public void ShowBodysObj(bool isShow, int index)
     {
         SetRenderVis(isShow, index, peoples[0]);

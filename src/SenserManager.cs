@@ -764,6 +764,9 @@ public class SenserManager : MonoSingleton<SenserManager>
         AddSenserStateInfo(SkeletonType.LeftFoot, LanguageCommon.GetValue("SenserStatusUI.SensorItem_LFoot"), SensorId_LeftFoot, 0, 0);
         AddSenserStateInfo(SkeletonType.RightFoot, LanguageCommon.GetValue("SenserStatusUI.SensorItem_RFoot"), SensorId_RightFoot, 0, 0);
         initForCalibration();
+        PNSerialPortSocket.Instance.OnPNTaskProgress += PNTaskProgress;
+        PNSerialPortSocket.Instance.OnPNFirmwareCertReceived += PNFirmwareCertReceived;
+        PNSerialPortSocket.Instance.OnPNGyroscopeCaliResult += PNGyroscopeCaliResult;
         this.InvokeRepeating("invokeCheckPNDateRate", REFRESH_SENSOR_DATA_RATIO_PERIOD, REFRESH_SENSOR_DATA_RATIO_PERIOD);
     }
 
@@ -1144,10 +1147,10 @@ public class SenserManager : MonoSingleton<SenserManager>
             if (!hasDownloadError)
             {
                 Debug.LogError(localPath + FirmwareDownloadZipFileName);
-                int originalencode = ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage;
-                ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = System.Text.Encoding.UTF8.CodePage;
+                int originalencode = ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage;
+                ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = System.Text.Encoding.UTF8.CodePage;
                 bool unzip = ZipHelper.UnZip(localPath + FirmwareDownloadZipFileName, localPath);
-                ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = originalencode;
+                ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = originalencode;
                 if (unzip)
                 {
                     string name = "version";

@@ -306,7 +306,7 @@ public class SwingHitDataQueue
             }
 
             //根据丢包信息对数据进行合理插值
-            int skeletonCount = System.Enum.GetValues(typeof(SkeletonType)).Length;
+            int skeletonCount = (int)SkeletonType.Club + 1;
             int lossFrameBlockCount = 0;
             LinkedListNode<PNHitData>[] lossFrameBlockStartNode = new LinkedListNode<PNHitData>[skeletonCount];
 

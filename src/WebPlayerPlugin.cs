@@ -1,5 +1,4 @@
 using Client.Utils;
-using Com.Torvafen.Prime.PackageProject.Model;
 using zalroVex.Data;
 using MiniJSON;
 using System;
@@ -8,7 +7,6 @@ using UnityEngine;
 using System.Collections;
 using zalroVex.Utls;
 using Client.MiniJson.Extension;
-using Ionic.Zip;
 
 /// <summary>
 /// Entry point for the page: switches between review and compare views, downloads swing data by ID

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using zalroVex.Utls;
 using zalroVex.UI.Pad;
-using zalroVex.LocalModel;
 
 public class WowCamera : MonoBehaviour
 {

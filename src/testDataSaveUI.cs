@@ -1,4 +1,4 @@
-using las.ip.mv;
+using zalroVex.UI.Pad;
 using UnityEngine;
 using UnityEngine.UI;
 using zalroVex.Data;

@@ -1,17 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Client.MiniJson.Extension;
-using Client.Data;
 using Client.Utils;
-using zalroVex.Time;
 using System.IO;
 using zalroVex.UI.Pad;
 using System.IO.Compression;
-using Ionic.Zip;
 using zalroVex.Data;
-using Client.GameState;
-using Client.Data.Event;
-using Client.GameState.State;
 
 
 

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using System.Windows.Forms;
 
 
 namespace zalroVex

@@ -11,7 +11,7 @@ namespace Client.Utils
         // Data format version written into every saved file; a stored code that differs makes the
         // readers upgrade and re-save the file.
         public const string DataVersion = "3.1.0";
-        public const int DataVersionCode = 310;
+        public const int DataVersionCode = 2;
 
         public static EnumClientType clientType = EnumClientType.NONE;
         public static EnumSkinSetting skinType = EnumSkinSetting.Normal;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using zalroVex.Data;
 using Client.Utils;
+using Client.MiniJson.Extension;
 
 namespace PritaTix.client
 {

@@ -12,7 +12,6 @@ using Client.Language;
 using zalroVex;
 using Client.Utils;
 using zalroVex.UI.Pad;
-using zalroVex.SimpleDeviceProxy;
 
 namespace PritaTix.client {
     public class PDFGenerate : MonoBehaviour {
@@ -68,11 +67,12 @@ namespace PritaTix.client {
                 this.fontNameTitle = "等线";
                 this.fontNameContent = "等线";
             }
-            this.font_Title = new XFont(fontNameTitle, FontSize_Title, XFontStyle.Bold, new XPdfFontOptions(PdfFontEncoding.Unicode));
-            this.font_Content = new XFont(fontNameContent, FontSize_Content, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-            this.font_Content_14 = new XFont(fontNameContent, FontSize_14, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-            this.font_HeadPage_Name = new XFont(fontNameTitle, FontSize_HeadPage_Name, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-            this.font_HeadPage_Date = new XFont(fontNameTitle, FontSize_HeadPage_Date, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            PDFFontResolver.Install();
+            this.font_Title = new XFont(fontNameTitle, FontSize_Title, XFontStyleEx.Bold, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            this.font_Content = new XFont(fontNameContent, FontSize_Content, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            this.font_Content_14 = new XFont(fontNameContent, FontSize_14, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            this.font_HeadPage_Name = new XFont(fontNameTitle, FontSize_HeadPage_Name, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            this.font_HeadPage_Date = new XFont(fontNameTitle, FontSize_HeadPage_Date, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
             pdfDocument = new PdfDocument();
 
             #region 首页
@@ -793,7 +793,7 @@ namespace PritaTix.client {
         /// <param name="dicStr"></param>
         /// <param name="closRatio">非均分列数指定比值</param>
         private XForm createTable(XGraphics gfx, XUnit formWidth, XUnit formHeight, int rows, int columns, List<PDFThresholdItem> dicStr, float[] closRatio=null) {
-            XForm form = new XForm(gfx,formWidth,formHeight);
+            XForm form = new XForm(pdfDocument,formWidth,formHeight);
             XGraphics gfx2 = XGraphics.FromForm(form);
             bool flag = false;
             if (closRatio != null && closRatio.Length == columns) {
@@ -871,7 +871,7 @@ namespace PritaTix.client {
             double XUnit_X = leftRatio * width;//图片起始X绘制位置
             double d_width = rightRatio * width;
 
-            XForm form1 = new XForm(gfx,(XUnit)d_width,(XUnit)(height * 0.3f));
+            XForm form1 = new XForm(pdfDocument,(XUnit)d_width,(XUnit)(height * 0.3f));
             XGraphics gfx1 = XGraphics.FromForm(form1);
             XRect rectTitleName = new XRect(0, 0, d_width, 30);
             XSolidBrush titleNameBrush = new XSolidBrush();
@@ -927,7 +927,7 @@ namespace PritaTix.client {
             // The comment box takes the bottom 20% of the page, so content areas must end above
             // 0.8 of the height.
             gfx.DrawLine(linePen, 0, height * 0.8f - 1, width, height * 0.8f - 1);
-            XForm form = new XForm(gfx, width, (XUnit)(height * 0.3f));
+            XForm form = new XForm(pdfDocument, width, (XUnit)(height * 0.3f));
             XGraphics gfx2 = XGraphics.FromForm(form);
             XColor color = XColor.FromArgb(240,240,240);
             XSolidBrush brushBackGround = new XSolidBrush(color);

@@ -6,7 +6,6 @@ using ALROVO;
 using UnityEngine.UI;
 using zalroVex.UI.Pad;
 using zalroVex.Data;
-using zalroVex.PDF;
 using System.Linq;
 
 namespace PritaTix.client

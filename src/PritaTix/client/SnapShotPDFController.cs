@@ -843,7 +843,7 @@ namespace PritaTix.client
 
 			editPdfContent.gameObject.SetActive(false);
 			ProgressUI.gameObject.SetActive(true);
-			bool isSuccess = pdfGenerate.StartGeneratePDF(DGGeneratePDCallback, configData, picRootDirPath, pictureThresholdValueDic, LeftpageList, pDFSavePath);
+			pdfGenerate.StartGeneratePDF(DGGeneratePDCallback, configData, picRootDirPath, pictureThresholdValueDic, LeftpageList, pDFSavePath);
 		}
 
 		public IEnumerator OnClickOverlayFDF(object o)
@@ -851,7 +851,7 @@ namespace PritaTix.client
 			string tempPDfPath = o as string;
 			editPdfContent.gameObject.SetActive(false);
 			ProgressUI.gameObject.SetActive(true);
-			bool isSuccess = pdfGenerate.StartGeneratePDF(DGGeneratePDCallback, configData, picRootDirPath, pictureThresholdValueDic, LeftpageList, tempPDfPath);
+			pdfGenerate.StartGeneratePDF(DGGeneratePDCallback, configData, picRootDirPath, pictureThresholdValueDic, LeftpageList, tempPDfPath);
 			yield break;
 		}
 

@@ -24,7 +24,7 @@ namespace zalroVex.Data {
             this.massCenter = Vector3.zero;
             // One entry per SkeletonType value, each with zero vectors and its type set from its
             // index.
-            this.skeletonsData = new SkeletonData[Enum.GetValues(typeof(SkeletonType)).Length];
+            this.skeletonsData = new SkeletonData[(int)SkeletonType.Club + 1];
             for (int i = 0; i < this.skeletonsData.Length; i++) {
                 SkeletonData data = new SkeletonData();
                 data.accSpeed = Vector3.zero;

@@ -84,10 +84,10 @@ namespace zalroVex.Data
         {
             syncVersion = new SyncVersion(json.Get<Dictionary<string, object>>("syncVersion"), vercode);
             if (json == null) return;
-            email = json.GetString("email");
-            firstName = json.GetString("firstName");
-            lastName = json.GetString("lastName");
-            coachID = json.GetString("coachID");
+            email = json.GetString("email") ?? string.Empty;
+            firstName = json.GetString("firstName") ?? string.Empty;
+            lastName = json.GetString("lastName") ?? string.Empty;
+            coachID = json.GetString("coachID") ?? string.Empty;
             userType = (UserType)json.GetInteger("userType");
             gender = (GenderEnum)json.GetInteger("gender");
             grasp_ClubeStyle = json.GetBoolean("grasp_ClubeStyle");

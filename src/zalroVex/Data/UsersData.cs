@@ -93,9 +93,9 @@ namespace zalroVex.Data
 
         public override void Deserialize(Dictionary<string, object> json, int vercode)
         {
-            CurrentUserID = json.GetString("CurrentUserID");
-            CurrentApplyUserID = json.GetString("CurrentApplyUserID");
-            DefalutUserID = json.GetString("DefalutUserID");
+            CurrentUserID = json.GetString("CurrentUserID") ?? string.Empty;
+            CurrentApplyUserID = json.GetString("CurrentApplyUserID") ?? string.Empty;
+            DefalutUserID = json.GetString("DefalutUserID") ?? string.Empty;
             List<object> users = json.Get<List<object>>("userList");
             userList = users == null ? new List<UserInfo>()
                 : users.Select(u => new UserInfo(u as Dictionary<string, object>, vercode)).ToList();

@@ -8,7 +8,6 @@ using PnMobile;
 using System;
 using zalroVex.NCLib;
 using zalroVex.Test;
-using zalroVex.UIManage;
 using zalroVex;
 using Com.Torvafen.WR.Device;
 using SensorModuleData = PnMobile.SensorModuleData;

@@ -1,18 +1,12 @@
 using System;
 using UnityEngine;
 using Client.Utils;
-using Com.Torvafen.Device.Sensor;
 using zalroVex.Data;
 using Client;
-using Com.Torvafen.Core;
 using Com.Torvafen.WR.Device;
 using SensorModuleData = PnMobile.SensorModuleData;
 using System.IO;
-using Com.Torvafen.Device;
 using PnMobile;
-using Com.Torvafen.Decode;
-using Com.Torvafen.Controller;
-using Com.Torvafen.Device.Bone;
 using Com.Torvafen.Utils;
 
 

@@ -74,6 +74,11 @@ namespace UnityEngine
             get { return m_Transform; }
         }
 
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
         public int layer { get; set; }
 
         public string tag { get; set; } = "Untagged";

@@ -11,6 +11,7 @@ namespace UnityEngine
 
         public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public float depth;
+        public int cullingMask = -1;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public float fieldOfView = 60f;
         public bool orthographic;

@@ -72,7 +72,7 @@ namespace Com.Torvafen.PNSerialPort
 				return string.Empty;
 			}
 
-			if(PeopleMag.CurrentPeolpe.playerState==PlayerState.Recording){
+			if(PeopleMag.CurrentPeolpe!=null&&PeopleMag.CurrentPeolpe.playerState==PlayerState.Recording){
 				//if the stack is empty value the filenames again
 				if(!currentContent.Any()||!currentFile.StartsWith("hitdata")){
 					var di = new DirectoryInfo(simuDataFolder);
@@ -89,7 +89,7 @@ namespace Com.Torvafen.PNSerialPort
 
 					currentFile=finfo[randomFileIndex].Name;
 					currentContent.Clear();
-					using(StreamReader sr=File.OpenText(simuDataFolder+currentFile))
+					using(StreamReader sr=File.OpenText(Path.Combine(simuDataFolder,currentFile)))
 					{
 						string st=string.Empty;
 						while((st=sr.ReadLine())!=null){
@@ -123,7 +123,7 @@ namespace Com.Torvafen.PNSerialPort
 
 					currentFile=finfo[randomFileIndex].Name;
 					currentContent.Clear();
-					using(StreamReader sr=File.OpenText(simuDataFolder+currentFile))
+					using(StreamReader sr=File.OpenText(Path.Combine(simuDataFolder,currentFile)))
 					{
 						string st=string.Empty;
 						while((st=sr.ReadLine())!=null){

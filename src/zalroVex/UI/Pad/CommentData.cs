@@ -9,6 +9,8 @@ namespace zalroVex.UI.Pad
         AngularVelocity,        //角速度 -> °/s
         Angle,               //角度 -> °
         MMLength,            //长度 -> mm
+        // Converted like a length (mm to in. or cm) by the curve graphs.
+        ANGLE = MMLength,
     }
 
     public enum WinPanelType

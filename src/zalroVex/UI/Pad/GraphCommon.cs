@@ -47,6 +47,23 @@ namespace zalroVex.UI.Pad
         }
 
         /// <summary>
+        /// The render texture matches the RawImage's rect; localPosition gets the rect's
+        /// bottom-left corner measured from the parent's bottom-left, where the axis labels anchor.
+        /// </summary>
+        public static Vector2 GetRenderTextureSize(GraphGridType itemType, RawImage texture, ref Vector2 localPosition)
+        {
+            RectTransform rt = texture.rectTransform;
+            Rect rect = rt.rect;
+            localPosition = (Vector2)rt.localPosition + rect.min;
+            RectTransform parent = rt.parent as RectTransform;
+            if (parent != null)
+            {
+                localPosition -= parent.rect.min;
+            }
+            return new Vector2(Mathf.Round(rect.width), Mathf.Round(rect.height));
+        }
+
+        /// <summary>
         /// Types not listed return an empty string. MMLength switches between inches and
         /// centimetres on isMetri.
         /// </summary>

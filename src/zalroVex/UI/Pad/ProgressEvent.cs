@@ -1,3 +1,4 @@
+using Client.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

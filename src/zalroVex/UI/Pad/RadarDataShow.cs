@@ -568,7 +568,7 @@ namespace zalroVex.UI.Pad
             }
 
         }
-        public void RefreshRadarIcon(RadarType radarType, RadarRealData data, bool isDelay = true)
+        public void RefreshRadarIcon(RadarType radarType, RadarRealData data = null, bool isDelay = true)
         {
             if (radarType == RadarType.FilghtScope)
             {

@@ -169,7 +169,7 @@ namespace zalroVex.UI.Pad
         public void ChangeRadarLanguage(ref string input)
         {
             // English shows the raw radar titles; every other language looks them up.
-            if (LocalLanguage.instance.CurrentLanguage == Language.English)
+            if (LocalLanguage.instance.CurrentLanguage == EnumLanguage.English)
             {
                 // do nothing ,代表以元数据显示
             }

@@ -76,7 +76,7 @@ namespace zalroVex.UI.Pad
         }
         #endregion
 
-        public void Clear()
+        public override void Clear()
         {
             base.Clear();
         }

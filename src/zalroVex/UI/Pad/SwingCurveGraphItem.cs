@@ -292,7 +292,7 @@ namespace zalroVex.UI.Pad {
             }
         }
 
-        public virtual void Clear()
+        public override void Clear()
         {
             if(texture!=null)
             texture.texture = null;
@@ -321,7 +321,7 @@ namespace zalroVex.UI.Pad {
         }
 
 
-        public virtual void Destroy()
+        public override void Destroy()
         {
             if (texture != null)
                 texture.texture = null;

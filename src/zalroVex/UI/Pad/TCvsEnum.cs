@@ -53,6 +53,7 @@ namespace zalroVex.UI.Pad
         None,
         Sensors,
         Graph,
+        Swing = Sensors,
     }
 
     /// <summary>
@@ -112,6 +113,7 @@ namespace zalroVex.UI.Pad
         None,
         Play,
         Stop,
+        Idle = None,
     }
     /// <summary>
     /// 播放器行为
@@ -127,7 +129,8 @@ namespace zalroVex.UI.Pad
     public enum SwingHistoryModel
     {
         normal,
-        delete
+        delete,
+        SelectType = normal,
     }
     #endregion
 
@@ -150,6 +153,7 @@ namespace zalroVex.UI.Pad
         Greater = 0,
         Less = 1,
         Section = 2,
+        GreaterThan = Greater,
     }
     //动作旋转等类型
     public enum TrainClassState : int
@@ -188,6 +192,11 @@ namespace zalroVex.UI.Pad
         TrailElbow = 16,     // 后侧肘
         LeadKnee = 17,     // 主力侧膝
         TrailKnee = 18,     // 后侧膝盖
+
+        // Older names of the knee rotation target, used in lists of the rotation targets.
+        None = Knees,
+        Hip = Knees,
+        Speed = Knees,
     }
 
     #endregion
@@ -241,6 +250,7 @@ namespace zalroVex.UI.Pad
         None,
         Verticel,  //竖排排列
         Big,//大图
+        Half = None,
     }
 
 
@@ -251,6 +261,33 @@ namespace zalroVex.UI.Pad
         UnCheck,
         Check,
         Invalid
+    }
+
+    /// <summary>
+    /// Model modes named by older screens; both mean the full-body model.
+    /// </summary>
+    public static class ModelType
+    {
+        public const Client.Utils.EnumModelType Normal = Client.Utils.EnumModelType.FullBody;
+    }
+
+    public static class EnmModelType
+    {
+        public const Client.Utils.EnumModelType Default = Client.Utils.EnumModelType.FullBody;
+    }
+
+    public static class EVENT_TYPE
+    {
+        public const string EVT_UI_MAINUI_CURRENT_OPENDATATYPE_CHANGED = MainUIContext.M_UI_EVT_MAINUI_CURRENT_OPENDATATYPE_CHANGED;
+    }
+
+    /// <summary>
+    /// Event names as enum members; ToString() gives the name to listen on.
+    /// </summary>
+    public enum Event_DefineAllEnum
+    {
+        m_ui_evt_mainui_current_opendatatype_changed,
+        m_ui_evt_current_rightlayout_changed,
     }
 
 

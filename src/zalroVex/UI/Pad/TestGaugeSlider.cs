@@ -81,6 +81,11 @@ namespace zalroVex.UI.Pad
 
         #endregion
 
+        public override void initUI(MT_Data_TestGaugeIndex data, bool isFirstPeople)
+        {
+            initUI(data);
+        }
+
         public void initUI(MT_Data_TestGaugeIndex data)
         {
             this.data = data;
@@ -192,7 +197,7 @@ namespace zalroVex.UI.Pad
             }
         }
 
-        public void ShowGaugeInfo(TestGaugeObject _testGaugeObject)
+        public override void ShowGaugeInfo(TestGaugeObject _testGaugeObject)
         {
             // This tests the stored field, not the argument, so nothing is shown until
             // testGaugeObject has been set elsewhere.
@@ -232,17 +237,17 @@ namespace zalroVex.UI.Pad
         /// <summary>
         /// 清空slider
         /// </summary>
-        public void clear()
+        public override void clear()
         {
             initUI(data);
         }
 
-        public void clearPart()
+        public override void clearPart()
         {
 
         }
 
-        public void UpdateValue(HitData _hitData)
+        public override void UpdateValue(HitData _hitData)
         {
             if (_hitData != null)
             {
@@ -280,7 +285,7 @@ namespace zalroVex.UI.Pad
             }
         }
 
-        public void UpdateValue(TestGaugeObject _testGaugeObject)
+        public override void UpdateValue(TestGaugeObject _testGaugeObject)
         {
             if (_testGaugeObject != null)
             {

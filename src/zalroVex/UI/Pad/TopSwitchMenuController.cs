@@ -475,10 +475,10 @@ namespace zalroVex.UI.Pad
         /// colour. Views that were never created are left alone instead of being built just to hide
         /// them.
         /// </summary>
-        public void OnClickSensorToggle(bool state)
+        public void OnClickSensorToggle(bool isOn)
         {
-            Debug.LogError("OnClickSensorChange :" + state);
-            if (state)
+            Debug.LogError("OnClickSensorChange :" + isOn);
+            if (isOn)
             {
                 SenserContext.Instance.CurrenTopSwitchMenuType = TopSwitchMenuEnum.Sensors;
                 if (_graphUI != null && _graphUI.enabled)

@@ -72,4 +72,8 @@ public class ZendevelUI
 {
     public Toggle PelvicPivotAxisTog;
 }
+/// <summary>
+/// Profile editor of the user page; its UI groups are the classes above.
+/// </summary>
+public class UserInfoEditorVB : MonoBehaviour { }
 }

@@ -1,0 +1,46 @@
+using Client.Utils;
+using zalroVex.Data;
+
+namespace zalroVex.UI.Pad
+{
+    /// <summary>
+    /// The applied user (every apply is broadcast, so a re-applied user refreshes the panels) and
+    /// the user shown in the editor (broadcast as changed or unchanged).
+    /// </summary>
+    public class UserContext : MonoSingleton<UserContext>
+    {
+        public const string M_EVT_CURRENT_APPLY_USER_ID_CHANGED = "m_evt_current_apply_user_id_changed";
+        public const string M_EVT_USER_EDIT_CHANGED = "m_evt_user_edit_changed";
+        public const string M_EVT_USER_EDIT_UNCHANGED = "m_evt_user_edit_unchanged";
+
+        private string _currentApplyUserID = string.Empty;
+        private UserInfo _eidtUser;
+
+        public string CurrentApplyUserID
+        {
+            get { return _currentApplyUserID; }
+            set
+            {
+                _currentApplyUserID = value;
+                Messenger.Broadcast(M_EVT_CURRENT_APPLY_USER_ID_CHANGED, MessengerMode.DONT_REQUIRE_LISTENER);
+            }
+        }
+
+        public UserInfo EidtUser
+        {
+            get { return _eidtUser; }
+            set
+            {
+                if (_eidtUser != value)
+                {
+                    _eidtUser = value;
+                    Messenger.Broadcast(M_EVT_USER_EDIT_CHANGED, MessengerMode.DONT_REQUIRE_LISTENER);
+                }
+                else
+                {
+                    Messenger.Broadcast(M_EVT_USER_EDIT_UNCHANGED, MessengerMode.DONT_REQUIRE_LISTENER);
+                }
+            }
+        }
+    }
+}
