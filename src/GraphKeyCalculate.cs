@@ -21,9 +21,9 @@ public class GraphKeyCalculate {
             if (turnType == KeyCalcuTurn.Shoulders)
             {
                 int keyFrame = data.peakData[hitState];
-                // A peak frame greater than hitData.Count is replaced by the last hitData index
+                // A peak frame at or past hitData.Count is replaced by the last hitData index
                 // before the counter store is read.
-                if (keyFrame>data.hitData.Count)
+                if (keyFrame >= data.hitData.Count)
                 {
                     keyFrame = data.hitData.Count-1;
                 }
@@ -33,7 +33,7 @@ public class GraphKeyCalculate {
             else if (turnType == KeyCalcuTurn.Spine)
             {
                 int keyFrame = data.peakData[hitState];
-                if (keyFrame > data.hitData.Count)
+                if (keyFrame >= data.hitData.Count)
                     {
                         keyFrame = data.hitData.Count-1;
                     }
@@ -44,7 +44,7 @@ public class GraphKeyCalculate {
             else if (turnType == KeyCalcuTurn.Pelvis)
             {
                 int keyFrame = data.peakData[hitState];
-                if (keyFrame > data.hitData.Count)
+                if (keyFrame >= data.hitData.Count)
                 {
                     keyFrame = data.hitData.Count - 1;
                 }

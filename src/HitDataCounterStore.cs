@@ -304,7 +304,7 @@ public class HitDataCounterStore
             // not run.
             if (i > 0)
             {
-                int interval = i - iLastIdx -1;
+                int interval = i - iLastIdx;
                 for(int j = iLastIdx + 1; j < i; j++){
                     results[j] = results[j-1] + (results[i] - results[iLastIdx])/interval;
                 }

@@ -52,10 +52,10 @@ namespace zalroVex
                 {
                     if (Math.Abs(_accs[i] - acc_max) < 0.0000001f)
                     {
-                        while (acc_max - _accs[i++] < 0.1f)
+                        while (i < _accs.Length && acc_max - _accs[i++] < 0.1f)
                         {
                         }
-                        impact_index = i + 2;
+                        impact_index = Math.Min(i + 2, end_index);
                         break;
                     }
                 }

@@ -20,7 +20,7 @@ namespace UnityPlayer
         }
 
         // The scene's objects exist before any of them wakes, as when Unity loads a scene; then they wake in order.
-        static void LoadStartScene()
+        public static void LoadStartScene()
         {
             GameObject entryObject = new GameObject("zalroVexEntry");
             entryObject.SetActive(false);
@@ -32,6 +32,7 @@ namespace UnityPlayer
             baseObject.SetActive(false);
             baseObject.AddComponent<DependencyInjection>();
             baseObject.AddComponent<Base>();
+            baseObject.AddComponent<PritaTix.client.BgNetManagerSimple>();
 
             GameObject eventSystemObject = new GameObject("EventSystem");
             eventSystemObject.SetActive(false);

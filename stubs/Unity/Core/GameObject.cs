@@ -19,7 +19,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         // Placeholder children nested deeper than this below a placeholder do not get their fields filled.
-        const int PlaceholderFillDepth = 3;
+        const int PlaceholderFillDepth = 8;
 
         internal readonly List<Component> components = new List<Component>();
         internal bool inScene;
