@@ -16,17 +16,7 @@ namespace zalroVex.Tests
         public void StartOpensTheMainWindowTicksAndSavesTheProfile()
         {
             TestRun.NewScene();
-            GameObject entryObject = new GameObject("zalroVexEntry");
-            entryObject.SetActive(false);
-            zalroVexEntry entry = entryObject.AddComponent<zalroVexEntry>();
-            entry.clientType = EnumClientType.WINPAD;
-            entry.logLevel = LogManager.LOGLEVEL.INFO;
-            GameObject baseObject = new GameObject("Base");
-            baseObject.SetActive(false);
-            baseObject.AddComponent<DependencyInjection>();
-            baseObject.AddComponent<Base>();
-            entryObject.SetActive(true);
-            baseObject.SetActive(true);
+            UnityPlayer.Program.LoadStartScene();
             PlayerLoop.RunFrames(30);
 
             // Awake read info.ini; Base read both config files; DependencyInjection gave the socket its device.
