@@ -68,6 +68,22 @@ namespace zalroVex.Tests
                 Assert.Equal(180f, right.extendJiantouImage.eulerAngles.z, 3);
                 PlayerLoop.RunFrames(2);
                 Assert.Equal("", string.Join("\n", exceptions));
+
+                // History: with Blank data open (SwingButtonUI), the play button (PlayerUI) opens the plain history page.
+                MainUIContext.Instance.CurrentOpenDataType = OpenDataType.Blank;
+                HistoryListController history = ui.openWindowObject<HistoryListController>(WINDOWOBJECT_TYPE.IP_HISTORYWINDOW, SHOW_EFFECT.ZOOM, true, true);
+                PlayerLoop.RunFrames(30);
+                Assert.Equal("", string.Join("\n", exceptions));
+                Assert.Same(history, Object.FindObjectOfType<HistoryListController>());
+                Assert.Equal(UI_STATE.SHOW, ui.getWindowObjectByType(WINDOWOBJECT_TYPE.IP_HISTORYWINDOW).state);
+                // Start: the scroll bar takes the skin's handle colour, and the blank history read ends in a list rebuild.
+                Assert.Equal(Client.Skin.SkinManager.instance.GetColorFromExcel("Common.PopWndUI.ScrollBarHandle"), history.mainScroolbar.colors.normalColor);
+                Assert.NotEqual(Color.black, history.mainScroolbar.colors.normalColor);
+                Assert.True(history.swingDataTitleObj.activeSelf);
+                Assert.False(history.screensDataTitleObj.activeSelf);
+                int blankRows = Singleton<DataManager>.Instance.BlankConfigDataList.FindAll(d => d.swingVersion.state != SyncDataProcesState.DELETE).Count;
+                Assert.Equal(blankRows, history.hitItemList.Count);
+                Assert.All(history.hitItemList, item => Assert.Same(history.grid.transform, item.transform.parent));
             }
             finally
             {
