@@ -28,20 +28,8 @@ namespace UnityEngine
         internal bool m_Active = true;
         Transform m_Transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true, Array.IndexOf(components, typeof(RectTransform)) >= 0)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         GameObject(string name, bool inScene, bool rect)
@@ -425,9 +413,14 @@ namespace UnityEngine
 
         void FillPlaceholderFields(Component c)
         {
+            // A script type that an enclosing placeholder already carries is a loop between script types: its fields stay empty.
             int depth = 0;
             for (Transform t = m_Transform.m_Parent; !(t is null) && t.m_GameObject.isPlaceholder; t = t.m_Parent)
             {
+                if (t.m_GameObject.components.Exists(x => x.GetType() == c.GetType()))
+                {
+                    return;
+                }
                 depth++;
             }
             if (depth >= PlaceholderFillDepth)
