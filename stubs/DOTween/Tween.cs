@@ -90,6 +90,11 @@ namespace DG.Tweening
 
         static readonly List<Tween> tweens = new List<Tween>();
 
+        static DOTween()
+        {
+            UnityEngine.StandIn.PlayerLoop.TweenTick += Tick;
+        }
+
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
         {
             return Add(new TweenerCore<Vector2>(getter, setter, endValue, (a, b, t) => a + (b - a) * t), duration, null);
@@ -101,9 +106,6 @@ namespace DG.Tweening
             tween.target = target;
             tween.hasTarget = (object)target != null;
             tweens.Add(tween);
-            // Re-subscribing keeps exactly one subscription, also after PlayerLoop.Reset cleared the event.
-            UnityEngine.StandIn.PlayerLoop.TweenTick -= Tick;
-            UnityEngine.StandIn.PlayerLoop.TweenTick += Tick;
             return tween;
         }
 

@@ -21,32 +21,22 @@ namespace Vectrosity
     public enum EndCap
     {
         Front,
-        Back,
-        Both,
-        Mirror,
         None,
     }
 
     public class VectorLine
     {
         static readonly Dictionary<string, EndCap> endCaps = new Dictionary<string, EndCap>();
-        static Camera cam3D;
 
         public static int vectorLayer3D;
 
-        readonly Material material;
-        readonly LineType lineType;
-        readonly Joins joins;
         string m_endCap;
 
         public VectorLine(string name, Vector3[] points, Material material, float width, LineType lineType = LineType.Discrete, Joins joins = Joins.None)
         {
             this.name = name;
             points3 = points;
-            this.material = material;
             lineWidth = width;
-            this.lineType = lineType;
-            this.joins = joins;
             maxDrawIndex = points == null ? 0 : points.Length - 1;
             color = Color.white;
             vectorObject = new GameObject(name);
@@ -82,7 +72,8 @@ namespace Vectrosity
             if (vectorObject != null) vectorObject.layer = vectorLayer3D;
         }
 
-        public static void SetCamera3D(Camera camera) { cam3D = camera; }
+        // Lines draw nothing, so no camera is kept for them.
+        public static void SetCamera3D(Camera camera) { }
 
         public static void SetEndCap(string name, EndCap capType, Material material, params Texture2D[] textures)
         {

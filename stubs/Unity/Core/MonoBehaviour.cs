@@ -38,16 +38,6 @@ namespace UnityEngine
             PlayerLoop.StopCoroutines(this, c => c.methodName == methodName);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            PlayerLoop.StopCoroutines(this, c => c == routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            PlayerLoop.StopCoroutines(this, c => c.root == routine);
-        }
-
         public void StopAllCoroutines()
         {
             PlayerLoop.StopCoroutines(this, c => true);
@@ -61,11 +51,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            PlayerLoop.CancelInvokes(this, null);
         }
 
         public void CancelInvoke(string methodName)

@@ -52,11 +52,14 @@ namespace UnityEngine.StandIn
             Time.frame++;
             Time.now += FixedStep;
             Input.BeginFrame();
-            bool startedAny = true;
-            while (startedAny)
+            // Scripts start only here, so the last pass (which ran no script) lists every script the ticks below can reach.
+            MonoBehaviour[] scripts;
+            bool startedAny;
+            do
             {
                 startedAny = false;
-                foreach (MonoBehaviour b in behaviours.ToArray())
+                scripts = behaviours.ToArray();
+                foreach (MonoBehaviour b in scripts)
                 {
                     if (b.onEnabled && !b.started && !b.m_Destroyed)
                     {
@@ -66,8 +69,9 @@ namespace UnityEngine.StandIn
                     }
                 }
             }
-            Tick("FixedUpdate");
-            Tick("Update");
+            while (startedAny);
+            Tick(scripts, "FixedUpdate");
+            Tick(scripts, "Update");
             RunCoroutines(false);
             RunInvokes();
             Action<float> tick = TweenTick;
@@ -85,7 +89,7 @@ namespace UnityEngine.StandIn
                     }
                 }
             }
-            Tick("LateUpdate");
+            Tick(scripts, "LateUpdate");
             RunCoroutines(true);
             for (int round = 0; round < 10 && pendingDestroy.Count > 0; round++)
             {
@@ -99,9 +103,9 @@ namespace UnityEngine.StandIn
             }
         }
 
-        static void Tick(string message)
+        static void Tick(MonoBehaviour[] scripts, string message)
         {
-            foreach (MonoBehaviour b in behaviours.ToArray())
+            foreach (MonoBehaviour b in scripts)
             {
                 if (b.onEnabled && b.started && !b.m_Destroyed)
                 {

@@ -29,12 +29,13 @@ namespace UnityEngine
         {
         }
 
-        Vector2 ParentSize
+        // Empty when the parent is not a RectTransform.
+        Rect ParentRect
         {
             get
             {
                 RectTransform p = m_Parent as RectTransform;
-                return p is null ? Vector2.zero : p.rect.size;
+                return p is null ? new Rect() : p.rect;
             }
         }
 
@@ -43,12 +44,7 @@ namespace UnityEngine
         {
             get
             {
-                RectTransform p = m_Parent as RectTransform;
-                if (p is null)
-                {
-                    return Vector3.zero;
-                }
-                Rect r = p.rect;
+                Rect r = ParentRect;
                 float nx = m_AnchorMin.x + (m_AnchorMax.x - m_AnchorMin.x) * m_Pivot.x;
                 float ny = m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y;
                 return new Vector3(r.x + nx * r.width, r.y + ny * r.height, 0f);
@@ -80,9 +76,9 @@ namespace UnityEngine
         {
             get
             {
-                Vector2 ps = ParentSize;
-                float w = m_SizeDelta.x + (m_AnchorMax.x - m_AnchorMin.x) * ps.x;
-                float h = m_SizeDelta.y + (m_AnchorMax.y - m_AnchorMin.y) * ps.y;
+                Rect pr = ParentRect;
+                float w = m_SizeDelta.x + (m_AnchorMax.x - m_AnchorMin.x) * pr.width;
+                float h = m_SizeDelta.y + (m_AnchorMax.y - m_AnchorMin.y) * pr.height;
                 return new Rect(-m_Pivot.x * w, -m_Pivot.y * h, w, h);
             }
         }
@@ -147,14 +143,14 @@ namespace UnityEngine
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            Vector2 ps = ParentSize;
+            Rect pr = ParentRect;
             if (axis == Axis.Horizontal)
             {
-                m_SizeDelta.x = size - ps.x * (m_AnchorMax.x - m_AnchorMin.x);
+                m_SizeDelta.x = size - pr.width * (m_AnchorMax.x - m_AnchorMin.x);
             }
             else
             {
-                m_SizeDelta.y = size - ps.y * (m_AnchorMax.y - m_AnchorMin.y);
+                m_SizeDelta.y = size - pr.height * (m_AnchorMax.y - m_AnchorMin.y);
             }
         }
 

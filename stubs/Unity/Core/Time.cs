@@ -27,10 +27,5 @@ namespace UnityEngine
         {
             get { return (float)now; }
         }
-
-        public static int frameCount
-        {
-            get { return frame; }
-        }
     }
 }

@@ -48,10 +48,6 @@ namespace UnityEngine
                         {
                             result[entry.Name] = entry.Value.GetInt32();
                         }
-                        else if (section.Name == "float")
-                        {
-                            result[entry.Name] = entry.Value.GetSingle();
-                        }
                         else if (section.Name == "string")
                         {
                             result[entry.Name] = entry.Value.GetString();
@@ -67,12 +63,11 @@ namespace UnityEngine
             Dictionary<string, Dictionary<string, object>> sections = new Dictionary<string, Dictionary<string, object>>
             {
                 { "int", new Dictionary<string, object>() },
-                { "float", new Dictionary<string, object>() },
                 { "string", new Dictionary<string, object>() }
             };
             foreach (KeyValuePair<string, object> pair in Values)
             {
-                string section = pair.Value is int ? "int" : pair.Value is float ? "float" : "string";
+                string section = pair.Value is int ? "int" : "string";
                 sections[section][pair.Key] = pair.Value;
             }
             Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));

@@ -18,11 +18,6 @@ namespace UnityEngine
             this.content = content;
         }
 
-        public byte[] bytes
-        {
-            get { return content; }
-        }
-
         public string text
         {
             get { return new UTF8Encoding(false).GetString(content).TrimStart('\uFEFF'); }

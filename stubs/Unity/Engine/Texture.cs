@@ -49,11 +49,6 @@ namespace UnityEngine
             pixels = new Color32[width * height];
         }
 
-        public TextureFormat format
-        {
-            get { return textureFormat; }
-        }
-
         bool HasAlpha
         {
             get { return textureFormat != TextureFormat.RGB24; }

@@ -30,8 +30,6 @@ namespace UnityEngine.UI
             {
                 if (m_CanvasRenderer == null)
                     m_CanvasRenderer = GetComponent<CanvasRenderer>();
-                if (m_CanvasRenderer == null)
-                    m_CanvasRenderer = gameObject.AddComponent<CanvasRenderer>();
                 return m_CanvasRenderer;
             }
         }

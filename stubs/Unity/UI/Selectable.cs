@@ -29,9 +29,7 @@ namespace UnityEngine.UI
         public enum Transition
         {
             None,
-            ColorTint,
-            SpriteSwap,
-            Animation
+            ColorTint
         }
 
         private static readonly List<Selectable> s_Selectables = new List<Selectable>();

@@ -19,10 +19,6 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        protected virtual void OnDestroy()
-        {
-        }
-
         public virtual bool IsActive()
         {
             return isActiveAndEnabled;
