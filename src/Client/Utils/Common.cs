@@ -195,22 +195,12 @@ namespace Client.Utils
         }
 
         /// <summary>
-        /// find a child of obj by name, at any depth
+        /// find obj or a child of obj by name, at any depth
         /// return null if not exist
         /// </summary>
         public static GameObject getGameObject(GameObject obj, string name)
         {
-            if (obj == null)
-                return null;
-            foreach (Transform child in obj.transform)
-            {
-                if (child.name == name)
-                    return child.gameObject;
-                GameObject found = getGameObject(child.gameObject, name);
-                if (found != null)
-                    return found;
-            }
-            return null;
+            return obj == null ? null : PnMobile.CommonUtility.FindChild(obj, name);
         }
 
         #endregion

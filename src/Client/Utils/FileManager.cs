@@ -104,7 +104,7 @@ namespace Client.Utils
             }
         }
 
-        public byte[] CompressAndEncrypt(byte[] data)
+        private static byte[] CompressAndEncrypt(byte[] data)
         {
             var packed = new MemoryStream();
             using (var deflate = new DeflateStream(packed, CompressionLevel.Optimal))

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Xml.Serialization;
 using UnityEngine;
 using zalroVex.Data;
 
@@ -23,29 +21,18 @@ namespace Client.Utils
         }
 
         /// <summary>
-        /// Data objects are copied through their own JSON form, other types through XML.
+        /// Deep copy of a data object, made through its own JSON form.
         /// </summary>
-        public static T Copy<T>(T source) where T : class
+        public static T Copy<T>(T source) where T : Json_BasicInfo
         {
             if (source == null)
             {
                 return null;
             }
-            var info = source as Json_BasicInfo;
-            if (info != null)
-            {
-                string text = MiniJSON.Json.Serialize(info.Serialize(ClientConfig.DataVersionCode));
-                var copy = (Json_BasicInfo)System.Activator.CreateInstance(source.GetType());
-                copy.Deserialize(MiniJSON.Json.Deserialize(text) as Dictionary<string, object>, ClientConfig.DataVersionCode);
-                return (T)(object)copy;
-            }
-            var serializer = new XmlSerializer(source.GetType());
-            using (var stream = new MemoryStream())
-            {
-                serializer.Serialize(stream, source);
-                stream.Position = 0;
-                return (T)serializer.Deserialize(stream);
-            }
+            string text = MiniJSON.Json.Serialize(source.Serialize(ClientConfig.DataVersionCode));
+            var copy = (T)System.Activator.CreateInstance(source.GetType());
+            copy.Deserialize(MiniJSON.Json.Deserialize(text) as Dictionary<string, object>, ClientConfig.DataVersionCode);
+            return copy;
         }
 
         private static string FullPath(string path)

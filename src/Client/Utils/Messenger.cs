@@ -9,105 +9,90 @@ namespace Client.Utils
     /// </summary>
     public static class Messenger
     {
-        private static readonly Dictionary<string, Callback> eventTable = new Dictionary<string, Callback>();
-
         public static void AddListener(string eventType, Callback handler)
         {
-            Callback d;
-            eventTable.TryGetValue(eventType, out d);
-            eventTable[eventType] = d + handler;
+            MessengerTable<Callback>.Add(eventType, handler);
         }
 
         public static void RemoveListener(string eventType, Callback handler)
         {
-            Callback d;
-            if (eventTable.TryGetValue(eventType, out d))
-            {
-                d -= handler;
-                if (d == null)
-                {
-                    eventTable.Remove(eventType);
-                }
-                else
-                {
-                    eventTable[eventType] = d;
-                }
-            }
+            MessengerTable<Callback>.Remove(eventType, handler);
         }
 
         public static void Broadcast(string eventType, MessengerMode mode)
         {
-            Callback d;
-            if (eventTable.TryGetValue(eventType, out d))
+            Callback d = MessengerTable<Callback>.Find(eventType, mode);
+            if (d != null)
             {
                 d();
-            }
-            else
-            {
-                MessengerCheck.NoListener(eventType, mode);
             }
         }
     }
 
     public static class Messenger<T>
     {
-        private static readonly Dictionary<string, Callback<T>> eventTable = new Dictionary<string, Callback<T>>();
-
         public static void AddListener(string eventType, Callback<T> handler)
         {
-            Callback<T> d;
-            eventTable.TryGetValue(eventType, out d);
-            eventTable[eventType] = d + handler;
+            MessengerTable<Callback<T>>.Add(eventType, handler);
         }
 
         public static void RemoveListener(string eventType, Callback<T> handler)
         {
-            Callback<T> d;
-            if (eventTable.TryGetValue(eventType, out d))
-            {
-                d -= handler;
-                if (d == null)
-                {
-                    eventTable.Remove(eventType);
-                }
-                else
-                {
-                    eventTable[eventType] = d;
-                }
-            }
+            MessengerTable<Callback<T>>.Remove(eventType, handler);
         }
 
         public static void Broadcast(string eventType, T arg1, MessengerMode mode)
         {
-            Callback<T> d;
-            if (eventTable.TryGetValue(eventType, out d))
+            Callback<T> d = MessengerTable<Callback<T>>.Find(eventType, mode);
+            if (d != null)
             {
                 d(arg1);
-            }
-            else
-            {
-                MessengerCheck.NoListener(eventType, mode);
             }
         }
     }
 
     public static class Messenger<T, U>
     {
-        private static readonly Dictionary<string, Callback<T, U>> eventTable = new Dictionary<string, Callback<T, U>>();
-
         public static void AddListener(string eventType, Callback<T, U> handler)
         {
-            Callback<T, U> d;
-            eventTable.TryGetValue(eventType, out d);
-            eventTable[eventType] = d + handler;
+            MessengerTable<Callback<T, U>>.Add(eventType, handler);
         }
 
         public static void RemoveListener(string eventType, Callback<T, U> handler)
         {
-            Callback<T, U> d;
+            MessengerTable<Callback<T, U>>.Remove(eventType, handler);
+        }
+
+        public static void Broadcast(string eventType, T arg1, U arg2, MessengerMode mode)
+        {
+            Callback<T, U> d = MessengerTable<Callback<T, U>>.Find(eventType, mode);
+            if (d != null)
+            {
+                d(arg1, arg2);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The listeners of one callback type, by event name.
+    /// </summary>
+    internal static class MessengerTable<D> where D : Delegate
+    {
+        private static readonly Dictionary<string, D> eventTable = new Dictionary<string, D>();
+
+        public static void Add(string eventType, D handler)
+        {
+            D d;
+            eventTable.TryGetValue(eventType, out d);
+            eventTable[eventType] = (D)Delegate.Combine(d, handler);
+        }
+
+        public static void Remove(string eventType, D handler)
+        {
+            D d;
             if (eventTable.TryGetValue(eventType, out d))
             {
-                d -= handler;
+                d = (D)Delegate.Remove(d, handler);
                 if (d == null)
                 {
                     eventTable.Remove(eventType);
@@ -119,28 +104,14 @@ namespace Client.Utils
             }
         }
 
-        public static void Broadcast(string eventType, T arg1, U arg2, MessengerMode mode)
+        public static D Find(string eventType, MessengerMode mode)
         {
-            Callback<T, U> d;
-            if (eventTable.TryGetValue(eventType, out d))
-            {
-                d(arg1, arg2);
-            }
-            else
-            {
-                MessengerCheck.NoListener(eventType, mode);
-            }
-        }
-    }
-
-    internal static class MessengerCheck
-    {
-        public static void NoListener(string eventType, MessengerMode mode)
-        {
-            if (mode == MessengerMode.REQUIRE_LISTENER)
+            D d;
+            if (!eventTable.TryGetValue(eventType, out d) && mode == MessengerMode.REQUIRE_LISTENER)
             {
                 throw new InvalidOperationException(string.Format("Broadcasting message \"{0}\" but no listener found.", eventType));
             }
+            return d;
         }
     }
 }

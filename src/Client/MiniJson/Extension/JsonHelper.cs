@@ -118,7 +118,7 @@ namespace Client.MiniJson.Extension
 
         public static void SetIntegerList(this Dictionary<string, object> json, string key, List<int> value)
         {
-            Set(json, key, value == null ? null : value.ConvertAll(v => (object)v));
+            Set(json, key, Objects(value));
         }
 
         public static List<int> GetIntegerList(this Dictionary<string, object> json, string key)
@@ -128,7 +128,7 @@ namespace Client.MiniJson.Extension
 
         public static void SetFloatList(this Dictionary<string, object> json, string key, List<float> value)
         {
-            Set(json, key, value == null ? null : value.ConvertAll(v => (object)v));
+            Set(json, key, Objects(value));
         }
 
         public static List<float> GetFloatList(this Dictionary<string, object> json, string key)
@@ -138,7 +138,7 @@ namespace Client.MiniJson.Extension
 
         public static void SetStringList(this Dictionary<string, object> json, string key, List<string> value)
         {
-            Set(json, key, value == null ? null : value.ConvertAll(v => (object)v));
+            Set(json, key, Objects(value));
         }
 
         public static List<string> GetStringList(this Dictionary<string, object> json, string key)
@@ -240,6 +240,11 @@ namespace Client.MiniJson.Extension
                 }
             }
             return 0;
+        }
+
+        private static List<object> Objects<T>(List<T> value)
+        {
+            return value == null ? null : value.ConvertAll(v => (object)v);
         }
 
         private static List<T> ListOf<T>(Dictionary<string, object> json, string key, Func<object, T> convert)
