@@ -34,14 +34,6 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
         Singleton<UpdateComponentManager>.Instance.addAlwayUpdateComponet(this, UPDATE_SPACE.SECOND);
     }
 
-    /// <summary>
-    /// The service addresses come from the UrlConfig table, not from the defaults in UrlConfig.
-    /// </summary>
-    public override void initialize()
-    {
-        Singleton<DataManager>.Instance.SetUrlConfig();
-    }
-
     ~WebAccessManager()
     {
         // Unregistration runs from the finalizer, so it follows garbage collection rather than the

@@ -55,7 +55,6 @@ namespace Com.Torvafen.PNSerialPort
         public List<SensorPowerInfo> currentSensorsPowerInfo = new List<SensorPowerInfo>();
         public CompassCaliCmdResult compassCaliCommandResult;
         public List<CompassCaliData> caliDatas = new List<CompassCaliData>();
-        public List<byte> firmwareCert;
 
         private SerialPortStatus currentStatus = SerialPortStatus.PortClosed;
         private readonly PNSerialPortStreamDataPool streamDataPool = new PNSerialPortStreamDataPool();
@@ -298,10 +297,10 @@ namespace Com.Torvafen.PNSerialPort
             if (data[start + PNSerialPortFrame_FirmWareInfo.OFFSET_DATA_TYPE] == PNSerialPortFrame_FirmWareInfo.BYTE_DATA_TYPE_FIRMWAREINFO
                 && len >= PNSerialPortFrame_FirmWareInfo.OFFSET_DATA_LEN + 10)
             {
-                firmwareCert = PNSerialPortFrame_FirmWareInfo.getFirmWareInfo(data, start, len);
+                List<byte> cert = PNSerialPortFrame_FirmWareInfo.getFirmWareInfo(data, start, len);
                 if (OnPNFirmwareCertReceived != null)
                 {
-                    OnPNFirmwareCertReceived(this, firmwareCert);
+                    OnPNFirmwareCertReceived(this, cert);
                 }
                 if (certRequestTime >= 0)
                 {
@@ -353,16 +352,22 @@ namespace Com.Torvafen.PNSerialPort
 
         private byte HubCommand(byte type, float delay, params byte[] args)
         {
-            byte[] cmdParams = new byte[5];
-            Array.Copy(args, cmdParams, Math.Min(args.Length, cmdParams.Length));
-            return AddTask(type, cmdParams, null, delay);
+            return AddTask(type, CommandParams(args), null, delay);
         }
 
         private byte DeviceCommand(byte dest, byte type, params byte[] args)
         {
+            return AddTask(type, CommandParams(args), new byte[] { PNSerialPortFrame_Base.BYTE_DEVICE_HOST, dest }, COMMAND_INTERVAL);
+        }
+
+        /// <summary>
+        /// Command frames carry five parameter bytes, zero-padded.
+        /// </summary>
+        private static byte[] CommandParams(byte[] args)
+        {
             byte[] cmdParams = new byte[5];
             Array.Copy(args, cmdParams, Math.Min(args.Length, cmdParams.Length));
-            return AddTask(type, cmdParams, new byte[] { PNSerialPortFrame_Base.BYTE_DEVICE_HOST, dest }, COMMAND_INTERVAL);
+            return cmdParams;
         }
 
         private byte CompassCommand(byte dest, byte subCommand, byte[] payload)
@@ -452,7 +457,6 @@ namespace Com.Torvafen.PNSerialPort
 
         public void Cmd_GetFirmareCert()
         {
-            firmwareCert = null;
             certRequestTime = Time.time;
             HubCommand(PNSerialPortFrame_Command.BYTE_COMMAND_TYPE_QUERY, COMMAND_INTERVAL, QUERY_FIRMWARE_CERT);
         }
@@ -701,16 +705,8 @@ namespace Com.Torvafen.PNSerialPort
         private IEnumerator SendFirmwareImage(byte dest, byte kind, byte[] image)
         {
             firmwareTaskFailed = false;
-            if (dest == PNSerialPortFrame_Base.BYTE_DEVICE_HUB)
-            {
-                HubCommand(PNSerialPortFrame_Command.BYTE_COMMAND_TYPE_SYSTEM, COMMAND_INTERVAL, SYSTEM_FIRMWARE_START, kind,
-                    (byte)(image.Length & 0xff), (byte)((image.Length >> 8) & 0xff), (byte)((image.Length >> 16) & 0xff));
-            }
-            else
-            {
-                DeviceCommand(dest, PNSerialPortFrame_Command.BYTE_COMMAND_TYPE_SYSTEM, SYSTEM_FIRMWARE_START, kind,
-                    (byte)(image.Length & 0xff), (byte)((image.Length >> 8) & 0xff), (byte)((image.Length >> 16) & 0xff));
-            }
+            DeviceCommand(dest, PNSerialPortFrame_Command.BYTE_COMMAND_TYPE_SYSTEM, SYSTEM_FIRMWARE_START, kind,
+                (byte)(image.Length & 0xff), (byte)((image.Length >> 8) & 0xff), (byte)((image.Length >> 16) & 0xff));
             int packets = (image.Length + FIRMWARE_PACKET_SIZE - 1) / FIRMWARE_PACKET_SIZE;
             for (int i = 0; i < packets; i++)
             {
