@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -65,11 +64,6 @@ public class ExportDataManager
         bool chinese = LocalLanguage.instance != null && LocalLanguage.instance.CurrentLanguage == EnumLanguage.Chinese;
         Array types = Enum.GetValues(typeof(AnatomyDataCounterStore.DataType));
         float framesPerSecond = Base.It.ConfigData.BaseFrameCountPerSecond * Base.It.ConfigData.insertFrameCount;
-        Dictionary<SkeletonType, int> skeletonMap = new Dictionary<SkeletonType, int>();
-        foreach (SkeletonType t in Enum.GetValues(typeof(SkeletonType)))
-        {
-            skeletonMap[t] = (int)t;
-        }
 
         string dir = Path.GetDirectoryName(path);
         if (!string.IsNullOrEmpty(dir))
@@ -109,7 +103,7 @@ public class ExportDataManager
                 WriteCell(xml, Math.Round(i / framesPerSecond, 4));
                 foreach (AnatomyDataCounterStore.DataType type in types)
                 {
-                    WriteCell(xml, Math.Round(AnatomyDataCommon.GetCounterData(type, skeletonMap, data.hitData[i].skeletonsData), 3));
+                    WriteCell(xml, Math.Round(AnatomyDataCommon.GetCounterData(type, SkeletonMap.SkeletonIndex, data.hitData[i].skeletonsData), 3));
                 }
                 xml.WriteEndElement();
             }

@@ -16,7 +16,7 @@ namespace zalroVex.Utls
 
         public static string GenerateId()
         {
-            return Guid.NewGuid().ToString("N");
+            return Common.GenerateId();
         }
 
         /// <summary>

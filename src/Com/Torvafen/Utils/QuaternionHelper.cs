@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Com.Torvafen.Utils
@@ -10,30 +9,8 @@ namespace Com.Torvafen.Utils
     {
         public static Vector3 Quaternion2Euler(Quaternion q)
         {
-            float len = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            if (len < 1e-9f)
-            {
-                return Vector3.zero;
-            }
-            double x = q.x / len, y = q.y / len, z = q.z / len, w = q.w / len;
-
-            // Rotation matrix of y * x * z: m12 = -sin(ex), m02 / m22 give ey, m10 / m11 give ez.
-            double sinX = 2.0 * (w * x - y * z);
-            double ex, ey, ez;
-            if (Math.Abs(sinX) >= 0.9999999)
-            {
-                ex = Math.Sign(sinX) * Math.PI / 2;
-                ey = Math.Atan2(-2.0 * (x * z - w * y), 1.0 - 2.0 * (y * y + z * z));
-                ez = 0;
-            }
-            else
-            {
-                ex = Math.Asin(sinX);
-                ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
-                ez = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
-            }
-            const double toDeg = 180.0 / Math.PI;
-            return new Vector3((float)(ex * toDeg), (float)(ey * toDeg), (float)(ez * toDeg));
+            Vector3 e = q.normalized.eulerAngles;
+            return new Vector3(Mathf.DeltaAngle(0, e.x), Mathf.DeltaAngle(0, e.y), Mathf.DeltaAngle(0, e.z));
         }
 
         /// <summary>
