@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Client.Skin;
 using Client.TableConversion;
 using Client.Utils;
@@ -46,24 +47,18 @@ namespace zalroVex.UI.Pad
             {
                 BuildGauges();
             }
-            foreach (List<TestHistoryGaugeItem> gauges in stepGauges)
+            foreach (TestHistoryGaugeItem gauge in stepGauges.SelectMany(gauges => gauges))
             {
-                foreach (TestHistoryGaugeItem gauge in gauges)
-                {
-                    gauge.init(gauge.testGaugeIndexData, isCompare);
-                }
+                gauge.init(gauge.testGaugeIndexData, isCompare);
             }
             infoLabelSecond.gameObject.SetActive(isCompare);
         }
 
         private void BuildGauges()
         {
-            foreach (List<TestHistoryGaugeItem> gauges in stepGauges)
+            foreach (TestHistoryGaugeItem gauge in stepGauges.SelectMany(gauges => gauges))
             {
-                foreach (TestHistoryGaugeItem gauge in gauges)
-                {
-                    Destroy(gauge.gameObject);
-                }
+                Destroy(gauge.gameObject);
             }
             stepGauges.Clear();
             foreach (int actionID in testTableData.Action)
@@ -186,12 +181,9 @@ namespace zalroVex.UI.Pad
         private void ClearFirst()
         {
             infoLabel.text = string.Empty;
-            foreach (List<TestHistoryGaugeItem> gauges in stepGauges)
+            foreach (TestHistoryGaugeItem gauge in stepGauges.SelectMany(gauges => gauges))
             {
-                foreach (TestHistoryGaugeItem gauge in gauges)
-                {
-                    gauge.Clear();
-                }
+                gauge.Clear();
             }
         }
 
@@ -202,12 +194,9 @@ namespace zalroVex.UI.Pad
             {
                 return;
             }
-            foreach (List<TestHistoryGaugeItem> gauges in stepGauges)
+            foreach (TestHistoryGaugeItem gauge in stepGauges.SelectMany(gauges => gauges))
             {
-                foreach (TestHistoryGaugeItem gauge in gauges)
-                {
-                    gauge.ClearSecond();
-                }
+                gauge.ClearSecond();
             }
         }
 

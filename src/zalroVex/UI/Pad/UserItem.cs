@@ -16,7 +16,6 @@ namespace zalroVex.UI.Pad
         public Text text1Label;
         public Text nameLabel;
         public GameObject selectedMark;
-        public bool isSelected;
 
         public void init(GameObject parentObject, UserInfo info, string letter, bool showLetter)
         {
@@ -30,13 +29,11 @@ namespace zalroVex.UI.Pad
 
         public void itemSelect()
         {
-            isSelected = true;
             selectedMark.SetActive(true);
         }
 
         public void itemDeSelect()
         {
-            isSelected = false;
             selectedMark.SetActive(false);
         }
 
