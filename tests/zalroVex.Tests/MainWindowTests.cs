@@ -1,8 +1,12 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using Client.TableConversion;
 using Client.Utils;
+using Com.Torvafen.PNLibrary;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 using zalroVex.Data;
 using zalroVex.UI.Pad;
@@ -56,8 +60,7 @@ namespace zalroVex.Tests
                 Assert.Equal("userListGrid", row.transform.parent.name);
 
                 // Sensors: the right panel holding the Sensors and Graph tabs, loaded into the main window as MainUI
-                // loads it for the swing pages. Its Sensors tab (SenserController) needs SenserManager, whose
-                // receiver calls the native libcwr, so the tab itself is not clicked.
+                // loads it for the swing pages; its Sensors toggle opens the sensor list.
                 TopSwitchMenuController right = main.rightUI;
                 PlayerLoop.RunFrames(2);
                 Assert.Same(right, Object.FindObjectOfType<TopSwitchMenuController>());
@@ -66,8 +69,27 @@ namespace zalroVex.Tests
                 RightUIContext.Instance.SetCurrentShowMode(RIGHTSHOWMODE.MINI);
                 RightUIContext.Instance.currentLayout = RIGHTLAYOUTENUM.LAYOUT_2;
                 Assert.Equal(180f, right.extendJiantouImage.eulerAngles.z, 3);
+                right.OnClickSensorToggle(true);
                 PlayerLoop.RunFrames(2);
                 Assert.Equal("", string.Join("\n", exceptions));
+                SenserController sensors = Object.FindObjectOfType<SenserController>();
+                Assert.Same(right.anchor_sensor, sensors.transform.parent);
+                Assert.Equal(TopSwitchMenuEnum.Sensors, SenserContext.Instance.CurrenTopSwitchMenuType);
+                // OnEnable: one row per sensor that the full-body filter keeps, in SenserManager's order.
+                List<string> expected = new List<string>();
+                foreach (SenserStatusInfo info in MonoSingleton<SenserManager>.Instance.senserStatusList.Values)
+                {
+                    if (!PNLibManager.sensorFilter.Ignore(info.sensorId))
+                        expected.Add(info.sensorName);
+                }
+                List<string> rows = new List<string>();
+                foreach (Transform item in sensors.grid.transform)
+                {
+                    Assert.NotNull(item.GetComponent<SettingsSenserItem>());
+                    rows.Add(item.name);
+                }
+                Assert.Equal(18, rows.Count);
+                Assert.Equal(expected, rows);
 
                 // History: with Blank data open (SwingButtonUI), the play button (PlayerUI) opens the plain history page.
                 MainUIContext.Instance.CurrentOpenDataType = OpenDataType.Blank;
@@ -84,6 +106,36 @@ namespace zalroVex.Tests
                 int blankRows = Singleton<DataManager>.Instance.BlankConfigDataList.FindAll(d => d.swingVersion.state != SyncDataProcesState.DELETE).Count;
                 Assert.Equal(blankRows, history.hitItemList.Count);
                 Assert.All(history.hitItemList, item => Assert.Same(history.grid.transform, item.transform.parent));
+
+                // Settings: SwingButtonUI's settings button opens this window. Its prefab (an engine asset, a placeholder
+                // here) is given the body and graph tab toggles that the editor's prefab holds and Start switches between.
+                GameObject prefab = Resources.Load<GameObject>("Pad/UI/Window/SettingsWindow");
+                List<Toggle> tabs = (List<Toggle>)typeof(ShowBodySettingController).GetField("typeTgls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(prefab.GetComponent<ShowBodySettingController>());
+                tabs.Add(prefab.transform.Find("bodyTab").GetComponent<Toggle>());
+                tabs.Add(prefab.transform.Find("graphTab").GetComponent<Toggle>());
+                ui.openWindowObject(WINDOWOBJECT_TYPE.IP_SETTINGSWINDOW, SHOW_EFFECT.ZOOM, true, false);
+                PlayerLoop.RunFrames(30);
+                Assert.Equal("", string.Join("\n", exceptions));
+                ShowBodySettingController settings = Object.FindObjectOfType<ShowBodySettingController>();
+                Assert.Same(settings, ui.getWindowObject<ShowBodySettingController>(WINDOWOBJECT_TYPE.IP_SETTINGSWINDOW));
+                // Start: one group per row of the Settings table, one toggle per setting id showing the shared switch;
+                // the body list is shown; with Blank data the club model (17) is hidden.
+                MT_Table_Settings table = TableManager.Instance.TableSettings;
+                Assert.Equal(table.Count(), settings.content.childCount);
+                Assert.True(settings.content.gameObject.activeSelf);
+                Assert.False(settings.content_graph.gameObject.activeSelf);
+                for (int i = 0; i < table.Count(); i++)
+                {
+                    MT_Data_Settings group = table.GetElement(i + 1);
+                    Transform grid = settings.content.GetChild(i).Find("gridContent");
+                    Assert.Equal(group.title, settings.content.GetChild(i).name);
+                    Assert.Equal(group.Conent.Count, grid.childCount);
+                    foreach (Transform toggle in grid)
+                        Assert.Equal(settings.ProcessTog.valuesToggles[int.Parse(toggle.name)], toggle.GetComponent<Toggle>().isOn);
+                }
+                Transform body = settings.content.GetChild(0).Find("gridContent");
+                Assert.True(body.Find("0").GetComponent<Toggle>().isOn);
+                Assert.False(body.Find("17").gameObject.activeSelf);
             }
             finally
             {

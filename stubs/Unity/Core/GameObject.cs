@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.GameObject and SendMessageOptions (Unity engine, not available here).
 // Placeholder prefabs (made by Resources.Load for prefabs that are not in the repository) grow what the code asks of them:
-// GetComponent<T>() adds T, transform.Find makes missing children, and added components get their null
+// GetComponent<T>() and GetComponentInChildren<T>() add T, transform.Find makes missing children, and added components get their null
 // Component/GameObject serialized fields filled with child placeholders named after the field.
 using System;
 using System.Collections;
@@ -226,7 +226,7 @@ namespace UnityEngine
             {
                 return (T)(object)c;
             }
-            return default(T);
+            return isPlaceholder && activeInHierarchy ? GetComponent<T>() : default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
