@@ -1,27 +1,17 @@
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace ALROVO
 {
     /// <summary>
-    /// A named toggle that may carry a second toggle (childEToggle, e.g. a check box). A click
-    /// flips IsCheck and fires onValueChanged; SetValueNotCallBack changes it silently.
+    /// A named toggle that may carry a second toggle (childEToggle, e.g. a check box). IsCheck and
+    /// SetValueNotCallBack are its names for EToggle's isOn and SetValueNotCallback.
     /// </summary>
-    public class EToggleB : Selectable, IPointerClickHandler
+    public class EToggleB : EToggle
     {
-        [System.Serializable]
-        public class EToggleBEvent : UnityEvent<bool>
-        {
-        }
-
         public Text nameText;
         public EToggleB childEToggle;
-        public EToggleBEvent onValueChanged = new EToggleBEvent();
 
-        [SerializeField]
-        private bool isCheck;
         private string togName = string.Empty;
 
         public string TogName
@@ -39,30 +29,13 @@ namespace ALROVO
 
         public bool IsCheck
         {
-            get { return isCheck; }
-            set
-            {
-                if (isCheck == value)
-                {
-                    return;
-                }
-                isCheck = value;
-                onValueChanged.Invoke(isCheck);
-            }
+            get { return isOn; }
+            set { isOn = value; }
         }
 
         public void SetValueNotCallBack(bool value)
         {
-            isCheck = value;
-        }
-
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            IsCheck = !IsCheck;
+            SetValueNotCallback(value);
         }
     }
 }

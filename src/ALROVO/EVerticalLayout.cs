@@ -13,25 +13,7 @@ namespace ALROVO
 
         public void RestLayout()
         {
-            float y = 0;
-            int count = 0;
-            foreach (Transform child in transform)
-            {
-                RectTransform rect = child as RectTransform;
-                if (rect == null || !child.gameObject.activeSelf)
-                {
-                    continue;
-                }
-                if (count > 0)
-                {
-                    y += space;
-                }
-                float height = rect.rect.height;
-                rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, y, height);
-                y += height;
-                count++;
-            }
-            ((RectTransform)transform).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, y);
+            ((RectTransform)transform).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, ALROVOTools.StackFromTop(transform, space));
         }
     }
 }
