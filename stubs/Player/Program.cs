@@ -1,11 +1,7 @@
-// Stand-in for the Unity player: builds what the start scene holds, then plays the typed commands.
+// Stand-in for the Unity player: loads the start scene's view, then plays the typed commands.
 using System;
 using System.IO;
-using Client.Utils;
-using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
-using zalroVex;
 
 namespace UnityPlayer
 {
@@ -13,34 +9,25 @@ namespace UnityPlayer
     {
         public static int Main(string[] args)
         {
-            TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            // [--scene NAME] [commands file]: the scene view to start (Assets/Scenes/NAME.view, default Main).
+            string scene = "Main";
+            int first = 0;
+            if (args.Length > 1 && args[0] == "--scene")
+            {
+                scene = args[1];
+                first = 2;
+            }
+            TextReader input = args.Length > first ? new StreamReader(args[first]) : Console.In;
             Settings.EnterRunDir();
-            LoadStartScene();
+            LoadStartScene(scene);
             return Commands.Run(input);
         }
 
-        // The scene's objects exist before any of them wakes, as when Unity loads a scene; then they wake in order.
-        public static void LoadStartScene()
+        // The start scene is a view (Assets/Scenes/Main.view): the entry (clientType WINPAD, log level INFO), the
+        // managers, the EventSystem and the 3D parts the code finds in the scene.
+        public static void LoadStartScene(string scene = "Main")
         {
-            GameObject entryObject = new GameObject("zalroVexEntry");
-            entryObject.SetActive(false);
-            zalroVexEntry entry = entryObject.AddComponent<zalroVexEntry>();
-            entry.clientType = EnumClientType.WINPAD;
-            entry.logLevel = LogManager.LOGLEVEL.INFO;
-
-            GameObject baseObject = new GameObject("Base");
-            baseObject.SetActive(false);
-            baseObject.AddComponent<DependencyInjection>();
-            baseObject.AddComponent<Base>();
-            baseObject.AddComponent<PritaTix.client.BgNetManagerSimple>();
-
-            GameObject eventSystemObject = new GameObject("EventSystem");
-            eventSystemObject.SetActive(false);
-            eventSystemObject.AddComponent<EventSystem>();
-
-            entryObject.SetActive(true);
-            baseObject.SetActive(true);
-            eventSystemObject.SetActive(true);
+            Views.LoadScene(scene);
         }
     }
 }

@@ -78,6 +78,20 @@ namespace zalroVex.Tests
             GameObject window = ui.getWindowObject(WINDOWOBJECT_TYPE.IP_ACTIVEWND);
             Assert.NotNull(window);
             Assert.True(window.activeInHierarchy);
+
+            // The backdrop does not close the activation window; it closes a window opened as closable.
+            GameObject shadow = ui.getWindowObject(WINDOWOBJECT_TYPE.IP_SHADOW);
+            UIEvents.Click(shadow);
+            PlayerLoop.RunFrames(30);
+            Assert.True(window.activeInHierarchy);
+            Assert.Equal(UI_STATE.SHOW, ui.getWindowObjectByType(WINDOWOBJECT_TYPE.IP_ACTIVEWND).state);
+            ui.openWindowObject(WINDOWOBJECT_TYPE.IP_SELECTUSER, SHOW_EFFECT.ZOOM, true, true);
+            PlayerLoop.RunFrames(30);
+            Assert.Equal(UI_STATE.SHOW, ui.getWindowObjectByType(WINDOWOBJECT_TYPE.IP_SELECTUSER).state);
+            UIEvents.Click(shadow);
+            PlayerLoop.RunFrames(30);
+            Assert.Null(ui.getWindowObject(WINDOWOBJECT_TYPE.IP_SELECTUSER));
+            Assert.True(window.activeInHierarchy);
         }
 
         // A made-up swing: the 32 snapshot pictures, the report's own images and the values the pages read.

@@ -377,12 +377,12 @@ namespace Client.Utils
                 ShadowG.SetActive(true);
                 var ShadowLayer = Common.getGameObject(obj.windowObject,WINDOWOBJECT_TYPE.IP_SHADOW.ToString()+"Layer");
                 
-                // The shadow records which window type it belongs to (it closes with that window),
-                // and becomes clickable only when isNeenCloseShadow is true.
-                ShadowG.gameObject.GetComponent<ShadowButton>().WndType = type;
+                // The shadow becomes clickable only when isNeenCloseShadow is true, and it records
+                // which window type it belongs to.
                 if(isNeenCloseShadow)
                 {                    
                     ShadowG.gameObject.GetComponent<Button>().enabled = true;
+                    ShadowG.gameObject.GetComponent<ShadowButton>().WndType = type;
                 }
             }
             // Slide-in moves only x and keeps the current y and z. Targets are RIGHTMOVESHOW 880,

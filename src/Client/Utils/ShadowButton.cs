@@ -5,13 +5,16 @@ namespace Client.Utils
 {
     /// <summary>
     /// Backdrop behind a modal window. A click on it closes the window WndType (destroying it when
-    /// isDestroy is set). On the shared IP_SHADOW window it also closes itself when that window
-    /// closes, whatever closed it.
+    /// isDestroy is set); WndType is set only for a window that the backdrop may close. On the shared
+    /// IP_SHADOW window it also closes itself when the window it was opened for closes, whatever closed it.
     /// </summary>
     public class ShadowButton : MonoBehaviour
     {
         public WINDOWOBJECT_TYPE WndType;
         public bool isDestroy = true;
+        // The window the shadow was opened for: ApplicationUI opens IP_SHADOW from that window's open,
+        // so it is the last window while the shadow is the current one.
+        WINDOWOBJECT_TYPE ownerWnd;
 
         void Start()
         {
@@ -24,6 +27,11 @@ namespace Client.Utils
 
         void OnEnable()
         {
+            ApplicationUI ui = Singleton<ApplicationUI>.Instance;
+            if (ui.currentWindow == WINDOWOBJECT_TYPE.IP_SHADOW)
+            {
+                ownerWnd = ui.lastWindow;
+            }
             Messenger.AddListener(ApplicationUI.M_EVT_CURRENT_CLOSE_WINDOW_CHANGED, OnWindowClosing);
         }
 
@@ -47,7 +55,7 @@ namespace Client.Utils
         void OnWindowClosing()
         {
             ApplicationUI ui = Singleton<ApplicationUI>.Instance;
-            if (WndType != WINDOWOBJECT_TYPE.NONE && ui.currentCloseWindow == WndType
+            if (ownerWnd != WINDOWOBJECT_TYPE.NONE && ui.currentCloseWindow == ownerWnd
                 && ui.getWindowObject(WINDOWOBJECT_TYPE.IP_SHADOW) == gameObject)
             {
                 ui.closeWindowObject(WINDOWOBJECT_TYPE.IP_SHADOW, SHOW_EFFECT.NONE, true);

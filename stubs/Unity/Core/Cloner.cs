@@ -85,7 +85,7 @@ namespace UnityEngine.StandIn
                 {
                     continue;
                 }
-                Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                Component copy = GameObject.NewComponent(c.GetType());
                 copy.m_GameObject = go;
                 go.components.Add(copy);
                 if (c is Behaviour)

@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -133,7 +134,7 @@ namespace UnityEngine
                     AddComponent(req.m_Type0);
                 }
             }
-            Component c = (Component)Activator.CreateInstance(componentType, true);
+            Component c = NewComponent(componentType);
             c.m_GameObject = this;
             components.Add(c);
             if (isPlaceholder)
@@ -144,6 +145,25 @@ namespace UnityEngine
             if (b != null && PlayerLoop.IsLive(this))
             {
                 PlayerLoop.Activate(b);
+            }
+            return c;
+        }
+
+        // As in Unity, a script without a parameterless constructor is made all the same, and the arrays and lists it
+        // serializes start empty, never null.
+        internal static Component NewComponent(Type componentType)
+        {
+            Component c = componentType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? (Component)Activator.CreateInstance(componentType, true)
+                : (Component)RuntimeHelpers.GetUninitializedObject(componentType);
+            foreach (FieldInfo f in Cloner.SerializedFields(componentType, false))
+            {
+                Type ft = f.FieldType;
+                bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+                if ((ft.IsArray && ft.GetArrayRank() == 1 || list) && f.GetValue(c) == null)
+                {
+                    f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                }
             }
             return c;
         }
@@ -411,7 +431,7 @@ namespace UnityEngine
             return go;
         }
 
-        void FillPlaceholderFields(Component c)
+        internal void FillPlaceholderFields(Component c)
         {
             // A script type that an enclosing placeholder already carries is a loop between script types: its fields stay empty.
             int depth = 0;

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity engine, not available here).
-// Reads Assets/Resources/<path>.*: text files give a TextAsset, images a Texture2D or Sprite; a prefab with no file gives a placeholder.
+// Reads Assets/Resources/<path>.*: text files give a TextAsset, images a Texture2D or Sprite, a .view file a prefab (Views);
+// a prefab with no file gives a placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,7 +77,9 @@ namespace UnityEngine
                 string key = "prefab|" + path;
                 if (!cache.TryGetValue(key, out prefab) || prefab == null)
                 {
-                    prefab = GameObject.CreatePlaceholderPrefab(stem);
+                    // A prefab's view (Assets/Resources/<path>.view) gives its objects, components, fields and listeners.
+                    string view = dir == null ? null : Directory.GetFiles(dir, "*.view").FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), stem, StringComparison.OrdinalIgnoreCase));
+                    prefab = view != null ? Views.LoadPrefab(view, stem) : GameObject.CreatePlaceholderPrefab(stem);
                     cache[key] = prefab;
                 }
                 return prefab;
