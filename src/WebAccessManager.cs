@@ -268,13 +268,13 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
                     upLoad_dic.Add("swingGrade", Json.Serialize(_configObject.swingGrade.Serialize(ClientConfig.DataVersionCode)));
                     Dictionary<string, string> upLoadFile_dic = new Dictionary<string, string>();
                     {
-                        // The path looks like "<PersistentHitDataPath>/<id>/SwingData/<id>.hd". If
+                        // The swing's saved .hs file as HitConfigData names it, sent as its JSON text. If
                         // the file is missing, the request is still sent without a swingData part.
-                        string fileName = string.Format("{0}/{1}/SwingData/{2}.hd", CommonVariable.PersistentHitDataPath, _configObject.swingVersion.id, _configObject.swingVersion.id);
+                        string fileName = _configObject.GetEncryptSwingDataFileName();
                         Debug.LogError("============2222====fileName=========" + fileName);
                         if (File.Exists(fileName))
                         {
-                            string SwingData = Client.Utils.FileHelper.ReadJsonFromFileString(fileName);
+                            string SwingData = MonoSingleton<FileManager>.Instance.ReadEncryptZipString(fileName);
                             // Passed as a string part, which Post turns into UTF-8 bytes. An empty
                             // file content is dropped from the form.
                             upLoadFile_dic.Add("swingData", SwingData);
@@ -315,7 +315,7 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
                             upLoad_dic.Add("syncVersion", Json.Serialize(item.Serialize(ClientConfig.DataVersionCode)));
                             Dictionary<string, string> upLoadFile_dic = new Dictionary<string, string>();
 
-                            string jsonDataString = Json.Serialize(_swingComent);
+                            string jsonDataString = Json.Serialize(_swingComent.Serialize(ClientConfig.DataVersionCode));
                             upLoadFile_dic.Add("commentData", jsonDataString);
 
                             CoroutineParam uploadParam = new CoroutineParam();
