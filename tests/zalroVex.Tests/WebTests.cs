@@ -1,0 +1,198 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Client.Utils;
+using PritaTix.client;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using WebService;
+using Xunit;
+using zalroVex.Data;
+using zalroVex.UI.Pad;
+
+namespace zalroVex.Tests
+{
+    // The web jobs against the web service stand-in, started in-process on a free loopback port that the client's URL
+    // settings (UrlConfig, UrlAddress) are pointed at: activation stays refused; behind the gate (the token a login
+    // grants, set by the test) users sync, the installer downloads, a swing and its comment upload.
+    public class WebTests : IDisposable
+    {
+        const string Coach = "coach@demo.example", Password = "pw-of-this-test";
+        readonly string dir = Path.Combine(TestRun.RunDir, "web-" + Guid.NewGuid().ToString("N"));
+        readonly int port;
+        readonly WebServer server;
+
+        public WebTests()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "users.txt"), Coach + " " + Password + "\n");
+            File.WriteAllText(Path.Combine(dir, "version.json"),
+                "{\"sw_version\":\"3.2.0\",\"version_name\":\"zalroVexPro_3.2.0\",\"version_info\":\"Faster saves.EOFNew report page.\"}");
+            File.WriteAllBytes(Path.Combine(dir, "setup.exe"), Enumerable.Range(0, 5000).Select(i => (byte)(i * 7)).ToArray());
+            server = new WebServer(port, Path.Combine(dir, "data"), Path.Combine(dir, "users.txt"), Path.Combine(dir, "version.json"), Path.Combine(dir, "setup.exe"));
+            server.Start();
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        void Start()
+        {
+            TestRun.NewScene();
+            UnityPlayer.Program.LoadStartScene();
+            PlayerLoop.RunFrames(30);
+            foreach (Type type in new[] { typeof(UrlConfig), typeof(UrlAddress) })
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
+                    field.SetValue(null, Regex.Replace((string)field.GetValue(null), @"127\.0\.0\.1:\d+/", "127.0.0.1:" + port + "/"));
+        }
+
+        static void RunUntil(Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "timed out");
+                PlayerLoop.RunFrame();
+                Thread.Sleep(1);
+            }
+        }
+
+        static IEnumerator Then(Coroutine routine, Action after)
+        {
+            yield return routine;
+            after();
+        }
+
+        static int Login(string password)
+        {
+            CoroutineParam param = new CoroutineParam();
+            bool done = false;
+            Common.StartCoroutine(Then(WebAccessManager.Instance.UserLogin(Coach, password, param), () => done = true));
+            RunUntil(() => done);
+            return (int)param.param;
+        }
+
+        static void SyncUsers()
+        {
+            bool merged = false;
+            BgNetManagerSimple.Instances.SyncUserData();
+            BgNetManagerSimple.Instances.mergeUserData(() => merged = true);
+            RunUntil(() => merged);
+        }
+
+        [Fact]
+        public void ActivationWithAKnownAccountIsRefusedAndNoKeyIsKept()
+        {
+            Start();
+            GameObject window = Singleton<ApplicationUI>.Instance.getWindowObject(WINDOWOBJECT_TYPE.IP_ACTIVEWND);
+            ActiveWindow active = window.GetComponent<ActiveWindow>();
+            PlayerLoop.RunFrames(2);
+            window.transform.Find("UserNameIpt").GetComponent<InputField>().text = Coach;
+            window.transform.Find("PassWordIpt").GetComponent<InputField>().text = Password;
+            Transform fail = window.transform.Find("ActivationFail");
+            active.Login();
+            // The fail panel turns in.
+            RunUntil(() => Quaternion.Dot(fail.localRotation, Quaternion.identity) > 0.99999f);
+
+            Assert.Equal(string.Empty, BgNetManagerSimple.Instances.security_key);
+            Assert.False(File.Exists(CommonVariable.SecurityKeyPath));
+            Assert.True(window.activeInHierarchy);
+        }
+
+        [Fact]
+        public void UsersSyncToTheServerAndComeBackByVersion()
+        {
+            Start();
+            Assert.Equal(-1, Login("wrong"));
+            Assert.Equal(1, Login(Password));
+            NetSynchronization.Instances.Token = DataManager.Instance.userToken;
+            UsersData users = DataManager.Instance.usersData;
+            UserInfo ann = new UserInfo();
+            ann.userBaseInfo.email = "ann@example.com";
+            ann.userBaseInfo.firstName = "Ann";
+            ann.userBaseInfo.coachID = Coach;
+            users.AddUser(ann);
+
+            SyncUsers();
+            Assert.Equal(SyncDataProcesState.SYNC, ann.syncVersion.state);
+            // Gone here (as on another device): the server's copy comes back.
+            users.userList.Remove(ann);
+            SyncUsers();
+            UserInfo back = users.GetUserInfoByID("ann@example.com");
+            Assert.Equal("Ann", back.userBaseInfo.firstName);
+            // A newer version here replaces the server's.
+            back.userBaseInfo.firstName = "Anna";
+            back.syncVersion.IncreaseVersionNumber();
+            back.syncVersion.state = SyncDataProcesState.EDIT;
+            SyncUsers();
+            Assert.Equal("Anna", users.GetUserInfoByID("ann@example.com").userBaseInfo.firstName);
+            string kept = File.ReadAllText(Path.Combine(dir, "data", "users", Coach + ".json"));
+            Assert.Contains("\"firstName\":\"Anna\"", kept);
+            Assert.DoesNotContain("\"firstName\":\"Ann\"", kept);
+        }
+
+        [Fact]
+        public void UpdateButtonChecksTheVersionAndDownloadsTheInstaller()
+        {
+            Start();
+            string target = CommonVariable.UpdatestzalroVexProPath + "/zalroVexPro_3.2.0.exe";
+            if (File.Exists(target))
+                File.Delete(target);
+            // The update page's component with the tip and the button it writes to.
+            SoftWareUpdateComment update = new GameObject("Update").AddComponent<SoftWareUpdateComment>();
+            update.tip = update.gameObject.AddComponent<Text>();
+            update.OperationBtn = new GameObject("OperationBtn").AddComponent<Button>();
+            new GameObject("Text").AddComponent<Text>().transform.SetParent(update.OperationBtn.transform);
+            update.LoadUpadateSoftWareProscenium();
+            RunUntil(() => update.updatePhase == SoftWareUpdateComment.UpadatePhase.DownLoadFinesh);
+
+            Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "setup.exe")), File.ReadAllBytes(target));
+            Assert.Equal("Download is finished.", update.tip.text);
+            File.Delete(target);
+        }
+
+        [Fact]
+        public void SwingAndItsCommentUploadToTheServer()
+        {
+            Start();
+            Assert.Equal(1, Login(Password));
+            DataManager dm = DataManager.Instance;
+            List<HitData> frames = Enumerable.Range(0, 3).Select(i => new HitData()).ToList();
+            HitConfigData saved = dm.AsyncSaveSwingClubData(OpenDataType.Swing, frames, new Dictionary<HitState, int>(), dm.CurrentApplyUser,
+                "Title", "Desc", "1200", "45", "130", null);
+            MonoSingleton<FileManager>.Instance.Flush();
+            SwingComment comment = dm.ReadSwingComment(saved);
+            comment.addNewCommnetinfo(comment, Coach, 10, new CommentInfo { commenttext = "Keep the elbow in" }, saved);
+            dm.WriteSwingComment(comment, saved);
+
+            // As the history window's upload button queues it.
+            SyncManager.Instance.AddSyncObject(saved, null, null);
+            string swingDir = Path.Combine(dir, "data", "swings", saved.swingVersion.id);
+            string commentFile = Path.Combine(swingDir, "comments", saved.swingCommentVersion.id + ".commentData");
+            RunUntil(() => File.Exists(commentFile));
+
+            var swingJson = MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(swingDir, "swing.swingData"))) as Dictionary<string, object>;
+            SwingClubData swing = new SwingClubData(swingJson, ClientConfig.DataVersionCode);
+            Assert.Equal(saved.swingVersion.id, swing.syncVersion.id);
+            Assert.Equal(3, swing.hitData.Count);
+            var commentJson = MiniJSON.Json.Deserialize(File.ReadAllText(commentFile)) as Dictionary<string, object>;
+            SwingComment stored = new SwingComment(commentJson, ClientConfig.DataVersionCode);
+            Assert.Equal("Keep the elbow in", stored.commentList.Single().commentDataListData.Single().commentList.Single().commenttext);
+        }
+    }
+}
