@@ -23,14 +23,11 @@ namespace Com.Torvafen.WR.Device
     {
         public UInt32 _id;
         /// <summary>
-        /// The ByValArray size is applied to a struct field rather than an array, so the field
-        /// occupies a single Vec3.
+        /// Each field is a single Vec3 (or Quat) marshalled as a plain struct; a ByValArray size on
+        /// a struct field is refused by .NET's marshaller.
         /// </summary>
-        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 3)]
         public Vec3 _accelerometer;
-        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 3)]
         public Vec3 _gyroscope;
-        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 4)]
         public Quat _quaternion;
         public System.Int32 _energyLevel;
         public System.Int32 _magneticValue;

@@ -494,13 +494,15 @@ namespace Com.Torvafen.WR.Device
             private int setDeviceControlCallback(UInt32 index, Delegate delegate_)
             {
                 // Only the native side receives this function pointer, so the delegate behind it
-                // must be kept alive for as long as the native side may call it.
+                // is kept alive in _callbacks for as long as the native side may call it.
+                _callbacks.Add(delegate_);
                 IntPtr ptr = Marshal.GetFunctionPointerForDelegate(delegate_);
                 return SetDeviceControlLong(index, ptr, _deviceControlRef);
             }
 
             private int setDeviceControlCallback(UInt32 index, InternalAsyncCallbackProc callback)
             {
+                _callbacks.Add(callback);
                 IntPtr ptr = Marshal.GetFunctionPointerForDelegate(callback);
                 return SetDeviceControlLong(index, ptr, _deviceControlRef);
             }
@@ -508,6 +510,7 @@ namespace Com.Torvafen.WR.Device
             //设置传感器值服务回调函数
             private int setSensorModuleValueServiceCallback(UInt32 index, Delegate delegate_)
             {
+                _callbacks.Add(delegate_);
                 IntPtr ptr = Marshal.GetFunctionPointerForDelegate(delegate_);
                 return SetSensorModuleValueServiceLong(index, ptr, _sensorModuleValueServiceRef);
             }
@@ -603,6 +606,7 @@ namespace Com.Torvafen.WR.Device
             private IntPtr _deviceControlRef;
             private IntPtr _sensorModuleValueServiceRef;
             private IntPtr _ahrsAlgorithmControlRef;
+            private System.Collections.Generic.List<Delegate> _callbacks = new System.Collections.Generic.List<Delegate>();
 
         }//class libcwr end.
 
