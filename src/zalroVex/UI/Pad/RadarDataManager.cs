@@ -261,7 +261,6 @@ namespace zalroVex.UI.Pad
 
             if (this.startThread != null)
             {
-                this.startThread.Abort();
                 this.startThread = null;
             }
 
@@ -292,7 +291,7 @@ namespace zalroVex.UI.Pad
                 try
                 {
                     this.tcpClient.Connect(this.ipe);
-                    this.tcpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+                    this.tcpClient.LingerState = new LingerOption(false, 0);
                     this.networkStream = this.tcpClient.GetStream();
                     if (this.tcpClient.Connected)
                     {
@@ -336,7 +335,7 @@ namespace zalroVex.UI.Pad
                 try
                 {
                     this.tcpClient.Connect(this.ipe);
-                    this.tcpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+                    this.tcpClient.LingerState = new LingerOption(false, 0);
                     this.networkStream = this.tcpClient.GetStream();
                     if (this.tcpClient.Connected)
                     {
@@ -385,7 +384,6 @@ namespace zalroVex.UI.Pad
         {
             if (this.startThread != null)
             {
-                this.startThread.Abort();
                 this.startThread = null;
             }
 
@@ -416,7 +414,6 @@ namespace zalroVex.UI.Pad
         {
             if (this.startThread != null)
             {
-                this.startThread.Abort();
                 this.startThread = null;
             }
 
@@ -454,7 +451,7 @@ namespace zalroVex.UI.Pad
                 try
                 {
                     this.tcpClient.Connect(this.ipe);
-                    this.tcpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+                    this.tcpClient.LingerState = new LingerOption(false, 0);
                     this.networkStream = this.tcpClient.GetStream();
                     if (this.tcpClient.Connected)
                     {
@@ -620,7 +617,6 @@ namespace zalroVex.UI.Pad
         {
             if (this.startThread != null)
             {
-                this.startThread.Abort();
                 this.startThread = null;
             }
 
@@ -656,7 +652,7 @@ namespace zalroVex.UI.Pad
                 {
                     this.tcpClient.Connect(this.ipe);
                     UnityEngine.Debug.Log("trackMan--tcpClient_Way-success");
-                    this.tcpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+                    this.tcpClient.LingerState = new LingerOption(false, 0);
                     this.networkStream = this.tcpClient.GetStream();
                     if (this.tcpClient.Connected)
                     {
@@ -716,7 +712,6 @@ namespace zalroVex.UI.Pad
         {
             if (this.startThread != null)
             {
-                this.startThread.Abort();
                 this.startThread = null;
             }
 
@@ -782,8 +777,8 @@ namespace zalroVex.UI.Pad
         }
 
         /// <summary>
-        /// Clears the flags before aborting and closing, so readers that check isRunning stop at
-        /// the next loop check.
+        /// Clears the flags before closing, so readers that check isRunning stop at the next loop
+        /// check, and a reader blocked in a read ends when its client is closed.
         /// </summary>
         private void OnDestroy()
         {
@@ -791,7 +786,6 @@ namespace zalroVex.UI.Pad
             this.isRunning = false;
             if (this.startThread != null)
             {
-                this.startThread.Abort();
                 this.startThread = null;
             }
 
