@@ -431,7 +431,7 @@ namespace UnityEngine
             return go;
         }
 
-        internal void FillPlaceholderFields(Component c)
+        internal void FillPlaceholderFields(Component c, ICollection<string> leftNull = null)
         {
             // A script type that an enclosing placeholder already carries is a loop between script types: its fields stay empty.
             int depth = 0;
@@ -455,7 +455,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if ((Object)f.GetValue(c) != null)
+                if ((Object)f.GetValue(c) != null || (leftNull != null && leftNull.Contains(f.Name)))
                 {
                     continue;
                 }

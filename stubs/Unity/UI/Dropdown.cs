@@ -8,6 +8,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Dropdown : Selectable
     {
+        [System.Serializable]
         public class OptionData
         {
             public string text;

@@ -1,14 +1,23 @@
-// Stand-in for UnityEngine.UI.Slider/Scrollbar (Unity engine, not available here): values kept within their range.
+// Stand-in for UnityEngine.UI.Slider/Scrollbar (Unity engine, not available here): values kept within their range; a
+// slider's onValueChanged hears each change of its value.
+using UnityEngine.Events;
+
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
     public class Slider : Selectable
     {
+        [System.Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
         private float m_MinValue;
         private float m_MaxValue = 1f;
         private float m_Value;
 
         public RectTransform fillRect;
+        public SliderEvent onValueChanged = new SliderEvent();
 
         public float minValue
         {
@@ -25,7 +34,14 @@ namespace UnityEngine.UI
         public float value
         {
             get { return m_Value; }
-            set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
+            set
+            {
+                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                if (v == m_Value)
+                    return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
         }
     }
 

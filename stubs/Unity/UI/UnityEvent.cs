@@ -19,6 +19,8 @@ namespace UnityEngine.Events
         internal string methodName;
         // The static argument written in the view; null passes the event's own value (or nothing).
         internal string argument;
+        // The object the argument names, when the method takes one.
+        internal Object objectArgument;
 
         internal void Invoke(object[] values)
         {
@@ -33,7 +35,9 @@ namespace UnityEngine.Events
                 if (ps.Length == 1)
                 {
                     Type pt = ps[0].ParameterType;
-                    if (argument != null)
+                    if (objectArgument != null)
+                        args[0] = objectArgument;
+                    else if (argument != null)
                         args[0] = ViewValues.Parse(argument, pt);
                     else if (values.Length == 1 && (values[0] == null || pt.IsInstanceOfType(values[0])))
                         args[0] = values[0];
