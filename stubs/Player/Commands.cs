@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: the user's hand. Reads commands line by line and plays them on the running scene:
-// frames N | tree [PATH] | click PATH | toggle PATH on|off | type PATH TEXT | key KEYCODE | quit
+// frames N | tree [PATH] | click PATH | toggle PATH on|off | type PATH TEXT | set PATH VALUE | key KEYCODE | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -71,6 +71,9 @@ namespace UnityPlayer
                 case "type":
                     Type(rest);
                     return;
+                case "set":
+                    Set(rest);
+                    return;
                 case "key":
                 {
                     KeyCode key;
@@ -87,7 +90,7 @@ namespace UnityPlayer
                     Application.Quit();
                     return;
                 default:
-                    Console.WriteLine("error: unknown command '" + command + "' (frames N, tree [PATH], click PATH, toggle PATH on|off, type PATH TEXT, key KEYCODE, quit)");
+                    Console.WriteLine("error: unknown command '" + command + "' (frames N, tree [PATH], click PATH, toggle PATH on|off, type PATH TEXT, set PATH VALUE, key KEYCODE, quit)");
                     return;
             }
         }
@@ -260,6 +263,38 @@ namespace UnityPlayer
             UIEvents.Click(go);
             if (toggle.isOn != on)
                 Console.WriteLine("toggle '" + path + "' stays " + (toggle.isOn ? "on" : "off"));
+        }
+
+        // A user drags a Slider to a value or picks a Dropdown's option by its index.
+        static void Set(string rest)
+        {
+            string path = NextToken(rest, out rest);
+            float value;
+            if (!float.TryParse(rest.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                Console.WriteLine("error: set needs a number");
+                return;
+            }
+            GameObject go = FindOrReport(path);
+            if (go == null || !Reachable(go, path))
+                return;
+            Slider slider = Get<Slider>(go);
+            Dropdown dropdown = Get<Dropdown>(go);
+            Selectable target = (Selectable)slider ?? dropdown;
+            if (target == null)
+            {
+                Console.WriteLine("error: no Slider or Dropdown at '" + path + "'");
+                return;
+            }
+            if (!target.IsInteractable())
+            {
+                Console.WriteLine("error: '" + path + "' is not interactable");
+                return;
+            }
+            if (slider != null)
+                slider.value = value;
+            else
+                dropdown.value = (int)value;
         }
 
         static void Type(string rest)
