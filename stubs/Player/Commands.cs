@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: the user's hand. Reads commands line by line and plays them on the running scene:
-// frames N | tree [PATH] | click PATH | toggle PATH on|off | type PATH TEXT | key KEYCODE | quit
+// frames N | tree [PATH] | click PATH | toggle PATH on|off | type PATH TEXT | key KEYCODE | gui [LABEL] | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -83,11 +83,14 @@ namespace UnityPlayer
                     PlayerLoop.RunFrame();
                     return;
                 }
+                case "gui":
+                    Gui(rest);
+                    return;
                 case "quit":
                     Application.Quit();
                     return;
                 default:
-                    Console.WriteLine("error: unknown command '" + command + "' (frames N, tree [PATH], click PATH, toggle PATH on|off, type PATH TEXT, key KEYCODE, quit)");
+                    Console.WriteLine("error: unknown command '" + command + "' (frames N, tree [PATH], click PATH, toggle PATH on|off, type PATH TEXT, key KEYCODE, gui [LABEL], quit)");
                     return;
             }
         }
@@ -260,6 +263,25 @@ namespace UnityPlayer
             UIEvents.Click(go);
             if (toggle.isOn != on)
                 Console.WriteLine("toggle '" + path + "' stays " + (toggle.isOn ? "on" : "off"));
+        }
+
+        // No label: prints what the last frame's OnGUI drew. A label: presses that OnGUI button and runs the frame
+        // that sees it.
+        static void Gui(string rest)
+        {
+            string label = rest.Trim();
+            if (label.Length == 0)
+            {
+                foreach (string drawn in GUIInput.Drawn)
+                    Console.WriteLine(drawn);
+                return;
+            }
+            if (label.Length >= 2 && label.StartsWith("\"") && label.EndsWith("\""))
+                label = label.Substring(1, label.Length - 2);
+            GUIInput.Press(label);
+            PlayerLoop.RunFrame();
+            if (!GUIInput.Drawn.Contains("button " + label))
+                Console.WriteLine("error: no GUI button '" + label + "'");
         }
 
         static void Type(string rest)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (Unity engine, not available here). One frame:
-// Start (not yet started) -> FixedUpdate -> Update -> coroutines -> Invoke timers -> TweenTick -> LateUpdate
+// Start (not yet started) -> FixedUpdate -> Update -> coroutines -> Invoke timers -> TweenTick -> LateUpdate -> OnGUI
 // -> end-of-frame waits -> pending Destroy. Time advances by FixedStep a frame, so runs repeat exactly.
 // Messages (Awake, OnEnable, Start, Update, ...) are found by reflection at any access level, on the type or a base.
 using System;
@@ -90,6 +90,8 @@ namespace UnityEngine.StandIn
                 }
             }
             Tick(scripts, "LateUpdate");
+            GUI.BeginFrame();
+            Tick(scripts, "OnGUI");
             RunCoroutines(true);
             for (int round = 0; round < 10 && pendingDestroy.Count > 0; round++)
             {
