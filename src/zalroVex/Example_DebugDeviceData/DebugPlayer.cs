@@ -77,7 +77,7 @@ public class DebugPlayer
 				SkeletonType type = (SkeletonType)SkeletonType.ToObject (typeof(SkeletonType), i);
 				skeletonType [i] = type;
 
-				Transform skeletonObj = i == 21 ? currentClubObj : GetSkeletonObject (skeletonName + skeletonType [i].ToString (), Parents);
+				Transform skeletonObj = i == 21 ? currentClubObj : GetSkeletonObject (skeletonName + SkeletonTypeName.Get (skeletonType [i]), Parents);
 				// A missing bone leaves its slot null and records no start pose.
 				if (null != skeletonObj && null == skeletonList [i]) {
 					skeletonList [i] = skeletonObj;
