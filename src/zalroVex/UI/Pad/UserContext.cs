@@ -4,8 +4,9 @@ using zalroVex.Data;
 namespace zalroVex.UI.Pad
 {
     /// <summary>
-    /// The applied user (every apply is broadcast, so a re-applied user refreshes the panels) and
-    /// the user shown in the editor (broadcast as changed or unchanged).
+    /// The applied user, kept in the user data that recording and the saved profile read (every
+    /// apply is broadcast, so a re-applied user refreshes the panels), and the user shown in the
+    /// editor (broadcast as changed or unchanged).
     /// </summary>
     public class UserContext : MonoSingleton<UserContext>
     {
@@ -13,15 +14,14 @@ namespace zalroVex.UI.Pad
         public const string M_EVT_USER_EDIT_CHANGED = "m_evt_user_edit_changed";
         public const string M_EVT_USER_EDIT_UNCHANGED = "m_evt_user_edit_unchanged";
 
-        private string _currentApplyUserID = string.Empty;
         private UserInfo _eidtUser;
 
         public string CurrentApplyUserID
         {
-            get { return _currentApplyUserID; }
+            get { return Singleton<DataManager>.Instance.usersData.CurrentApplyUserID; }
             set
             {
-                _currentApplyUserID = value;
+                Singleton<DataManager>.Instance.usersData.CurrentApplyUserID = value;
                 Messenger.Broadcast(M_EVT_CURRENT_APPLY_USER_ID_CHANGED, MessengerMode.DONT_REQUIRE_LISTENER);
             }
         }
