@@ -212,7 +212,7 @@ namespace zalroVex.UI.Pad
                 
                 _userItemDic.Remove(_userItem.info.userBaseInfo.email);
                 
-                MonoSingleton<UserContext>.Instance.EidtUser.syncVersion.state =
+                _userItem.info.syncVersion.state =
                     SyncDataProcesState.DELETE;
             }
 
