@@ -132,7 +132,7 @@ namespace UnityEngine.StandIn
             return result;
         }
 
-        static bool SerializableClass(Type t)
+        internal static bool SerializableClass(Type t)
         {
             return t.IsClass && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType
                 && (t.Namespace == null || !t.Namespace.StartsWith("System"));

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.GameObject and SendMessageOptions (Unity engine, not available here).
 // Placeholder prefabs (made by Resources.Load for prefabs that are not in the repository) grow what the code asks of them:
 // GetComponent<T>() and GetComponentInChildren<T>() add T, transform.Find makes missing children, and added components get their null
-// Component/GameObject serialized fields filled with child placeholders named after the field.
+// Component/GameObject serialized fields filled with child placeholders named after the field (also inside the [Serializable]
+// groups of references their field initialisers create).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -427,20 +428,33 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (FieldInfo f in Cloner.SerializedFields(c.GetType(), false))
+            FillPlaceholderFields(c, c.GetType(), false);
+        }
+
+        // A [Serializable] group of references that a script's field initialiser creates (Unity serializes it in place)
+        // has its fields filled as the script's own, one level deep.
+        void FillPlaceholderFields(object owner, Type type, bool inGroup)
+        {
+            foreach (FieldInfo f in Cloner.SerializedFields(type, false))
             {
                 Type ft = f.FieldType;
+                object value = f.GetValue(owner);
+                if (!inGroup && value != null && !(value is Object) && Cloner.SerializableClass(ft) && !typeof(IEnumerable).IsAssignableFrom(ft))
+                {
+                    FillPlaceholderFields(value, ft, true);
+                    continue;
+                }
                 bool isGo = ft == typeof(GameObject);
                 if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract))
                 {
                     continue;
                 }
-                if ((Object)f.GetValue(c) != null)
+                if ((Object)value != null)
                 {
                     continue;
                 }
                 GameObject child = PlaceholderChild(f.Name);
-                f.SetValue(c, isGo ? (object)child : child.GetComponent(ft));
+                f.SetValue(owner, isGo ? (object)child : child.GetComponent(ft));
             }
         }
     }

@@ -156,17 +156,22 @@ namespace UnityEngine.StandIn
 
         public static void Reset()
         {
-            foreach (GameObject go in sceneObjects.ToArray())
+            // An OnDestroy that asks a singleton for itself again makes a new object while the scene goes: that one goes
+            // too, so no script outlives the reset unticked.
+            for (int round = 0; round < 10 && sceneObjects.Exists(go => !go.m_Destroyed); round++)
             {
-                if (!go.m_Destroyed && go.transform.m_Parent is null)
+                foreach (GameObject go in sceneObjects.ToArray())
                 {
-                    try
+                    if (!go.m_Destroyed && go.transform.m_Parent is null)
                     {
-                        go.DestroyNow();
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogError(e.ToString());
+                        try
+                        {
+                            go.DestroyNow();
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogError(e.ToString());
+                        }
                     }
                 }
             }
