@@ -242,6 +242,12 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
+            // As in Unity, the object itself is searched even when inactive; its children only when active.
+            Component own = FindComponent(typeof(T));
+            if (!(own is null))
+            {
+                return (T)(object)own;
+            }
             foreach (Component c in Collect(typeof(T), false))
             {
                 return (T)(object)c;
@@ -431,7 +437,7 @@ namespace UnityEngine
             return go;
         }
 
-        internal void FillPlaceholderFields(Component c)
+        internal void FillPlaceholderFields(Component c, List<string> keepNull = null)
         {
             // A script type that an enclosing placeholder already carries is a loop between script types: its fields stay empty.
             int depth = 0;
@@ -455,7 +461,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if ((Object)f.GetValue(c) != null)
+                if ((Object)f.GetValue(c) != null || keepNull != null && (keepNull.Contains(f.Name) || keepNull.Contains("*")))
                 {
                     continue;
                 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity engine, not available here).
 // Reads Assets/Resources/<path>.*: text files give a TextAsset, images a Texture2D or Sprite, a .view file a prefab (Views);
-// a prefab with no file gives a placeholder.
+// a prefab with no file gives a placeholder, a material with no file a blank material.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,6 +83,11 @@ namespace UnityEngine
                     cache[key] = prefab;
                 }
                 return prefab;
+            }
+            if (systemTypeInstance == typeof(Material))
+            {
+                // Materials are engine assets too: one with no file is a blank material (no shader, white).
+                return Cached(path, "material", () => new Material((Shader)null));
             }
             return null;
         }
