@@ -243,6 +243,12 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
+            // As in Unity, the object itself is searched even when inactive; its children only when active.
+            Component own = FindComponent(typeof(T));
+            if (!(own is null))
+            {
+                return (T)(object)own;
+            }
             foreach (Component c in Collect(typeof(T), false))
             {
                 return (T)(object)c;
@@ -432,7 +438,7 @@ namespace UnityEngine
             return go;
         }
 
-        internal void FillPlaceholderFields(Component c, ICollection<string> leftNull = null)
+        internal void FillPlaceholderFields(Component c, List<string> keepNull = null)
         {
             // A script type that an enclosing placeholder already carries is a loop between script types: its fields stay empty.
             int depth = 0;
@@ -448,12 +454,12 @@ namespace UnityEngine
             {
                 return;
             }
-            FillPlaceholderFields(c, c.GetType(), false, leftNull);
+            FillPlaceholderFields(c, c.GetType(), false, keepNull);
         }
 
         // A [Serializable] group of references that a script's field initialiser creates (Unity serializes it in place)
         // has its fields filled as the script's own, one level deep.
-        void FillPlaceholderFields(object owner, Type type, bool inGroup, ICollection<string> leftNull)
+        void FillPlaceholderFields(object owner, Type type, bool inGroup, List<string> keepNull)
         {
             foreach (FieldInfo f in Cloner.SerializedFields(type, false))
             {
@@ -469,7 +475,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if ((Object)value != null || (leftNull != null && leftNull.Contains(f.Name)))
+                if ((Object)value != null || keepNull != null && (keepNull.Contains(f.Name) || keepNull.Contains("*")))
                 {
                     continue;
                 }
