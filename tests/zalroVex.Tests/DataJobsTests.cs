@@ -27,15 +27,20 @@ namespace zalroVex.Tests
             return Singleton<DataManager>.Instance;
         }
 
-        static void DeleteUserFiles()
+        internal static void DeleteUserFiles()
         {
             Directory.CreateDirectory(CommonVariable.PersistentUserDataPath);
             File.Delete(UserFile + ".ts");
             File.Delete(UserFile + ".txt");
         }
 
-        // Later tests in this process start from no profile file and no DataManager.
         public void Dispose()
+        {
+            ForgetUsers();
+        }
+
+        // Later tests in this process start from no profile file and no DataManager.
+        internal static void ForgetUsers()
         {
             MonoSingleton<FileManager>.Instance.Flush();
             DeleteUserFiles();

@@ -15,8 +15,13 @@ namespace zalroVex.Tests
 {
     // The client started as the player starts it; the main window's pages opened through ApplicationUI the way the
     // app's buttons open them; each page's controller is in the scene and its Start has done its work.
-    public class MainWindowTests
+    public class MainWindowTests : System.IDisposable
     {
+        public void Dispose()
+        {
+            DataJobsTests.ForgetUsers();
+        }
+
         [Fact]
         public void MainWindowPagesOpenAndStart()
         {

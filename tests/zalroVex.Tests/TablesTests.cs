@@ -101,15 +101,8 @@ namespace zalroVex.Tests
             MonoSingleton<FileManager>.Instance.Flush();
             Assert.Equal(150 / 90f, Load(config).hitData.Last().time, 4);
 
-            // PeopleMag's first person, kept inactive (it has no rig), holds the swing's key points.
-            GameObject mag = new GameObject("PeopleMag");
-            mag.SetActive(false);
-            GameObject person = new GameObject("People1");
-            person.SetActive(false);
-            People first = person.AddComponent<People>();
-            typeof(PeopleMag).GetField("peopleList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mag.AddComponent<PeopleMag>(), new List<People> { first });
-            mag.SetActive(true);
-            first.CurrentHitConfigData = config;
+            // The scene's first person holds the swing's key points.
+            MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentHitConfigData = config;
             KeyPoint contact = new GameObject("points_3").AddComponent<KeyPoint>();
             contact.state = HitState.Bat_Contact;
             contact.isModify = true;

@@ -9,8 +9,13 @@ namespace zalroVex.Tests
 {
     // The users page opened as MainUI opens it, its buttons' handlers called as the buttons would; the picked athlete,
     // the edits, the delete and the display settings are what the next start reads.
-    public class UsersTests
+    public class UsersTests : System.IDisposable
     {
+        public void Dispose()
+        {
+            DataJobsTests.ForgetUsers();
+        }
+
         [Fact]
         public void AthletesAreAddedEditedDeletedPickedAndReadBackAfterARestart()
         {
