@@ -14,6 +14,7 @@ using UnityEngine.StandIn;
 using Xunit;
 using zalroVex.Data;
 using zalroVex.UI.Pad;
+using Object = UnityEngine.Object;
 
 namespace zalroVex.Tests
 {
@@ -35,28 +36,75 @@ namespace zalroVex.Tests
             }
         }
 
-        [Fact]
-        public void Connect_HubReportsEverySensorOfTheMotionFileWithItsSignal()
+        static string ExampleSwing { get { return Path.Combine(Environment.GetEnvironmentVariable("ZALROVEX_ROOT"), "stubs/native/example-swing.txt"); } }
+
+        static SenserManager Manager { get { return MonoSingleton<SenserManager>.Instance; } }
+
+        // A click on the object at path under the window, which must take it (an enabled button or toggle).
+        static void Click(Component window, string path)
         {
-            setenv("ZALROVEX_MOTION_FILE", Path.Combine(Environment.GetEnvironmentVariable("ZALROVEX_ROOT"), "stubs/native/example-swing.txt"), 1);
+            Assert.NotNull(UIEvents.Click(window.transform.Find(path).gameObject));
+        }
+
+        static void StartScene()
+        {
+            setenv("ZALROVEX_MOTION_FILE", ExampleSwing, 1);
             TestRun.NewScene();
             UnityPlayer.Program.LoadStartScene();
             PlayerLoop.RunFrames(30);
-            SenserManager manager = MonoSingleton<SenserManager>.Instance;
+            // The address PNStudioConnectUI takes from params.ini's PNStudioIP.
+            SensorConfig.ConnectingPNStudioIP = ClientConfig.programConfig.PNStudioIP;
+        }
+
+        // The main window's right panel on its Sensors tab (the tab's toggle calls OnClickSensorToggle).
+        static SenserController OpenSensorsTab()
+        {
+            TopSwitchMenuController right = Singleton<ApplicationUI>.Instance.mainUI.rightUI;
+            right.OnClickSensorToggle(true);
+            PlayerLoop.RunFrames(2);
+            return right.senserUI;
+        }
+
+        // OK on the connect tip, which the Sensors tab's wake button and the bottom panel's connect button open.
+        static void ConfirmConnectTip()
+        {
+            PlayerLoop.RunFrames(2);
+            Click(Object.FindObjectOfType<HelpTipsController>(), "OkButton");
+            RunRealTime(() => Manager.currentConnectionStatus == EnumConnectionStatus.Connect, 5);
+            // The signal is read once a second.
+            PlayerLoop.RunFrames(70);
+        }
+
+        static void Wake(SenserController tab)
+        {
+            Click(tab, "offset/AwakButton");
+            ConfirmConnectTip();
+        }
+
+        // The connect tip as the bottom panel's connect button (PlayerUI.OnclickConnectSensor) opens it.
+        static void ConnectFromTheBottomPanel()
+        {
+            Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true).RefreshUI(TipsTypeEnum.Connect);
+            ConfirmConnectTip();
+        }
+
+        static IEnumerable<string> Signals(SenserController tab)
+        {
+            return tab.grid.GetComponentsInChildren<SettingsSenserItem>().Select(row => row.ratioSprite.text).Distinct();
+        }
+
+        [Fact]
+        public void Connect_FromTheSensorsTabEverySensorOfTheMotionFileShowsItsSignal()
+        {
+            StartScene();
+            SenserController tab = OpenSensorsTab();
+            Wake(tab);
             try
             {
-                // The address PNStudioConnectUI takes from params.ini's PNStudioIP.
-                SensorConfig.ConnectingPNStudioIP = ClientConfig.programConfig.PNStudioIP;
-                // The connect tip the sensor panel's wake button opens (SenserController.OnClickAwakButton), and its OK.
-                HelpTipsController tip = Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM);
-                tip.RefreshUI(TipsTypeEnum.Connect);
-                PlayerLoop.RunFrames(2);
-                tip.OnClickOkButton();
-                RunRealTime(() => manager.currentConnectionStatus == EnumConnectionStatus.Connect, 5);
-                Assert.Equal(EnumConnectionStatus.Connect, manager.currentConnectionStatus);
-                // The signal is read once a second: every sensor of the file is in every frame.
-                PlayerLoop.RunFrames(70);
-                Assert.All(manager.senserStatusList.Values, info => Assert.Equal(1f, info.dataRatio));
+                Assert.Equal(EnumConnectionStatus.Connect, Manager.currentConnectionStatus);
+                // Every sensor of the file is in every frame.
+                Assert.Equal(18, tab.grid.transform.childCount);
+                Assert.Equal(new[] { "100%" }, Signals(tab));
 
                 // The frames reach the body solver: the head stands above the hips by the user's body sizes.
                 RunRealTime(() => false, 1);
@@ -68,14 +116,74 @@ namespace zalroVex.Tests
             }
             finally
             {
-                manager.ClosePNStudioDevice();
+                Manager.ClosePNStudioDevice();
             }
-            Assert.Equal(EnumConnectionStatus.Unconnect, manager.currentConnectionStatus);
+            Assert.Equal(EnumConnectionStatus.Unconnect, Manager.currentConnectionStatus);
         }
-    
-        static string Step(FirmwareUpdateController window)
+
+        [Fact]
+        public void SleepAndPowerOff_FromTheSensorsTabSleepingSensorsWakeAgainPoweredOffOnesStayOff()
         {
-            return typeof(FirmwareUpdateController).GetField("CurrentStep", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window).ToString();
+            StartScene();
+            SenserController tab = OpenSensorsTab();
+            Wake(tab);
+            try
+            {
+                Click(tab, "offset/SleepButton");
+                RunRealTime(() => Manager.currentConnectionStatus == EnumConnectionStatus.Unconnect, 5);
+                Assert.Equal(EnumConnectionStatus.Unconnect, Manager.currentConnectionStatus);
+                Wake(tab);
+                Assert.Equal(new[] { "100%" }, Signals(tab));
+
+                Click(tab, "offset/PowerOffButton");
+                RunRealTime(() => Manager.currentConnectionStatus == EnumConnectionStatus.Unconnect, 5);
+                Assert.Equal(EnumConnectionStatus.Unconnect, Manager.currentConnectionStatus);
+                Wake(tab);
+                Assert.Equal(EnumConnectionStatus.Unconnect, Manager.currentConnectionStatus);
+                Assert.Equal(new[] { "0%" }, Signals(tab));
+            }
+            finally
+            {
+                Manager.ClosePNStudioDevice();
+            }
+        }
+
+        [Fact]
+        public void PoseCalibration_TheQuickPosesThroughTheCalibrationWindowReachItsEnd()
+        {
+            StartScene();
+            ConnectFromTheBottomPanel();
+            try
+            {
+                // The tip on its calibration panel, as the bottom panel's calibrate button opens it (PlayerUI.StartCalibration).
+                MonoSingleton<WindowsPanelContext>.Instance.isNewCalibrateMode = true;
+                HelpTipsController tip = Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true);
+                tip.RefreshUI(TipsTypeEnum.Calibration);
+                PlayerLoop.RunFrames(2);
+                Click(tip, "calibrationPanel/QuickCalibrationBtn");
+                PlayerLoop.RunFrames(2);
+                CalibrationController window = Object.FindObjectOfType<CalibrationController>();
+                // T, A and W pose: each step waits for the button, counts down 3 s and records its frames.
+                for (int step = 1; step <= 3; step++)
+                {
+                    Assert.Equal("Step " + step + " of 3", window.stepText.text);
+                    Click(window, "CalibrateButton");
+                    for (int frame = 0; frame < 60 * 15 && window != null && window._calibrationStatus != CalibrationStatus.Calibrated; frame++)
+                        PlayerLoop.RunFrame();
+                }
+                // The last step closes the window and tells of the success.
+                Assert.True(window == null);
+                Assert.Equal("Calibration succeeded.", Object.FindObjectOfType<IP_MessageBox1Button>().text.text);
+            }
+            finally
+            {
+                Manager.ClosePNStudioDevice();
+            }
+        }
+
+        static string Step(Component window)
+        {
+            return window.GetType().GetField("CurrentStep", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window).ToString();
         }
 
         [Fact]
@@ -111,29 +219,28 @@ namespace zalroVex.Tests
             Assert.IsType<PNSerialPortDeviceWin>(socket.myDevice);
             try
             {
-                // Next on the network step asks for the versions (2 s on, after the hub's 3 s reset).
-                FirmwareUpdateController window = Singleton<ApplicationUI>.Instance.openWindowObject<FirmwareUpdateController>(WINDOWOBJECT_TYPE.IP_FIRMWARE_UPDATE, SHOW_EFFECT.ZOOM, true, true);
-                // The step panels the editor's prefab holds (the placeholder's list is empty).
-                window.Steps = Enumerable.Range(1, 4).Select(i => new GameObject("step " + i)).ToArray();
+                // The top menu's firmware button; Next on the network step asks for the versions (2 s on, after the
+                // hub's 3 s reset).
+                Click(Object.FindObjectOfType<TopMenuController>(), "FirmwareUpdateButton");
                 PlayerLoop.RunFrames(5);
-                window.onClickNextStep();
+                FirmwareUpdateController window = Object.FindObjectOfType<FirmwareUpdateController>();
+                Click(window, "Panel/OkButton");
                 PlayerLoop.RunFrames(60 * 7);
                 Assert.Equal(17, socket.sensorsVersion.Count);
                 Assert.Equal("1.0.0.0", socket.hubVersion.appVer.str());
                 // The code's own refusal: with a sensor not reported the step stays and its Next button is hidden.
-                window.onClickNextStep();
-                PlayerLoop.RunFrames(5);
-                Assert.Equal("CheckAllSensorConnect", Step(window));
+                Assert.True(window.transform.Find("Panel/CheckAllSensorConnect").gameObject.activeSelf);
                 Assert.False(window.OkButton.gameObject.activeSelf);
 
-                // The hub is plugged in again with all 18 sensors; the step's refresh asks anew and the upgrade starts.
-                setenv("ZALROVEX_MOTION_FILE", Path.Combine(Environment.GetEnvironmentVariable("ZALROVEX_ROOT"), "stubs/native/example-swing.txt"), 1);
+                // The hub is plugged in again with all 18 sensors; the step's refresh button asks anew and the upgrade
+                // waits for Next.
+                setenv("ZALROVEX_MOTION_FILE", ExampleSwing, 1);
                 socket.myDevice.CloseDevice();
                 socket.StartHubConnection();
-                window.onClickRefreshSensor();
+                Click(window, "Panel/CheckAllSensorConnect/RefreshButton");
                 PlayerLoop.RunFrames(60 * 7);
                 Assert.Equal("WaittingUpgrade", Step(window));
-                window.onClickNextStep();
+                Click(window, "Panel/OkButton");
                 PlayerLoop.RunFrames(60 * 40);
 
                 Assert.Equal("Finish", Step(window));
@@ -142,6 +249,10 @@ namespace zalroVex.Tests
                 Assert.Equal("2.1.4.8", socket.hubVersion.appVer.str());
                 Assert.Equal(18, socket.sensorsVersion.Count);
                 Assert.All(socket.sensorsVersion, v => Assert.Equal("1.0.1.1 3.1.2.2 1.2.3.6", v.bootVer.str() + " " + v.m0Ver.str() + " " + v.m4Ver.str()));
+                // Finish closes the window.
+                Click(window, "Panel/OkButton");
+                PlayerLoop.RunFrames(60);
+                Assert.True(window == null);
             }
             finally
             {
@@ -149,6 +260,51 @@ namespace zalroVex.Tests
                 string unpacked = Path.Combine(CommonVariable.ConfigDataPath, "firmware");
                 if (Directory.Exists(unpacked)) Directory.Delete(unpacked, true);
                 socket.myDevice.CloseDevice();
+            }
+        }
+
+        [Fact]
+        public void BackupSensor_ThePasswordWindowRefusesAWrongAndAnEmptyPassword()
+        {
+            StartScene();
+            // The steps behind the gate start their guide with the hub connected.
+            ConnectFromTheBottomPanel();
+            try
+            {
+                Click(Object.FindObjectOfType<TopMenuController>(), "BackupSensorButton");
+                PlayerLoop.RunFrames(5);
+                BackupSensorPasswdController gate = Object.FindObjectOfType<BackupSensorPasswdController>();
+                foreach (string entry in new[] { "backup", "" })
+                {
+                    gate.inputPasswd.text = entry;
+                    Click(gate, "MainPain/btnOK");
+                    PlayerLoop.RunFrames(2);
+                    Assert.True(gate.passWordtip.activeSelf);
+                    Assert.Null(Object.FindObjectOfType<BackupSensorStepsController>());
+                    // The tip goes after 3 s.
+                    PlayerLoop.RunFrames(60 * 3 + 5);
+                    Assert.False(gate.passWordtip.activeSelf);
+                }
+
+                // Behind the gate (no password is made): the steps as the password window opens them on success.
+                BackupSensorStepsController steps = Singleton<ApplicationUI>.Instance.openWindowObject<BackupSensorStepsController>(WINDOWOBJECT_TYPE.IP_BACKUP_SENSOR_STEPS, SHOW_EFFECT.ZOOM, true, false);
+                PlayerLoop.RunFrames(5);
+                Assert.Equal("Start", Step(steps));
+                // Next closes the sensors channel by channel; on the network hub stopping them loses the hub, and the
+                // guide stays at its first step with the hub-lost prompt.
+                Click(steps, "Panel/OkButton");
+                RunRealTime(() => Manager.currentConnectionStatus == EnumConnectionStatus.Unconnect, 5);
+                PlayerLoop.RunFrames(70);
+                Assert.Equal("Start", Step(steps));
+                Assert.Equal("The detector is not detected. Please check it.", Object.FindObjectOfType<IP_MessageBox1Button>().text.text);
+                // Closed while the serial socket it listens to is still there.
+                Click(steps, "Panel/CloseButton");
+                PlayerLoop.RunFrames(30);
+                Assert.True(steps == null);
+            }
+            finally
+            {
+                Manager.ClosePNStudioDevice();
             }
         }
     }
