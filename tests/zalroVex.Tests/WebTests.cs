@@ -49,6 +49,7 @@ namespace zalroVex.Tests
         public void Dispose()
         {
             server.Dispose();
+            DataJobsTests.ForgetUsers();
         }
 
         void Start()
