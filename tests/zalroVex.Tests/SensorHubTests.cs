@@ -52,8 +52,6 @@ namespace zalroVex.Tests
             TestRun.NewScene();
             UnityPlayer.Program.LoadStartScene();
             PlayerLoop.RunFrames(30);
-            // The address PNStudioConnectUI takes from params.ini's PNStudioIP.
-            SensorConfig.ConnectingPNStudioIP = ClientConfig.programConfig.PNStudioIP;
         }
 
         // The main window's right panel on its Sensors tab (the tab's toggle calls OnClickSensorToggle).
@@ -68,7 +66,9 @@ namespace zalroVex.Tests
         // OK on the connect tip, which the Sensors tab's wake button and the bottom panel's connect button open.
         static void ConfirmConnectTip()
         {
-            PlayerLoop.RunFrames(2);
+            // The connect panel's address list (PNStudioConnectUI) is filled by a thread that looks the machine's
+            // addresses up.
+            RunRealTime(() => !string.IsNullOrEmpty(SensorConfig.ConnectingPNStudioIP), 5);
             Click(Object.FindObjectOfType<HelpTipsController>(), "OkButton");
             RunRealTime(() => Manager.currentConnectionStatus == EnumConnectionStatus.Connect, 5);
             // The signal is read once a second.

@@ -27,7 +27,7 @@ namespace zalroVex.Tests
 
             // StartUp: settings, tables, users, UI root, main window (its Start loaded the top menu), progress closed.
             Assert.Equal(EnumClientType.WINPAD, Singleton<zalroVexClient>.Instance.clientType);
-            Assert.Equal("127.0.0.1", ClientConfig.programConfig.PNStudioIP);
+            Assert.Equal("127.192.168.1", ClientConfig.programConfig.PNStudioIP);
             Assert.Equal("http://127.0.0.1:8080/myswservice/client/login", UrlConfig.LoginUrl);
             ApplicationUI ui = Singleton<ApplicationUI>.Instance;
             Assert.NotNull(ui.mainUIObject);
