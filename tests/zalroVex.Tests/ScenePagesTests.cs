@@ -9,36 +9,64 @@ using zalroVex.UI.Pad;
 
 namespace zalroVex.Tests
 {
-    // The start scene's 3D parts: a page change (MainUI.OnPageChange) puts PeopleMag's two figures in the page's mode and
-    // CameraMag lays out its cameras; a swing then plays on the main figure's rig (bones found by name under Parents,
-    // frames mapped through BVHSkeleton) after the head cube is fitted, with no error from the figures or cameras.
+    // From the start, the top menu's page buttons: MainUI shows each page's panels, PeopleMag puts its two figures in
+    // the page's mode and CameraMag lays out its cameras; the Swing page's panels take clicks. A swing then plays on
+    // the main figure's rig (bones found by name under Parents, frames mapped through BVHSkeleton) after the head cube
+    // is fitted. Nothing logs an exception.
     public class ScenePagesTests
     {
+        static void Click(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            Assert.NotNull(go);
+            Assert.NotNull(UIEvents.Click(go));
+            PlayerLoop.RunFrames(30);
+        }
+
         [Fact]
-        public void PagesSetTheFiguresAndCamerasAndASwingPlaysOnTheRig()
+        public void TopMenuPagesShowTheirPanelsAndASwingPlaysOnTheRig()
         {
             TestRun.NewScene();
             List<string> errors = new List<string>();
             Application.LogCallback log = (message, stack, type) =>
             {
-                if (type == LogType.Error && Regex.IsMatch(message, @"at (People|PeopleMag|PeopleShowMag|CameraMag|WowCamera|ShowBodyLine)\."))
+                if (type == LogType.Error && Regex.IsMatch(message, @"^[\w.]+Exception\b"))
                     errors.Add(message);
             };
-            Application.logMessageReceived += log;
             try
             {
                 UnityPlayer.Program.LoadStartScene();
                 PlayerLoop.RunFrames(30);
+                // The start itself logs the serial hub's missing port; from here on nothing may throw.
+                Application.logMessageReceived += log;
                 CameraMag cameras = MonoSingleton<CameraMag>.Instance;
+                MainUI window = Singleton<ApplicationUI>.Instance.mainUI;
+                const string Menu = "Pad_MainUI(Clone)/anchor_Top/TopMenuUI(Clone)/";
 
-                MainUIContext.Instance.currentPage = PageType.Compare;
+                Click(Menu + "UsersButton");
+                Assert.Equal(PageType.Users, MainUIContext.Instance.currentPage);
+                Assert.True(window.userUI.gameObject.activeInHierarchy);
+                Assert.False(window.leftUI.gameObject.activeSelf);
+
+                Click(Menu + "SwingButton");
+                Assert.Equal(SystemState.Recording, PeopleMag.It.SystemState);
+                Assert.False(window.userUI.gameObject.activeSelf);
+                Assert.True(window.leftUI.gameObject.activeInHierarchy && window.rightUI.gameObject.activeInHierarchy && window.playerUI.gameObject.activeInHierarchy);
+                Click("LeftActionUI(Clone)/cameraUI/ResetViewDownLineButton");
+                // The coach picks the athlete first: the quick bar's user button opens the picker.
+                Click("PlayerUI(Clone)/quickUI/quickUserBtn");
+                Assert.Equal(UI_STATE.SHOW, Singleton<ApplicationUI>.Instance.getWindowObjectByType(WINDOWOBJECT_TYPE.IP_SELECTUSER).state);
+                Singleton<ApplicationUI>.Instance.closeWindowObject(WINDOWOBJECT_TYPE.IP_SELECTUSER);
                 PlayerLoop.RunFrames(5);
+                Click("TopSwitchMenuUI(Clone)/offset/sensorsToggle");
+                Assert.Equal(TopSwitchMenuEnum.Sensors, SenserContext.Instance.CurrenTopSwitchMenuType);
+
+                Click(Menu + "CompareButton");
                 Assert.Equal(SystemState.Compare, PeopleMag.It.SystemState);
                 Assert.True(cameras.Camera1.enabled && cameras.Camera2.enabled);
                 Assert.Equal(PlayerState.ReadyToPlay, PeopleMag.It.SecondPeople.playerState);
 
-                MainUIContext.Instance.currentPage = PageType.Review;
-                PlayerLoop.RunFrames(5);
+                Click(Menu + "ReviewButton");
                 Assert.Equal(SystemState.History, PeopleMag.It.SystemState);
                 Assert.False(cameras.Camera2.enabled);
 

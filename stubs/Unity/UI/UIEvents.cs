@@ -27,7 +27,17 @@ namespace UnityEngine.StandIn
         {
             List<T> handlers = Handlers<T>(go);
             foreach (T handler in handlers)
-                call(handler);
+            {
+                // As Unity's ExecuteEvents: a handler's exception is logged and the event goes on.
+                try
+                {
+                    call(handler);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e.ToString());
+                }
+            }
             return handlers.Count > 0;
         }
 
