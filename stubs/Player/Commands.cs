@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: the user's hand. Reads commands line by line and plays them on the running scene:
-// frames N | tree [PATH] | click PATH | toggle PATH on|off | type PATH TEXT | set PATH VALUE | key KEYCODE | gui [LABEL] | quit
+// frames N | tree [PATH] | click PATH | toggle PATH on|off | type PATH TEXT | set PATH VALUE | key KEYCODE | gui [LABEL] |
+// send OBJECT METHOD [ARG] | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -89,11 +90,14 @@ namespace UnityPlayer
                 case "gui":
                     Gui(rest);
                     return;
+                case "send":
+                    Send(rest);
+                    return;
                 case "quit":
                     Application.Quit();
                     return;
                 default:
-                    Console.WriteLine("error: unknown command '" + command + "' (frames N, tree [PATH], click PATH, toggle PATH on|off, type PATH TEXT, set PATH VALUE, key KEYCODE, gui [LABEL], quit)");
+                    Console.WriteLine("error: unknown command '" + command + "' (frames N, tree [PATH], click PATH, toggle PATH on|off, type PATH TEXT, set PATH VALUE, key KEYCODE, gui [LABEL], send OBJECT METHOD [ARG], quit)");
                     return;
             }
         }
@@ -317,6 +321,21 @@ namespace UnityPlayer
             PlayerLoop.RunFrame();
             if (!GUIInput.Drawn.Contains("button " + label))
                 Console.WriteLine("error: no GUI button '" + label + "'");
+        }
+
+        // What a web page hosting the player does: SendMessage to an active object found by name, with one argument or none.
+        static void Send(string rest)
+        {
+            string name = NextToken(rest, out rest);
+            string method = NextToken(rest, out rest);
+            string argument = NextToken(rest, out rest);
+            GameObject go = GameObject.Find(name);
+            if (go == null || method.Length == 0)
+                Console.WriteLine("error: send needs an active object's name and a method");
+            else if (argument.Length == 0)
+                go.SendMessage(method);
+            else
+                go.SendMessage(method, argument);
         }
 
         static void Type(string rest)

@@ -23,7 +23,8 @@ namespace zalroVex.Tests
 {
     // The web jobs against the web service stand-in, started in-process on a free loopback port that the client's URL
     // settings (UrlConfig, UrlAddress) are pointed at: activation stays refused; behind the gate (the token a login
-    // grants, set by the test) users sync, the installer downloads, a swing and its comment upload.
+    // grants, set by the test) users sync, the installer downloads, a swing and its comment upload; the web build's scene
+    // plays an uploaded swing that the server serves.
     public class WebTests : IDisposable
     {
         const string Coach = "coach@demo.example", Password = "pw-of-this-test";
@@ -49,6 +50,7 @@ namespace zalroVex.Tests
         public void Dispose()
         {
             server.Dispose();
+            ForgetResourcePaths();
             DataJobsTests.ForgetUsers();
         }
 
@@ -96,17 +98,33 @@ namespace zalroVex.Tests
             RunUntil(() => merged);
         }
 
+        // The resource paths are picked once, for the client type of the first look-up (ResourceDefine.initialize).
+        static void ForgetResourcePaths()
+        {
+            typeof(ResourceDefine).GetField("bInitialize", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            ((Dictionary<int, string>)typeof(ResourceDefine).GetField("_ResourceNames", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
+
+        // A swing of still frames, saved as the swing page saves a recording.
+        static HitConfigData SaveSwing(int frames)
+        {
+            DataManager dm = DataManager.Instance;
+            HitConfigData saved = dm.AsyncSaveSwingClubData(OpenDataType.Swing, Enumerable.Range(0, frames).Select(i => new HitData()).ToList(),
+                new Dictionary<HitState, int>(), dm.CurrentApplyUser, "Title", "Desc", "1200", "45", "130", null);
+            MonoSingleton<FileManager>.Instance.Flush();
+            return saved;
+        }
+
         [Fact]
         public void ActivationWithAKnownAccountIsRefusedAndNoKeyIsKept()
         {
             Start();
             GameObject window = Singleton<ApplicationUI>.Instance.getWindowObject(WINDOWOBJECT_TYPE.IP_ACTIVEWND);
-            ActiveWindow active = window.GetComponent<ActiveWindow>();
-            PlayerLoop.RunFrames(2);
-            window.transform.Find("UserNameIpt").GetComponent<InputField>().text = Coach;
-            window.transform.Find("PassWordIpt").GetComponent<InputField>().text = Password;
-            Transform fail = window.transform.Find("ActivationFail");
-            active.Login();
+            Transform login = window.transform.Find("MainPain/ActivationLogin"), fail = window.transform.Find("MainPain/ActivationFail");
+            login.Find("UserNameIpt").GetComponent<InputField>().text = Coach;
+            login.Find("PassWordIpt").GetComponent<InputField>().text = Password;
+            Assert.NotEqual(0f, fail.localEulerAngles.x);
+            UIEvents.Click(login.Find("LoginButton").gameObject);
             // The fail panel turns in.
             RunUntil(() => Quaternion.Dot(fail.localRotation, Quaternion.identity) > 0.99999f);
 
@@ -173,10 +191,7 @@ namespace zalroVex.Tests
             Start();
             Assert.Equal(1, Login(Password));
             DataManager dm = DataManager.Instance;
-            List<HitData> frames = Enumerable.Range(0, 3).Select(i => new HitData()).ToList();
-            HitConfigData saved = dm.AsyncSaveSwingClubData(OpenDataType.Swing, frames, new Dictionary<HitState, int>(), dm.CurrentApplyUser,
-                "Title", "Desc", "1200", "45", "130", null);
-            MonoSingleton<FileManager>.Instance.Flush();
+            HitConfigData saved = SaveSwing(3);
             SwingComment comment = dm.ReadSwingComment(saved);
             comment.addNewCommnetinfo(comment, Coach, 10, new CommentInfo { commenttext = "Keep the elbow in" }, saved);
             dm.WriteSwingComment(comment, saved);
@@ -194,6 +209,36 @@ namespace zalroVex.Tests
             var commentJson = MiniJSON.Json.Deserialize(File.ReadAllText(commentFile)) as Dictionary<string, object>;
             SwingComment stored = new SwingComment(commentJson, ClientConfig.DataVersionCode);
             Assert.Equal("Keep the elbow in", stored.commentList.Single().commentDataListData.Single().commentList.Single().commenttext);
+        }
+
+        [Fact]
+        public void WebPlayerReviewsASwingTheServerServesAndPromptsForAnUnknownId()
+        {
+            Start();
+            Assert.Equal(1, Login(Password));
+            HitConfigData saved = SaveSwing(40);
+            int upload = SyncManager.Instance.AddSyncObject(saved, null, null);
+            RunUntil(() => SyncManager.Instance.getSyncObject(upload) == null);
+
+            // The web build's scene, driven as its host page drives it.
+            TestRun.NewScene();
+            ForgetResourcePaths();
+            UnityPlayer.Program.LoadStartScene("Web");
+            PlayerLoop.RunFrames(30);
+            GameObject plugin = GameObject.Find("WebPlayerPlugin");
+            plugin.SendMessage("SetUrl", "http://127.0.0.1:" + port + "/myswservice/client/loadSwingData");
+            plugin.SendMessage("WebPlayerInitOver");
+            plugin.SendMessage("Review", saved.swingVersion.id);
+            People first = PeopleMag.It.FirstPeople;
+            RunUntil(() => first.CurrentSwingClubData != null);
+            Assert.Equal(PageType.Review, MainUIContext.Instance.currentPage);
+            Assert.Equal(saved.swingVersion.id, first.CurrentSwingClubData.syncVersion.id);
+            Assert.Equal(40, first.HitDatas.Count);
+            Assert.Equal("Title", first.CurrentHitConfigData.swingDescTitle);
+
+            plugin.SendMessage("Review", Guid.NewGuid().ToString());
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<IP_MessageBox1Button>() != null);
+            Assert.Equal("Downloading the swing data failed.", UnityEngine.Object.FindObjectOfType<IP_MessageBox1Button>().text.text);
         }
     }
 }
