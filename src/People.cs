@@ -1240,8 +1240,9 @@ public class People : MonoBehaviour {
         }
         hitStates.Clear();
         // Peaks stored as -1 mean the state was not detected and are left out. SetPlayRange and
-        // the plane setters then fall back to their defaults.
-        foreach (var item in dataPeaks)
+        // the plane setters then fall back to their defaults. No peaks (the web player passes
+        // none) leave hitStates empty.
+        foreach (var item in dataPeaks ?? new Dictionary<HitState, int>())
         {
             if (item.Value != -1)
             {
