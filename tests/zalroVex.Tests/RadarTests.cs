@@ -3,106 +3,124 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
+using System.Text.RegularExpressions;
 using Client.Utils;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
-using zalroVex.Data;
 using zalroVex.UI.Pad;
+using Object = UnityEngine.Object;
 
 namespace zalroVex.Tests
 {
-    // The radar link as RadarMonitor opens it after the radar settings window's submit: RadarDataManager connects to the
-    // device stand-in (stubs/RadarDevice), cuts its stream at the zero bytes and hands each document to RadarMonitor's
-    // parser on the Swing page. RadarMonitor sits on an inactive object: the lists it draws into come with the views.
+    // The radar as the player reaches it: the Swing page from the top menu, the radar icon of the result list opens the
+    // radar settings window, whose submit connects RadarDataManager to the device stand-in (stubs/RadarDevice); each
+    // document of the device's shots file shows on the cards.
     public class RadarTests
     {
-        static RadarMonitor Monitor(RadarType type, int port)
+        static TcpListener Device(string shotsFile)
+        {
+            return RadarDevice.Program.Start(0, Path.Combine(Environment.GetEnvironmentVariable("ZALROVEX_ROOT"), "stubs/RadarDevice", shotsFile));
+        }
+
+        static string Port(TcpListener listener)
+        {
+            return ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+        }
+
+        // The start scene on the Swing page; returns its result list.
+        static RadarDataShow SwingPage()
         {
             TestRun.NewScene();
             UnityPlayer.Program.LoadStartScene();
             PlayerLoop.RunFrames(30);
             // The raw reads would be logged into the repository's Assets folder (Application.dataPath).
             Base.It.ConfigData.isLogRawRadarData = false;
-            // The Swing page, without the page event: its listeners draw into the views too.
-            MainUIContext.Instance._currentPage = PageType.Swing;
-            GameObject host = new GameObject("RadarMonitor");
-            host.SetActive(false);
-            RadarMonitor monitor = host.AddComponent<RadarMonitor>();
-            monitor.radarType = type;
-            monitor.ip = "127.0.0.1";
-            monitor.port = port;
-            // RadarMonitor's Update asks RadarDataManager for the link state every frame, so it has started before a connect.
-            Assert.False(MonoSingleton<RadarDataManager>.Instance.isConnected);
-            PlayerLoop.RunFrame();
-            return monitor;
+            SensorHubTests.Click(Object.FindObjectOfType<TopMenuController>(), "SwingButton");
+            PlayerLoop.RunFrames(10);
+            return MonoSingleton<RadarMonitor>.Instance.ReviewList.GetComponent<RadarDataShow>();
         }
 
-        static TcpListener Device(string shotsFile)
+        static GolfRadarSetingContr OpenWindow(RadarDataShow list)
         {
-            return RadarDevice.Program.Start(0, Path.Combine(Environment.GetEnvironmentVariable("ZALROVEX_ROOT"), "stubs/RadarDevice", shotsFile));
+            Assert.NotNull(UIEvents.Click(list.RadarIcon.gameObject));
+            PlayerLoop.RunFrames(5);
+            return Object.FindObjectOfType<GolfRadarSetingContr>();
         }
 
-        static int Port(TcpListener listener)
+        static InputField Field(GolfRadarSetingContr window, string path)
         {
-            return ((IPEndPoint)listener.LocalEndpoint).Port;
+            return window.transform.Find(path).GetComponent<InputField>();
         }
 
-        // Runs frames until the monitor has queued `count` shots; RadarDataManager hands over at most one a frame, and the
-        // monitor fills the same RadarRealData each time, so each shot's figures are noted as it comes.
-        static void Shots(RadarMonitor monitor, List<string> shots, int count)
+        // Types the device's address into the window and submits; radar is the toggle to choose first, if any.
+        static void Submit(GolfRadarSetingContr window, string radar, string port)
         {
-            for (int i = 0; i < 400 && monitor.listFlightData.Count < count; i++)
+            if (radar != null)
+                SensorHubTests.Click(window, "radarTypes/" + radar);
+            Field(window, "HostAdr").text = "127.0.0.1";
+            Field(window, "PortNo").text = port;
+            SensorHubTests.Click(window, "SubmitButton");
+        }
+
+        // The first two cards each time they change, until `count` contents were seen (a shot shows in a frame of its own).
+        static List<string> Cards(RadarDataShow list, int count)
+        {
+            List<string> seen = new List<string>();
+            SensorHubTests.RunRealTime(() =>
             {
-                int before = monitor.listFlightData.Count;
-                Thread.Sleep(5);
-                PlayerLoop.RunFrame();
-                RadarRealData d = monitor.radarRealData;
-                if (monitor.listFlightData.Count > before)
-                    shots.Add(d.radarType + ": " + d.ClubSpeed.title + " " + d.ClubSpeed.value + ", " + d.Carry.title + " " + d.Carry.value);
-            }
+                string cards = Card(list, "Item_0") + ", " + Card(list, "Item_1");
+                if (seen.Count == 0 || seen[seen.Count - 1] != cards)
+                    seen.Add(cards);
+                return seen.Count >= count;
+            }, 10);
+            return seen;
+        }
+
+        static string Card(RadarDataShow list, string item)
+        {
+            Transform card = list.gridList.transform.Find(item);
+            return Regex.Replace(card.Find("title").GetComponent<Text>().text + " " + card.Find("value").GetComponent<Text>().text, "<[^>]+>", "");
         }
 
         [Fact]
-        public void FlightScope_TwoShots_WrongPortLeavesTheLinkDown_ReconnectAndClose()
+        public void FlightScope_TwoShotsShow_AWrongPortFallsBack_ReconnectAndClose()
         {
             TcpListener device = Device("flightscope-shots.xml");
-            RadarMonitor monitor = Monitor(RadarType.FilghtScope, Port(device));
-            List<string> logs = new List<string>();
-            Application.LogCallback log = (message, stack, type) => logs.Add(message);
+            List<string> errors = new List<string>();
+            Application.LogCallback log = (message, stack, type) =>
+            {
+                if (type == LogType.Error && Regex.IsMatch(message, @"at zalroVex\.UI\.Pad\.(Radar\w*|GolfRadarSetingContr)\."))
+                    errors.Add(message);
+            };
             Application.logMessageReceived += log;
-            RadarDataManager radar = MonoSingleton<RadarDataManager>.Instance;
-            List<string> shots = new List<string>();
+            string[] shots = { "Clubhead Speed - - mph, Carry - - m", "Clubhead Speed 153.0 mph, Carry 204.9 m", "Clubhead Speed 158.4 mph, Carry 219.9 m" };
             try
             {
-                monitor.startConnentRadar();
-                Shots(monitor, shots, 2);
-                Assert.Equal(new[] { "FilghtScope: Clubhead Speed 42.5, Carry 187.3", "FilghtScope: Clubhead Speed 44, Carry 201" }, shots);
-                // The liveness probe (1 s after the start, then every 2 s) finds the link up.
-                PlayerLoop.RunFrames(70);
-                Assert.True(radar.isConnected);
+                RadarDataShow list = SwingPage();
+                GolfRadarSetingContr window = OpenWindow(list);
+                Submit(window, "1FlightScope", Port(device));
+                Assert.Equal(shots, Cards(list, 3));
+                Assert.Equal("FlightScope", list.RadarName.text);
 
-                // A port nothing listens on: the reader's connect fails and ends it, the probe marks the link down.
-                TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
-                closed.Start();
-                monitor.port = Port(closed);
-                closed.Stop();
-                monitor.startConnentRadar();
-                PlayerLoop.RunFrames(70);
-                Assert.False(radar.isConnected);
-                Assert.Equal(2, monitor.listFlightData.Count);
+                // A port that is not a number: RadarMonitor falls back to 1248, which the window shows next time.
+                window = OpenWindow(list);
+                Assert.True(window.transform.Find("radarTypes/1FlightScope").GetComponent<Toggle>().isOn);
+                Submit(window, null, "12x48");
+                PlayerLoop.RunFrames(5);
+                window = OpenWindow(list);
+                Assert.Equal("1248", Field(window, "PortNo").text);
 
-                // The right port again: the device sends its shots to the new connection.
-                monitor.port = Port(device);
-                monitor.startConnentRadar();
-                Shots(monitor, shots, 4);
-                Assert.Equal(shots[0], shots[2]);
-                Assert.Equal(shots[1], shots[3]);
-                monitor.disConnectRadar();
-                Assert.False(radar.isRunning);
-                Assert.False(radar.isConnected);
-                Assert.DoesNotContain(logs, m => m.Contains("Exception"));
+                // The device's port again: a new link, the shots again; then the window's close button disconnects.
+                Submit(window, null, Port(device));
+                Assert.Equal(shots, Cards(list, 3));
+                window = OpenWindow(list);
+                SensorHubTests.Click(window, "CloseButton");
+                PlayerLoop.RunFrames(60);
+                Assert.Null(Object.FindObjectOfType<GolfRadarSetingContr>());
+                Assert.False(MonoSingleton<RadarDataManager>.Instance.isRunning);
+                Assert.Equal("", string.Join("\n", errors));
             }
             finally
             {
@@ -111,21 +129,20 @@ namespace zalroVex.Tests
             }
         }
 
+        // TrackMan's documents take another parser (XmlDocument into TrackManData).
         [Fact]
-        public void TrackMan_TwoShots()
+        public void TrackMan_TwoShotsShow()
         {
             TcpListener device = Device("trackman-shots.xml");
-            RadarMonitor monitor = Monitor(RadarType.TrackMan, Port(device));
-            List<string> shots = new List<string>();
             try
             {
-                monitor.startConnentRadar();
-                Shots(monitor, shots, 2);
-                Assert.Equal(new[] { "TrackMan: Club Speed 41.8, Carry 182.6", "TrackMan: Club Speed 45.2, Carry 205.4" }, shots);
-                monitor.disConnectRadar();
+                RadarDataShow list = SwingPage();
+                Submit(OpenWindow(list), "2TrackMan", Port(device));
+                Assert.Equal(new[] { "Club Speed - - mph, Carry - - m", "Club Speed 150.5 mph, Carry 199.8 m", "Club Speed 162.7 mph, Carry 224.7 m" }, Cards(list, 3));
             }
             finally
             {
+                MonoSingleton<RadarDataManager>.Instance.EndTask();
                 device.Stop();
             }
         }
