@@ -4,11 +4,15 @@
  * found by calibration), a bone without one its parent's; joint positions follow from the human size by
  * forward kinematics from the hips, velocities from successive positions at the hub frequency. The
  * calibration entry points keep the pose frames they are given and, on nc_run_cali, the mean of the A
- * pose: the sensor's rotation in the bone, its acceleration drift from 1 g and its heading (yaw modify).
+ * pose: the sensor's rotation in the bone, its acceleration drift from 1 g and its heading (yaw modify);
+ * NCRunATSPoseBase takes the A, T and S pose sets at once and calibrates the same way. The offline
+ * (contact) run solves its frames one after another as realtime frames, from the state NCSetOfflineInit
+ * gives, and keeps each frame's bone rotations and joint positions for the getters' frame numbers.
  * A body size nobody has set reads 0. */
 #include <math.h>
 #include <stdbool.h>
 #include <stdint.h>
+#include <stdlib.h>
 #include <string.h>
 
 #define AVATAR_COUNT 16
@@ -47,6 +51,9 @@ typedef struct Avatar
     unsigned char contact[BONE_COUNT];
     bool hasFrame;
     float endPosi[3];
+    int frameCount;
+    float *frameBoneQuat;
+    float *frameJointPosi;
 } Avatar;
 
 static Avatar avatars[AVATAR_COUNT];
@@ -118,6 +125,8 @@ int NCRemoveAvatar(int avatarId)
     if (!avatar)
         return -1;
     avatar->used = false;
+    free(avatar->frameBoneQuat);
+    free(avatar->frameJointPosi);
     return avatarId;
 }
 
@@ -258,6 +267,7 @@ int NCRunRealtimeBase(int avatarId, const float *quat, const float *acce, const 
         return -1;
     (void)acce;
     (void)gyro;
+    avatar->frameCount = 0;
     for (int bone = 0; bone < BONE_COUNT; bone++)
     {
         if (avatar->boneSensor[bone] < 0 || lost[bone])
@@ -297,15 +307,20 @@ int NCRunRealtimeBase(int avatarId, const float *quat, const float *acce, const 
     return 0;
 }
 
+/* After an offline run, its frame frameNo; else the realtime frame (0). */
 float *NCGetBoneQuat(int avatarId, int frameNo)
 {
     Avatar *avatar = avatar_at(avatarId);
+    if (avatar && avatar->frameCount > 0)
+        return frameNo >= 0 && frameNo < avatar->frameCount ? &avatar->frameBoneQuat[frameNo * BONE_COUNT * 4] : 0;
     return avatar && frameNo == 0 ? avatar->boneQuat : 0;
 }
 
 float *NCGetJointPosi(int avatarId, int frameNo)
 {
     Avatar *avatar = avatar_at(avatarId);
+    if (avatar && avatar->frameCount > 0)
+        return frameNo >= 0 && frameNo < avatar->frameCount ? &avatar->frameJointPosi[frameNo * BONE_COUNT * 3] : 0;
     return avatar && frameNo == 0 ? avatar->jointPosi : 0;
 }
 
@@ -357,14 +372,14 @@ float *NCGetSensorAcceDrift(int avatarId, int boneId)
     return avatar && boneId >= 0 && boneId < BONE_COUNT ? avatar->sensorAcceDrift[boneId] : 0;
 }
 
-/* One pose set: num frames, each a row of BONE_COUNT lost bytes, quaternions and accelerations; the
- * set's frames are summed per bone (quaternions on the first one's side) for nc_run_cali. */
+/* One pose set: num frames, each a row of BONE_COUNT lost bytes, quaternions and accelerations (none for
+ * the S pose); the set's frames are summed per bone (quaternions on the first one's side) for nc_run_cali. */
 int nc_set_input_imu(int avatarId, int flag, int num, unsigned char **lost, float **quat, float **acce, float **gyro)
 {
     Avatar *avatar = avatar_at(avatarId);
     int pose = flag - POSE_FIRST;
     (void)gyro;
-    if (!avatar || pose < 0 || pose >= POSE_COUNT || num < 0 || (num > 0 && (!lost || !quat || !acce)))
+    if (!avatar || pose < 0 || pose >= POSE_COUNT || num < 0 || (num > 0 && (!lost || !quat)))
         return -1;
     memset(avatar->poseQuatSum[pose], 0, sizeof avatar->poseQuatSum[pose]);
     memset(avatar->poseAcceSum[pose], 0, sizeof avatar->poseAcceSum[pose]);
@@ -380,7 +395,7 @@ int nc_set_input_imu(int avatarId, int flag, int num, unsigned char **lost, floa
             float side = sum[0] * q[0] + sum[1] * q[1] + sum[2] * q[2] + sum[3] * q[3] < 0 ? -1 : 1;
             for (int k = 0; k < 4; k++)
                 sum[k] += side * q[k];
-            for (int k = 0; k < 3; k++)
+            for (int k = 0; k < 3 && acce; k++)
                 avatar->poseAcceSum[pose][bone][k] += acce[frame][bone * 3 + k];
             avatar->poseFrames[pose][bone]++;
         }
@@ -419,4 +434,65 @@ int nc_run_cali(int avatarId)
         calibrated++;
     }
     return calibrated > 0 ? 0 : -1;
+}
+
+/* The A, T and S pose sets (rows as nc_set_input_imu's; the S pose without accelerations), then the
+ * calibration nc_run_cali makes. */
+int NCRunATSPoseBase(int avatarId, int aposeCount, float **aposeQuat, float **aposeAcce, unsigned char **aposeLost,
+    int tposeCount, float **tposeQuat, float **tposeAcce, unsigned char **tposeLost,
+    int sposeCount, float **sposeQuat, unsigned char **sposeLost)
+{
+    if (nc_set_input_imu(avatarId, POSE_FIRST, aposeCount, aposeLost, aposeQuat, aposeAcce, 0) != 0
+        || nc_set_input_imu(avatarId, POSE_FIRST + 1, tposeCount, tposeLost, tposeQuat, tposeAcce, 0) != 0
+        || nc_set_input_imu(avatarId, POSE_FIRST + 2, sposeCount, sposeLost, sposeQuat, 0, 0) != 0)
+        return -1;
+    return nc_run_cali(avatarId);
+}
+
+/* The state an offline run starts from: bone rotations, joint positions and velocities of a realtime frame. */
+int NCSetOfflineInit(int avatarId, const float *quat, const float *posi, const float *velo)
+{
+    Avatar *avatar = avatar_at(avatarId);
+    if (!avatar || !quat || !posi || !velo)
+        return -1;
+    memcpy(avatar->boneQuat, quat, sizeof avatar->boneQuat);
+    memcpy(avatar->jointPosi, posi, sizeof avatar->jointPosi);
+    memcpy(avatar->jointVelo, velo, sizeof avatar->jointVelo);
+    avatar->hasFrame = true;
+    return 0;
+}
+
+/* The offline run: count frames, each a row as a realtime frame's (lost: one byte a bone), solved in order;
+ * each frame's bone rotations and joint positions are kept. Edits, given contacts and the actuation
+ * handles' outputs are not used (the callers give none). */
+int NCRunContactBase(int avatarId, int count, float **quat, float **acce, float **gyro, unsigned char **lost,
+    void *edit, void *contact, int contactCount, void *boneQuat, void *jointPosi)
+{
+    Avatar *avatar = avatar_at(avatarId);
+    (void)edit;
+    (void)contact;
+    (void)contactCount;
+    (void)boneQuat;
+    (void)jointPosi;
+    if (!avatar || count <= 0 || !quat || !lost)
+        return -1;
+    float *frameQuat = realloc(avatar->frameBoneQuat, (size_t)count * sizeof avatar->boneQuat);
+    if (frameQuat)
+        avatar->frameBoneQuat = frameQuat;
+    float *framePosi = realloc(avatar->frameJointPosi, (size_t)count * sizeof avatar->jointPosi);
+    if (framePosi)
+        avatar->frameJointPosi = framePosi;
+    if (!frameQuat || !framePosi)
+        return -1;
+    for (int frame = 0; frame < count; frame++)
+    {
+        int32_t lostFlags[BONE_COUNT];
+        for (int bone = 0; bone < BONE_COUNT; bone++)
+            lostFlags[bone] = lost[frame][bone];
+        NCRunRealtimeBase(avatarId, quat[frame], acce ? acce[frame] : 0, gyro ? gyro[frame] : 0, lostFlags);
+        memcpy(&frameQuat[frame * BONE_COUNT * 4], avatar->boneQuat, sizeof avatar->boneQuat);
+        memcpy(&framePosi[frame * BONE_COUNT * 3], avatar->jointPosi, sizeof avatar->jointPosi);
+    }
+    avatar->frameCount = count;
+    return 0;
 }
