@@ -19,7 +19,7 @@ namespace zalroVex.Tests
         static readonly string UserFile = CommonVariable.PersistentUserDataPath + "/" + CommonVariable.UsersDataFileName;
 
         // A restart: queued writes land, the scene (FileManager, coroutine runner) goes, and a fresh DataManager reads the files.
-        static DataManager Restart()
+        internal static DataManager Restart()
         {
             MonoSingleton<FileManager>.Instance.Flush();
             TestRun.NewScene();

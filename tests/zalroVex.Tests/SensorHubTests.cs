@@ -26,7 +26,7 @@ namespace zalroVex.Tests
         [DllImport("libc.so.6")]
         static extern int setenv(string name, string value, int overwrite);
 
-        static void RunRealTime(Func<bool> done, int seconds)
+        internal static void RunRealTime(Func<bool> done, int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!done() && DateTime.Now < end)
@@ -41,12 +41,12 @@ namespace zalroVex.Tests
         static SenserManager Manager { get { return MonoSingleton<SenserManager>.Instance; } }
 
         // A click on the object at path under the window, which must take it (an enabled button or toggle).
-        static void Click(Component window, string path)
+        internal static void Click(Component window, string path)
         {
             Assert.NotNull(UIEvents.Click(window.transform.Find(path).gameObject));
         }
 
-        static void StartScene()
+        internal static void StartScene()
         {
             setenv("ZALROVEX_MOTION_FILE", ExampleSwing, 1);
             TestRun.NewScene();
@@ -66,7 +66,7 @@ namespace zalroVex.Tests
         }
 
         // OK on the connect tip, which the Sensors tab's wake button and the bottom panel's connect button open.
-        static void ConfirmConnectTip()
+        internal static void ConfirmConnectTip()
         {
             PlayerLoop.RunFrames(2);
             Click(Object.FindObjectOfType<HelpTipsController>(), "OkButton");
