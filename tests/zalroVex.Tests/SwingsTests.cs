@@ -9,6 +9,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 using zalroVex.Data;
+using zalroVex.Graph;
 using zalroVex.UI.Pad;
 using Object = UnityEngine.Object;
 
@@ -192,7 +193,7 @@ namespace zalroVex.Tests
             RecordSwing("Take");
             Page("ReviewButton");
             People people = PlayFromHistory("Take");
-            // The Review page shows the Graph tab: one curve item a body graph of the Graph table, in its order.
+            // The Review page shows the Graph tab: a curve item for each body graph of the Graph table (all switched on).
             ScrollCurveGraphItem[] items = Graphs.simpleGraphController.verticelGraph.scrollGrid.GetComponentsInChildren<ScrollCurveGraphItem>();
             Assert.Equal(TableManager.Instance.TableGraph.Datas().Values.Count(g => g.ShowMode.Contains((int)ChartShowMode.Body)), items.Length);
             Assert.Equal("Kinematic Sequence", items[0].tableNamelabel.text);
@@ -209,6 +210,12 @@ namespace zalroVex.Tests
                 float value = people.CurrentSwingClubData.dataStore.GetCounterStore((HitDataCounterType)tile.data.HitDataCounterType)[contact];
                 Assert.Equal(string.Format("{0}: {1:F0}", tile.data.Title, value), tile.valueLabel.text);
             }
+
+            // The 3D view: the first graph stands one bar per curve.
+            SensorHubTests.Click(Graphs, "offset/threedChartToggle");
+            PlayerLoop.RunFrames(30);
+            SwingHistogramGraph bars = GraphManager.Instance.GetComponentsInChildren<SwingHistogramGraph>().Single(g => g.name == items[0].name);
+            Assert.Equal(tiles.Length, bars.GetComponentsInChildren<HisogramCube>().Length);
 
             // The key table: turns and arm angles of the curves at the swing's key points.
             SensorHubTests.Click(Graphs, "offset/keyDataToggle");
