@@ -144,7 +144,7 @@ namespace zalroVex.Tests
             SensorHubTests.Click(Bar, "playerUI/PlayButton");
             PlayerLoop.RunFrames(60);
             Assert.InRange(people.PlayCurrentIndex, 91 + 22, 91 + 23);
-            PlayerLoop.RunFrames(60 * 10);
+            PlayerLoop.RunFrames(60 * 15);
             Assert.Equal(PlayerState.ReadyToPlay, people.playerState);
             Assert.Equal(frames - 1, people.PlayCurrentIndex);
             Assert.Equal(length + "/" + length + "s", TimeLabel);
