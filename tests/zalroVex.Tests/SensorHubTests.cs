@@ -46,7 +46,7 @@ namespace zalroVex.Tests
             Assert.NotNull(UIEvents.Click(window.transform.Find(path).gameObject));
         }
 
-        static void StartScene()
+        internal static void StartScene()
         {
             setenv("ZALROVEX_MOTION_FILE", ExampleSwing, 1);
             TestRun.NewScene();
@@ -64,7 +64,7 @@ namespace zalroVex.Tests
         }
 
         // OK on the connect tip, which the Sensors tab's wake button and the bottom panel's connect button open.
-        static void ConfirmConnectTip()
+        internal static void ConfirmConnectTip()
         {
             // The connect panel's address list (PNStudioConnectUI) is filled by a thread that looks the machine's
             // addresses up.
