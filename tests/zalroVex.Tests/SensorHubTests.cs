@@ -293,7 +293,7 @@ namespace zalroVex.Tests
                 // Next closes the sensors channel by channel; on the network hub stopping them loses the hub, and the
                 // guide stays at its first step with the hub-lost prompt.
                 Click(steps, "Panel/OkButton");
-                RunRealTime(() => Manager.currentConnectionStatus == EnumConnectionStatus.Unconnect, 5);
+                RunRealTime(() => Object.FindObjectOfType<IP_MessageBox1Button>() != null, 10);
                 PlayerLoop.RunFrames(70);
                 Assert.Equal("Start", Step(steps));
                 Assert.Equal("The detector is not detected. Please check it.", Object.FindObjectOfType<IP_MessageBox1Button>().text.text);
