@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Client.TableConversion;
 using Client.Utils;
@@ -112,12 +111,7 @@ namespace zalroVex.Tests
                 Assert.Equal(blankRows, history.hitItemList.Count);
                 Assert.All(history.hitItemList, item => Assert.Same(history.grid.transform, item.transform.parent));
 
-                // Settings: SwingButtonUI's settings button opens this window. Its prefab (an engine asset, a placeholder
-                // here) is given the body and graph tab toggles that the editor's prefab holds and Start switches between.
-                GameObject prefab = Resources.Load<GameObject>("Pad/UI/Window/SettingsWindow");
-                List<Toggle> tabs = (List<Toggle>)typeof(ShowBodySettingController).GetField("typeTgls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(prefab.GetComponent<ShowBodySettingController>());
-                tabs.Add(prefab.transform.Find("bodyTab").GetComponent<Toggle>());
-                tabs.Add(prefab.transform.Find("graphTab").GetComponent<Toggle>());
+                // Settings: SwingButtonUI's settings button opens this window.
                 ui.openWindowObject(WINDOWOBJECT_TYPE.IP_SETTINGSWINDOW, SHOW_EFFECT.ZOOM, true, false);
                 PlayerLoop.RunFrames(30);
                 Assert.Equal("", string.Join("\n", exceptions));

@@ -41,7 +41,7 @@ namespace zalroVex.Tests
         static SenserManager Manager { get { return MonoSingleton<SenserManager>.Instance; } }
 
         // A click on the object at path under the window, which must take it (an enabled button or toggle).
-        static void Click(Component window, string path)
+        internal static void Click(Component window, string path)
         {
             Assert.NotNull(UIEvents.Click(window.transform.Find(path).gameObject));
         }
