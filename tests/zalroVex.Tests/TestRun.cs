@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Runtime.CompilerServices;
-using Client.Utils;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -34,17 +31,6 @@ namespace zalroVex.Tests
         public static void NewScene()
         {
             PlayerLoop.Reset();
-            // PlayerUI.OnDestroy leaves its FreezeAvatorSwingDate listener (the app never destroys the panel): the
-            // panels of earlier scenes are gone and must not hear this one's swings.
-            const string swingChange = "m_evt_people_current_swingclubdata_change";
-            Type table = typeof(Messenger).Assembly.GetType("Client.Utils.MessengerTable`1").MakeGenericType(typeof(Callback<People>));
-            Callback<People> listeners;
-            ((Dictionary<string, Callback<People>>)table.GetField("eventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).TryGetValue(swingChange, out listeners);
-            foreach (Delegate listener in listeners == null ? new Delegate[0] : listeners.GetInvocationList())
-            {
-                if (listener.Target is UnityEngine.Object && (UnityEngine.Object)listener.Target == null)
-                    Messenger<People>.RemoveListener(swingChange, (Callback<People>)listener);
-            }
         }
     }
 }

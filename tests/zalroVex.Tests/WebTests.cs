@@ -105,18 +105,6 @@ namespace zalroVex.Tests
             ((Dictionary<int, string>)typeof(ResourceDefine).GetField("_ResourceNames", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
 
-        // PlayerUI.OnDestroy leaves its FreezeAvatorSwingDate listener: the main windows of this process's earlier scenes
-        // would hear the next scene's swings.
-        static void ForgetListenersOfDestroyedWindows()
-        {
-            const string swingChange = "m_evt_people_current_swingclubdata_change";
-            Type table = typeof(Messenger).Assembly.GetType("Client.Utils.MessengerTable`1").MakeGenericType(typeof(Callback<People>));
-            Delegate listeners = (Delegate)table.GetMethod("Find").Invoke(null, new object[] { swingChange, MessengerMode.DONT_REQUIRE_LISTENER });
-            foreach (Callback<People> listener in listeners == null ? new Delegate[0] : listeners.GetInvocationList())
-                if (listener.Target is UnityEngine.Object owner && owner == null)
-                    Messenger<People>.RemoveListener(swingChange, listener);
-        }
-
         // A swing of still frames, saved as the swing page saves a recording.
         static HitConfigData SaveSwing(int frames)
         {
@@ -235,7 +223,6 @@ namespace zalroVex.Tests
             // The web build's scene, driven as its host page drives it.
             TestRun.NewScene();
             ForgetResourcePaths();
-            ForgetListenersOfDestroyedWindows();
             UnityPlayer.Program.LoadStartScene("Web");
             PlayerLoop.RunFrames(30);
             GameObject plugin = GameObject.Find("WebPlayerPlugin");
