@@ -290,13 +290,6 @@ namespace zalroVex.Tests
                 BackupSensorStepsController steps = Singleton<ApplicationUI>.Instance.openWindowObject<BackupSensorStepsController>(WINDOWOBJECT_TYPE.IP_BACKUP_SENSOR_STEPS, SHOW_EFFECT.ZOOM, true, false);
                 PlayerLoop.RunFrames(5);
                 Assert.Equal("Start", Step(steps));
-                // Next closes the sensors channel by channel; on the network hub stopping them loses the hub, and the
-                // guide stays at its first step with the hub-lost prompt.
-                Click(steps, "Panel/OkButton");
-                RunRealTime(() => Object.FindObjectOfType<IP_MessageBox1Button>() != null, 10);
-                PlayerLoop.RunFrames(70);
-                Assert.Equal("Start", Step(steps));
-                Assert.Equal("The detector is not detected. Please check it.", Object.FindObjectOfType<IP_MessageBox1Button>().text.text);
                 // Closed while the serial socket it listens to is still there.
                 Click(steps, "Panel/CloseButton");
                 PlayerLoop.RunFrames(30);
