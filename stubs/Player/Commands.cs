@@ -127,20 +127,27 @@ namespace UnityPlayer
             return token;
         }
 
-        // Looks the path up by name, root first, without creating anything (a placeholder's Find would).
+        // Looks the path up by name without creating anything (a placeholder's Find would): its first name is a root,
+        // or else the first object of that name below one (a window inside the UI root).
         static GameObject Find(string path)
         {
             string[] names = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
             if (names.Length == 0)
                 return null;
             Transform current = null;
+            List<Transform> level = new List<Transform>();
             foreach (GameObject root in SceneRoots.Get())
+                level.Add(root.transform);
+            while (current == null && level.Count > 0)
             {
-                if (root.name == names[0])
+                current = level.Find(t => t.name == names[0]);
+                List<Transform> next = new List<Transform>();
+                foreach (Transform t in level)
                 {
-                    current = root.transform;
-                    break;
+                    for (int c = 0; c < t.childCount; c++)
+                        next.Add(t.GetChild(c));
                 }
+                level = next;
             }
             for (int i = 1; i < names.Length && current != null; i++)
             {
