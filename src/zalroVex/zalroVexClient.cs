@@ -38,10 +38,13 @@ namespace zalroVex
             dataManager.SetUrlConfig();
             yield return null;
 
-            // UI root, then the main window; closing the start progress window ends the start.
+            // UI root, then the main window in the root's canvas (the report's snapshot and editor
+            // switch that canvas through the main window's parent); closing the start progress
+            // window ends the start.
             ApplicationUI ui = Singleton<ApplicationUI>.Instance;
             ui.init();
             ui.mainUI = ui.openWindowObject<MainUI>(WINDOWOBJECT_TYPE.IP_MAINUI, SHOW_EFFECT.NONE);
+            ui.mainUI.transform.SetParent(ui.mainUIObject.transform, false);
             yield return null;
             ui.closeWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW_START, SHOW_EFFECT.NONE, true);
             LogManager.Instance.info("zalroVexClient StartUp end");

@@ -20,8 +20,9 @@ namespace UnityEngine
 
     public sealed class GameObject : Object
     {
-        // Placeholder children nested deeper than this below a placeholder do not get their fields filled.
-        const int PlaceholderFillDepth = 8;
+        // Placeholder children nested deeper than this below a placeholder do not get their fields filled (the main
+        // window's panels count the UI root above it).
+        const int PlaceholderFillDepth = 9;
 
         internal readonly List<Component> components = new List<Component>();
         internal bool inScene;
