@@ -1,54 +1,140 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Xml.Linq;
 using Client.Utils;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
 using PdfSharp.Pdf.IO;
 using PritaTix.client;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 using zalroVex.Data;
+using zalroVex.UI.Pad;
+using Object = UnityEngine.Object;
 
 namespace zalroVex.Tests
 {
-    // The report jobs: the PDF of a swing with its snapshot pictures, the RSA text sent with the activation request,
-    // and the licence gate that keeps the client at the activation window.
-    public class ReportTests
+    // The report jobs: the PDF report and the Excel export of swings from the swing history, the RSA text sent with the
+    // activation request, and the licence gate that keeps the client at the activation window.
+    public class ReportTests : IDisposable
     {
-        [Theory]
-        [InlineData(EnumLanguage.English)]
-        [InlineData(EnumLanguage.Chinese)]
-        public void StartGeneratePDFWritesTheReportOfASwing(EnumLanguage language)
+        public void Dispose()
         {
-            TestRun.NewScene();
-            EnumLanguage before = ClientConfig.language;
-            ClientConfig.language = language;
-            try
+            Environment.SetEnvironmentVariable("CROSSTALES_FB_PATH", null);
+            PlayerPrefs.DeleteKey("ZALROVEX_BASEBALL_REPORT_SAVE_FOLDER");
+            PlayerPrefs.DeleteKey("ZALROVEX_BASEBALL_EXCEL_SAVE_FOLDER");
+            PlayerPrefs.DeleteKey("PdfPageCheckState");
+            MonoSingleton<FileManager>.Instance.Flush();
+            foreach (HitConfigData swing in saved)
             {
-                string file = WriteReport(type => true);
-                byte[] head = new byte[5];
-                using (FileStream stream = File.OpenRead(file))
-                {
-                    stream.Read(head, 0, 5);
-                }
-                Assert.Equal("%PDF-", Encoding.ASCII.GetString(head));
-                // Title page + the nine checked pages; the radar page is skipped for a swing without radar data.
-                Assert.Equal(10, PageCount(file));
+                Directory.Delete(swing.GetHitConfigDataDir(), true);
             }
-            finally
+            DataJobsTests.ForgetUsers();
+        }
+
+        // The report of a swing from its history row: the report toggle asks for the folder (a cancelled dialog leaves
+        // it unset, the folder picked is kept), the snapshots are taken, and the editor writes the checked pages, each
+        // under its title, after the title page; the page unchecked in the editor is left out.
+        [Fact]
+        public void PdfReport_FromTheHistoryRowsReportToggle_ThePagesCheckedInTheEditor()
+        {
+            HistoryListControllerSwing history = OpenSwingHistory(120);
+            UIEvents.Click(history.SwingContent.GetChild(0).Find("reportTog").gameObject);
+            PlayerLoop.RunFrames(2);
+            ExportReportPathWin folderWindow = Object.FindObjectOfType<ExportReportPathWin>();
+            string shown = folderWindow.pathText.text;
+            UIEvents.Click(folderWindow.selButton.gameObject);
+            Assert.Equal(shown, folderWindow.pathText.text);
+            Assert.Equal("", PlayerPrefs.GetString("ZALROVEX_BASEBALL_REPORT_SAVE_FOLDER"));
+            string folder = PickFolder(folderWindow.selButton, "reports");
+            Assert.Equal(folder, folderWindow.pathText.text);
+            UIEvents.Click(folderWindow.okButton.gameObject);
+
+            SnapShotPDFController editor = Singleton<ApplicationUI>.Instance.mainUI.anchor_SnanShotMainUI.GetComponent<SnapShotPDFController>();
+            GameObject editorContent = editor.transform.Find("editPdfContent").gameObject;
+            for (int i = 0; i < 3000 && !editorContent.activeInHierarchy; i++)
             {
-                ClientConfig.language = before;
+                PlayerLoop.RunFrame();
+            }
+            Assert.True(editorContent.activeInHierarchy);
+            Transform pages = editor.transform.Find("editPdfContent/editPdfContent_Left/ScrollView/ScrollViewContent");
+            UIEvents.Click(pages.Find((int)CreatePDFPageEnum.Kinematic_Sequence + "_page/checkBox").gameObject);
+            UIEvents.Click(editor.transform.Find("editPdfContent/editPdfContent_Center/CreatReportButton").gameObject);
+            PlayerLoop.RunFrames(2);
+
+            string file = Assert.Single(Directory.GetFiles(folder));
+            Assert.EndsWith("\n" + file, Singleton<ApplicationUI>.Instance.getWindowObject<IP_MessageBox1Button>(WINDOWOBJECT_TYPE.MESSAGEBOX1BUTTON).text.text);
+            using (PdfDocument document = PdfReader.Open(file, PdfDocumentOpenMode.Import))
+            {
+                Assert.Equal(new[] { "Swing", "Position at Address", "Position at Top", "Position at Impact", "Lead Wrist Set Angle",
+                    "Lead Arm Adduction Angle", "Pelvis Sway, Thrust and Lift", "Downswing Phase" },
+                    document.Pages.Cast<PdfPage>().Skip(1).Select(page => ShownText(page)[0]));
             }
         }
 
+        // The Excel export of two swings, each from its history row's export button: the second export finds the folder
+        // the first one picked; each workbook holds the swing's header and one row a frame.
         [Fact]
-        public void UncheckedPagesAreLeftOutOfTheReport()
+        public void ExcelExport_TwoSwingsFromTheirHistoryRows_OneRowAFrame()
         {
-            TestRun.NewScene();
-            string file = WriteReport(type => type == CreatePDFPageEnum.Swing || type == CreatePDFPageEnum.Kinematic_Sequence);
-            Assert.Equal(3, PageCount(file));
+            HistoryListControllerSwing history = OpenSwingHistory(120, 75);
+            string folder = null;
+            // Newest first: the 75-frame swing, then the 120-frame one.
+            foreach (Transform row in history.SwingContent.Cast<Transform>().Where(row => row.gameObject.activeSelf).ToList())
+            {
+                UIEvents.Click(row.Find("exportButton").gameObject);
+                PlayerLoop.RunFrames(2);
+                ExportExcelPathWin folderWindow = Object.FindObjectOfType<ExportExcelPathWin>();
+                folder = folder ?? PickFolder(folderWindow.selButton, "excel");
+                Assert.Equal(folder, folderWindow.pathText.text);
+                UIEvents.Click(folderWindow.okButton.gameObject);
+                PlayerLoop.RunFrames(2);
+            }
+
+            XNamespace ss = "urn:schemas-microsoft-com:office:spreadsheet";
+            Assert.Equal(new[] { 120, 75 }, saved.Select(swing =>
+            {
+                UserBaseInfo user = swing.userInfo.userBaseInfo;
+                string file = "Baseball_Swing_" + user.firstName + " " + user.lastName + "_" + swing.time.ToString("yyyy-MM-dd HH-mm-ss") + ".xls";
+                XElement sheet = XDocument.Load(Path.Combine(folder, file)).Root.Element(ss + "Worksheet");
+                Assert.Equal("SwingData", (string)sheet.Attribute(ss + "Name"));
+                List<XElement> rows = sheet.Element(ss + "Table").Elements(ss + "Row").ToList();
+                Assert.Equal(swing.time.ToString("yyyy-MM-dd HH:mm:ss"), rows[1].Elements().Last().Value);
+                List<string> header = rows[3].Elements().Select(cell => cell.Value).ToList();
+                Assert.Equal(new[] { "Frame", "Time(s)", "head_flexion_extension" }, header.Take(3));
+                Assert.All(rows.Skip(4), row => Assert.Equal(header.Count, row.Elements().Count()));
+                return rows.Count - 4;
+            }));
+        }
+
+        // A Chinese report sets its fonts to 等线: the resolver gives the CJK face cut out of the installed font
+        // collection (PDFsharp reads no collections), and a page shows Chinese text in it.
+        [Fact]
+        public void ChineseReportFont_TheCjkFaceFromItsCollectionShowsChinese()
+        {
+            PDFFontResolver.Install();
+            MemoryStream file = new MemoryStream();
+            using (PdfDocument document = new PdfDocument())
+            {
+                XGraphics gfx = XGraphics.FromPdfPage(document.AddPage());
+                gfx.DrawString("挥杆报告", new XFont("等线", 14, XFontStyleEx.Bold, new XPdfFontOptions(PdfFontEncoding.Unicode)), XBrushes.Black, 10, 20);
+                gfx.Dispose();
+                document.Save(file, false);
+            }
+            using (PdfDocument document = PdfReader.Open(file, PdfDocumentOpenMode.Import))
+            {
+                Assert.Equal(new[] { "挥杆报告" }, ShownText(document.Pages[0]));
+            }
         }
 
         [Fact]
@@ -94,85 +180,74 @@ namespace zalroVex.Tests
             Assert.True(window.activeInHierarchy);
         }
 
-        // A made-up swing: the 32 snapshot pictures, the report's own images and the values the pages read.
-        static string WriteReport(Func<CreatePDFPageEnum, bool> isChecked)
-        {
-            string dir = Path.Combine(TestRun.RunDir, "report-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(dir, "PDFImage"));
-            for (int i = 0; i < SnapShotPDFController.picPath.Length; i++)
-            {
-                SnapShotPDFController.picPath[i] = WritePng(Path.Combine(dir, "SnapShotPDF", (i + 1) + ".png"), 60, 80, i);
-            }
-            foreach (string name in new[] { "title", "PelvisBg", "blackBg" })
-            {
-                WritePng(Path.Combine(dir, "PDFImage", name + ".png"), 40, 20, 7);
-            }
+        readonly List<HitConfigData> saved = new List<HitConfigData>();
 
-            Dictionary<string, string> values = new Dictionary<string, string>();
-            for (int group = 5; group <= 23; group++)
+        // The start scene with swings of these lengths saved as a recording is (a second apart, as the exports name
+        // their files by the second), then the swing history as the Review page's play button opens it with nothing
+        // loaded.
+        HistoryListControllerSwing OpenSwingHistory(params int[] frameCounts)
+        {
+            TestRun.NewScene();
+            UnityPlayer.Program.LoadStartScene();
+            PlayerLoop.RunFrames(30);
+            DataManager dm = Singleton<DataManager>.Instance;
+            foreach (int frames in frameCounts)
             {
-                for (int part = 1; part <= 3; part++)
+                if (saved.Count > 0)
                 {
-                    string key = group + "-" + part;
-                    values[key] = (part * 7 - group).ToString();
-                    values[key + "_Min"] = "-10";
-                    values[key + "_Max"] = "10";
+                    Thread.Sleep(1000);
+                }
+                List<HitData> recorded = Enumerable.Range(0, frames).Select(i => new HitData { time = i / 90f }).ToList();
+                saved.Add(dm.AsyncSaveSwingClubData(OpenDataType.Swing, recorded, new Dictionary<HitState, int>(), dm.CurrentApplyUser, "Swing", "", "", "", "", null));
+            }
+            MonoSingleton<FileManager>.Instance.Flush();
+            MainUI main = Singleton<ApplicationUI>.Instance.mainUI;
+            UIEvents.Click(main.topMenuUI.transform.Find("ReviewButton").gameObject);
+            PlayerLoop.RunFrames(5);
+            UIEvents.Click(main.playerUI.transform.Find("playerUI/PlayButton").gameObject);
+            PlayerLoop.RunFrames(30);
+            return Object.FindObjectOfType<HistoryListControllerSwing>();
+        }
+
+        // The folder dialog answering with a folder of the run (made, as a dialog only answers with a folder that is there).
+        static string PickFolder(Button selection, string name)
+        {
+            string folder = Path.Combine(TestRun.RunDir, name + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("CROSSTALES_FB_PATH", folder);
+            UIEvents.Click(selection.gameObject);
+            return folder;
+        }
+
+        // The strings a page shows, in order, read back through each font's ToUnicode map (PDFsharp writes two-byte glyph
+        // ids).
+        static List<string> ShownText(PdfPage page)
+        {
+            List<string> shown = new List<string>();
+            PdfDictionary fonts = page.Resources.Elements.GetDictionary("/Font");
+            Dictionary<char, char> map = null;
+            foreach (COperator op in ContentReader.ReadContent(page).OfType<COperator>())
+            {
+                if (op.OpCode.Name == "Tf")
+                {
+                    map = new Dictionary<char, char>();
+                    string cmap = Encoding.ASCII.GetString(fonts.Elements.GetDictionary(((CName)op.Operands[0]).Name).Elements.GetDictionary("/ToUnicode").Stream.UnfilteredValue);
+                    foreach (Match range in Regex.Matches(cmap, "<(\\w{4})><(\\w{4})><(\\w{4})>"))
+                    {
+                        int first = Convert.ToInt32(range.Groups[1].Value, 16), last = Convert.ToInt32(range.Groups[2].Value, 16);
+                        for (int glyph = first; glyph <= last; glyph++)
+                        {
+                            map[(char)glyph] = (char)(Convert.ToInt32(range.Groups[3].Value, 16) + glyph - first);
+                        }
+                    }
+                }
+                else if (op.OpCode.Name == "Tj")
+                {
+                    string glyphs = ((CString)op.Operands[0]).Value;
+                    shown.Add(new string(Enumerable.Range(0, glyphs.Length / 2).Select(i => map[(char)(glyphs[2 * i] << 8 | glyphs[2 * i + 1])]).ToArray()));
                 }
             }
-            values["transitionPhase"] = "Pelvis-Ribcage=Lead Arm-Club";
-
-            Dictionary<CreatePDFPageEnum, LeftPageItem> pages = new Dictionary<CreatePDFPageEnum, LeftPageItem>();
-            foreach (CreatePDFPageEnum type in Enum.GetValues(typeof(CreatePDFPageEnum)))
-            {
-                LeftPageItem item = new LeftPageItem(type);
-                item.comment = "Comment of " + type + "\n" + new string('x', 230);
-                item.togCheck = new GameObject("Check").AddComponent<ALROVO.EToggleB>();
-                item.togCheck.IsCheck = isChecked(type);
-                pages.Add(type, item);
-            }
-
-            HitConfigData config = new HitConfigData();
-            config.time = new DateTime(2024, 5, 17, 10, 30, 0);
-            config.userInfo = new UserInfo();
-            config.userInfo.userBaseInfo.firstName = "Mia";
-            config.userInfo.userBaseInfo.lastName = "Kern";
-
-            string file = Path.Combine(dir, "Mia_Driver.pdf");
-            bool? saved = null;
-            string savedFile = null;
-            new GameObject("PDF").AddComponent<PDFGenerate>().StartGeneratePDF((ok, path) =>
-            {
-                saved = ok;
-                savedFile = path;
-                return true;
-            }, config, dir, values, pages, file);
-            Assert.True(saved);
-            Assert.Equal(file, savedFile);
-            Assert.True(File.Exists(file));
-            return file;
-        }
-
-        static int PageCount(string file)
-        {
-            using (var document = PdfReader.Open(file, PdfDocumentOpenMode.InformationOnly))
-            {
-                return document.PageCount;
-            }
-        }
-
-        static string WritePng(string path, int width, int height, int shade)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            Texture2D texture = new Texture2D(width, height);
-            Color[] colors = new Color[width * height];
-            for (int i = 0; i < colors.Length; i++)
-            {
-                colors[i] = new Color((shade * 8 % 256) / 255f, (i % width) / (float)width, 0.5f, 1f);
-            }
-            texture.SetPixels(colors);
-            texture.Apply();
-            File.WriteAllBytes(path, texture.EncodeToPNG());
-            return path;
+            return shown;
         }
     }
 }
