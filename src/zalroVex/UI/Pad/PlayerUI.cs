@@ -188,6 +188,7 @@ namespace zalroVex.UI.Pad
       Messenger<People>.RemoveListener("m_evt_people_current_swingclubdata_change", FreezeAvatorSwingDate);
 
       Messenger.RemoveListener("m_ui_evt_mainui_current_page_changed", OnPageChange);
+      Messenger<People>.RemoveListener("m_evt_people_current_swingclubdata_change", FreezeAvatorSwingDate);
     }
 
     /// <summary>
