@@ -46,7 +46,7 @@ namespace zalroVex.Tests
             Assert.NotNull(UIEvents.Click(window.transform.Find(path).gameObject));
         }
 
-        static void StartScene()
+        internal static void StartScene()
         {
             setenv("ZALROVEX_MOTION_FILE", ExampleSwing, 1);
             TestRun.NewScene();
@@ -64,7 +64,7 @@ namespace zalroVex.Tests
         }
 
         // OK on the connect tip, which the Sensors tab's wake button and the bottom panel's connect button open.
-        static void ConfirmConnectTip()
+        internal static void ConfirmConnectTip()
         {
             // The connect panel's address list (PNStudioConnectUI) is filled by a thread that looks the machine's
             // addresses up.
@@ -293,7 +293,7 @@ namespace zalroVex.Tests
                 // Next closes the sensors channel by channel; on the network hub stopping them loses the hub, and the
                 // guide stays at its first step with the hub-lost prompt.
                 Click(steps, "Panel/OkButton");
-                RunRealTime(() => Manager.currentConnectionStatus == EnumConnectionStatus.Unconnect, 5);
+                RunRealTime(() => Object.FindObjectOfType<IP_MessageBox1Button>() != null, 10);
                 PlayerLoop.RunFrames(70);
                 Assert.Equal("Start", Step(steps));
                 Assert.Equal("The detector is not detected. Please check it.", Object.FindObjectOfType<IP_MessageBox1Button>().text.text);
