@@ -185,7 +185,6 @@ namespace zalroVex.UI.Pad
       Messenger.RemoveListener("m_ui_evt_mainui_current_opendatatype_changed", OnOpenDataChange);
       Messenger<People>.RemoveListener("m_evt_people_current_testconfigdata_change", OnCurrentTestConfigDataChange);
       Messenger<People>.RemoveListener("m_evt_clear_people", OnClearPeople);
-      Messenger<People>.RemoveListener("m_evt_people_current_swingclubdata_change", FreezeAvatorSwingDate);
 
       Messenger.RemoveListener("m_ui_evt_mainui_current_page_changed", OnPageChange);
       Messenger<People>.RemoveListener("m_evt_people_current_swingclubdata_change", FreezeAvatorSwingDate);
