@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: the user's hand. Reads commands line by line and plays them on the running scene:
-// frames N | tree [PATH] | click PATH | toggle PATH on|off | type PATH TEXT | set PATH VALUE | key KEYCODE | gui [LABEL] |
+// frames N | wait SECONDS | tree [PATH] | click PATH | toggle PATH on|off | type PATH TEXT | set PATH VALUE | key KEYCODE | gui [LABEL] |
 // send OBJECT METHOD [ARG] | quit
 using System;
 using System.Collections.Generic;
@@ -60,6 +60,23 @@ namespace UnityPlayer
                         PlayerLoop.RunFrame();
                     return;
                 }
+                case "wait":
+                {
+                    // Devices (the sensor hub, the radar, the web service) answer in real time: frames at their pace.
+                    double seconds;
+                    if (!double.TryParse(rest.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0)
+                    {
+                        Console.WriteLine("error: wait needs a number of seconds");
+                        return;
+                    }
+                    DateTime end = DateTime.Now.AddSeconds(seconds);
+                    while (DateTime.Now < end && !PlayerLoop.QuitRequested)
+                    {
+                        PlayerLoop.RunFrame();
+                        System.Threading.Thread.Sleep((int)(PlayerLoop.FixedStep * 1000));
+                    }
+                    return;
+                }
                 case "tree":
                     Tree(rest);
                     return;
@@ -97,7 +114,7 @@ namespace UnityPlayer
                     Application.Quit();
                     return;
                 default:
-                    Console.WriteLine("error: unknown command '" + command + "' (frames N, tree [PATH], click PATH, toggle PATH on|off, type PATH TEXT, set PATH VALUE, key KEYCODE, gui [LABEL], send OBJECT METHOD [ARG], quit)");
+                    Console.WriteLine("error: unknown command '" + command + "' (frames N, wait SECONDS, tree [PATH], click PATH, toggle PATH on|off, type PATH TEXT, set PATH VALUE, key KEYCODE, gui [LABEL], send OBJECT METHOD [ARG], quit)");
                     return;
             }
         }
