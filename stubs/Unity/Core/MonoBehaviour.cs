@@ -24,12 +24,18 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             MethodInfo m = PlayerLoop.FindMessage(GetType(), methodName);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+            if (m == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            object result = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            // A method that is no coroutine is just called once, as Unity does.
+            IEnumerator routine = result as IEnumerator;
+            if (routine == null)
+            {
+                return null;
+            }
             return PlayerLoop.StartCoroutine(this, routine, methodName);
         }
 
