@@ -62,7 +62,7 @@ namespace zalroVex.UI.Pad
 			Messenger.AddListener ("m_evt_current_apply_user_id_changed", OnCurrentApplyUserChange);
         }
 
-        void Destroy()
+        void OnDestroy()
         {
 			Messenger.RemoveListener ("m_ui_evt_mainui_current_opendatatype_changed", OnOpenDataChange);
 			Messenger.RemoveListener ("m_ui_evt_mainui_current_page_changed", OnPageChange);

@@ -171,7 +171,6 @@ namespace zalroVex.UI.Pad
       Messenger.AddListener("m_ui_evt_mainui_current_page_changed", OnPageChange);  //用于改图标状态
 
       // This listener and the one on the same event above both fire on each swing data change.
-      // OnDestroy does not remove this second handler.
       Messenger<People>.AddListener("m_evt_people_current_swingclubdata_change", FreezeAvatorSwingDate);
      
     }
@@ -188,6 +187,7 @@ namespace zalroVex.UI.Pad
       Messenger<People>.RemoveListener("m_evt_clear_people", OnClearPeople);
 
       Messenger.RemoveListener("m_ui_evt_mainui_current_page_changed", OnPageChange);
+      Messenger<People>.RemoveListener("m_evt_people_current_swingclubdata_change", FreezeAvatorSwingDate);
     }
 
     /// <summary>
