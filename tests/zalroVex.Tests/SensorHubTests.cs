@@ -26,7 +26,7 @@ namespace zalroVex.Tests
         [DllImport("libc.so.6")]
         static extern int setenv(string name, string value, int overwrite);
 
-        static void RunRealTime(Func<bool> done, int seconds)
+        internal static void RunRealTime(Func<bool> done, int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!done() && DateTime.Now < end)
@@ -38,15 +38,15 @@ namespace zalroVex.Tests
 
         static string ExampleSwing { get { return Path.Combine(Environment.GetEnvironmentVariable("ZALROVEX_ROOT"), "stubs/native/example-swing.txt"); } }
 
-        static SenserManager Manager { get { return MonoSingleton<SenserManager>.Instance; } }
+        internal static SenserManager Manager { get { return MonoSingleton<SenserManager>.Instance; } }
 
         // A click on the object at path under the window, which must take it (an enabled button or toggle).
-        static void Click(Component window, string path)
+        internal static void Click(Component window, string path)
         {
             Assert.NotNull(UIEvents.Click(window.transform.Find(path).gameObject));
         }
 
-        static void StartScene()
+        internal static void StartScene()
         {
             setenv("ZALROVEX_MOTION_FILE", ExampleSwing, 1);
             TestRun.NewScene();
@@ -54,6 +54,11 @@ namespace zalroVex.Tests
             PlayerLoop.RunFrames(30);
             // The address PNStudioConnectUI takes from params.ini's PNStudioIP.
             SensorConfig.ConnectingPNStudioIP = ClientConfig.programConfig.PNStudioIP;
+            // What outlives a scene in this process (in the product one scene lasts the whole run): the static hit-data
+            // queue drops frames not past its last index (a new SenserManager counts from 0 again), and the nclib avatar
+            // keeps the sensors of the scene before.
+            MonoSingleton<SenserManager>.Instance.ClearHitDataQueue();
+            Array.Clear(PnMobile.NcAvatarManager.Instance.DefaultNcAvatar.sensorAdapter.boneSensorSources);
         }
 
         // The main window's right panel on its Sensors tab (the tab's toggle calls OnClickSensorToggle).
@@ -82,7 +87,7 @@ namespace zalroVex.Tests
         }
 
         // The connect tip as the bottom panel's connect button (PlayerUI.OnclickConnectSensor) opens it.
-        static void ConnectFromTheBottomPanel()
+        internal static void ConnectFromTheBottomPanel()
         {
             Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true).RefreshUI(TipsTypeEnum.Connect);
             ConfirmConnectTip();
