@@ -54,8 +54,8 @@ namespace zalroVex.Tests
             return ann;
         }
 
-        // The coach neither records nor trains: the button opens the select-user window, where Ann is picked (its row's
-        // click, wired by that window's view, calls OnClickCurrentUser).
+        // The coach neither records nor trains: the button opens the select-user window, where Ann's row is picked (its
+        // click calls OnClickCurrentUser; the window's view, which wires it, is another job's).
         static void PickAthlete(string button)
         {
             Click(button);
