@@ -38,7 +38,7 @@ namespace zalroVex.Tests
 
         static string ExampleSwing { get { return Path.Combine(Environment.GetEnvironmentVariable("ZALROVEX_ROOT"), "stubs/native/example-swing.txt"); } }
 
-        static SenserManager Manager { get { return MonoSingleton<SenserManager>.Instance; } }
+        internal static SenserManager Manager { get { return MonoSingleton<SenserManager>.Instance; } }
 
         // A click on the object at path under the window, which must take it (an enabled button or toggle).
         internal static void Click(Component window, string path)
@@ -52,6 +52,11 @@ namespace zalroVex.Tests
             TestRun.NewScene();
             UnityPlayer.Program.LoadStartScene();
             PlayerLoop.RunFrames(30);
+            // What outlives a scene in this process (in the product one scene lasts the whole run): the static hit-data
+            // queue drops frames not past its last index (a new SenserManager counts from 0 again), and the nclib avatar
+            // keeps the sensors of the scene before.
+            MonoSingleton<SenserManager>.Instance.ClearHitDataQueue();
+            Array.Clear(PnMobile.NcAvatarManager.Instance.DefaultNcAvatar.sensorAdapter.boneSensorSources);
         }
 
         // The main window's right panel on its Sensors tab (the tab's toggle calls OnClickSensorToggle).
@@ -82,7 +87,7 @@ namespace zalroVex.Tests
         }
 
         // The connect tip as the bottom panel's connect button (PlayerUI.OnclickConnectSensor) opens it.
-        static void ConnectFromTheBottomPanel()
+        internal static void ConnectFromTheBottomPanel()
         {
             Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true).RefreshUI(TipsTypeEnum.Connect);
             ConfirmConnectTip();
