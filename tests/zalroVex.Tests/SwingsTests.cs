@@ -63,16 +63,15 @@ namespace zalroVex.Tests
             return frames;
         }
 
-        // The play button with no swing loaded opens the swing history; its row loads the swing into the figure the
-        // page picked. Until the history window's view is in, the row's work is done as its button does it
-        // (HLSSwingData.OnClickSelectItem: HistoryListControllerSwing.PlayThisData).
+        // The play button with no swing loaded opens the swing history; a click on its row loads the swing into the
+        // figure the page picked.
         static People PlayFromHistory(string title)
         {
             SensorHubTests.Click(Bar, "playerUI/PlayButton");
             PlayerLoop.RunFrames(5);
-            HitConfigData config = Singleton<DataManager>.Instance.HitConfigDataList.Single(c => c.swingDescTitle == title);
-            MonoSingleton<PeopleMag>.Instance.HistoryPlay(config);
-            Singleton<ApplicationUI>.Instance.closeWindowObject(WINDOWOBJECT_TYPE.IP_HISTORYWINDOW_SWING, SHOW_EFFECT.NONE, true);
+            HistoryListControllerSwing history = Object.FindObjectOfType<HistoryListControllerSwing>();
+            Transform row = history.transform.Find("SwingContent").Cast<Transform>().Single(r => r.name == "SwingHitDataPrefab(Clone)" && r.Find("Title_Text").GetComponent<Text>().text == title);
+            Assert.NotNull(UIEvents.Click(row.gameObject));
             MonoSingleton<FileManager>.Instance.Flush();
             PlayerLoop.RunFrames(30);
             return PeopleMag.CurrentPeolpe;
@@ -97,9 +96,11 @@ namespace zalroVex.Tests
             Assert.Equal(new[] { "First", "Second" }, Singleton<DataManager>.Instance.HitConfigDataList.Select(c => c.swingDescTitle));
             Assert.All(Singleton<DataManager>.Instance.HitConfigDataList, c => Assert.True(File.Exists(c.GetEncryptSwingDataFileName())));
 
-            Page("ReviewButton");
             foreach (var swing in new[] { Tuple.Create("First", first), Tuple.Create("Second", second) })
             {
+                // A fresh Review page has no swing loaded: its play button opens the history.
+                Page("SwingButton");
+                Page("ReviewButton");
                 People people = PlayFromHistory(swing.Item1);
                 Assert.Equal(swing.Item1, people.CurrentHitConfigData.swingDescTitle);
                 Assert.Equal(swing.Item2, people.HitDatas.Count);
