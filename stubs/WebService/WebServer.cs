@@ -74,7 +74,15 @@ namespace WebService
                 }
                 catch (Exception e)
                 {
-                    Answer(context, 500, e.Message);
+                    try
+                    {
+                        Answer(context, 500, e.Message);
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                        // A request still in hand when the server closed has no one left to answer.
+                        return;
+                    }
                 }
             }
         }
