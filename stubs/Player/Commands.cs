@@ -339,8 +339,7 @@ namespace UnityPlayer
                     Console.WriteLine(drawn);
                 return;
             }
-            if (label.Length >= 2 && label.StartsWith("\"") && label.EndsWith("\""))
-                label = label.Substring(1, label.Length - 2);
+            label = Unquote(label);
             GUIInput.Press(label);
             PlayerLoop.RunFrame();
             if (!GUIInput.Drawn.Contains("button " + label))
@@ -362,12 +361,17 @@ namespace UnityPlayer
                 go.SendMessage(method, argument);
         }
 
+        // A "quoted phrase" keeps its spaces; the quotes go.
+        static string Unquote(string text)
+        {
+            text = text.Trim();
+            return text.Length >= 2 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;
+        }
+
         static void Type(string rest)
         {
             string path = NextToken(rest, out rest);
-            string text = rest.Trim();
-            if (text.Length >= 2 && text.StartsWith("\"") && text.EndsWith("\""))
-                text = text.Substring(1, text.Length - 2);
+            string text = Unquote(rest);
             GameObject go = FindOrReport(path);
             if (go == null || !Reachable(go, path))
                 return;

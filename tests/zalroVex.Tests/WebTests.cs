@@ -1,14 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Client.Utils;
 using PritaTix.client;
 using UnityEngine;
@@ -66,13 +64,8 @@ namespace zalroVex.Tests
 
         static void RunUntil(Func<bool> done)
         {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "timed out");
-                PlayerLoop.RunFrame();
-                Thread.Sleep(1);
-            }
+            SensorHubTests.RunRealTime(done, 20);
+            Assert.True(done(), "timed out");
         }
 
         static IEnumerator Then(Coroutine routine, Action after)
