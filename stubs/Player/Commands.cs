@@ -201,9 +201,15 @@ namespace UnityPlayer
 
         static bool Reachable(GameObject go, string path)
         {
-            if (go.activeInHierarchy)
+            if (!go.activeInHierarchy)
+            {
+                Console.WriteLine("error: '" + path + "' is not active");
+                return false;
+            }
+            // The engine's raycaster passes over a graphic turned edge-on or away from the screen.
+            if ((go.transform.rotation * Vector3.forward).z > 0.001f)
                 return true;
-            Console.WriteLine("error: '" + path + "' is not active");
+            Console.WriteLine("error: '" + path + "' is turned away from the screen");
             return false;
         }
 

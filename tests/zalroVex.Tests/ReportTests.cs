@@ -171,6 +171,16 @@ namespace zalroVex.Tests
             PlayerLoop.RunFrames(30);
             Assert.True(window.activeInHierarchy);
             Assert.Equal(UI_STATE.SHOW, ui.getWindowObjectByType(WINDOWOBJECT_TYPE.IP_ACTIVEWND).state);
+            // A failed login opens the progress window with a backdrop of its own and closes it: the activation
+            // window's backdrop stays.
+            Transform login = window.transform.Find("MainPain/ActivationLogin");
+            login.Find("UserNameIpt").GetComponent<InputField>().text = "nobody";
+            UIEvents.Click(login.Find("LoginButton").gameObject);
+            Assert.NotNull(ui.getWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW));
+            SensorHubTests.RunRealTime(() => ui.getWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW) == null, 20);
+            PlayerLoop.RunFrames(5);
+            Assert.Null(ui.getWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW));
+            Assert.True(shadow != null && shadow.activeInHierarchy);
             ui.openWindowObject(WINDOWOBJECT_TYPE.IP_SELECTUSER, SHOW_EFFECT.ZOOM, true, true);
             PlayerLoop.RunFrames(30);
             Assert.Equal(UI_STATE.SHOW, ui.getWindowObjectByType(WINDOWOBJECT_TYPE.IP_SELECTUSER).state);

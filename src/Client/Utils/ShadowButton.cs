@@ -12,8 +12,9 @@ namespace Client.Utils
     {
         public WINDOWOBJECT_TYPE WndType;
         public bool isDestroy = true;
-        // The window the shadow was opened for: ApplicationUI opens IP_SHADOW from that window's open,
-        // so it is the last window while the shadow is the current one.
+        // The window the shadow was first opened for: ApplicationUI opens IP_SHADOW from that window's open,
+        // so it is the last window while the shadow is the current one. A window opened over it while that
+        // one is still open does not take it over.
         WINDOWOBJECT_TYPE ownerWnd;
 
         void Start()
@@ -28,7 +29,10 @@ namespace Client.Utils
         void OnEnable()
         {
             ApplicationUI ui = Singleton<ApplicationUI>.Instance;
-            if (ui.currentWindow == WINDOWOBJECT_TYPE.IP_SHADOW)
+            WindowObject owner = ui.getWindowObjectByType(ownerWnd);
+            bool ownerOpen = owner != null && owner.windowObject != null
+                && (owner.state == UI_STATE.SHOW || owner.state == UI_STATE.SHOWING);
+            if (ui.currentWindow == WINDOWOBJECT_TYPE.IP_SHADOW && !ownerOpen)
             {
                 ownerWnd = ui.lastWindow;
             }
