@@ -1544,6 +1544,13 @@ public class PeopleMag : Client.Utils.MonoSingleton<PeopleMag>
         {
             peopleList[0].CurrentHitConfigData = tempConfigData;
         }
+        // The radar's shot is saved with the swing once its config exists; the config's queued mapping write goes
+        // first, so it does not overwrite the radar type.
+        if (MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Swing || MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Swing_Softball)
+        {
+            MonoSingleton<FileManager>.Instance.Flush();
+            MonoSingleton<RadarMonitor>.Instance.SaveAsFlightScopeData();
+        }
         // Kept so that GenerateSnapShotListCallback can rebuild the config after the asynchronous
         // write reports success.
         _hitDataConfigLastSaveData = tempConfigData.Serialize(ClientConfig.DataVersionCode);
