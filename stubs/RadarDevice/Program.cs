@@ -1,7 +1,7 @@
 // Stand-in for a FlightScope or TrackMan radar on the network (RadarDataManager's TCP peer): listens on 127.0.0.1 at
 // the port given and sends each client that connects the XML documents of the shots file given, in order, each ended
 // by a zero byte, as the radar sends its results. What the client sends (its one-byte liveness probe) is read and
-// dropped; the connection stays open until the client closes it.
+// dropped; the connection stays open until the client closes it or the device stops (its listener stopped).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,11 +57,13 @@ namespace RadarDevice
 
         static void Accept(TcpListener listener, List<byte[]> shots)
         {
+            List<TcpClient> clients = new List<TcpClient>();
             try
             {
                 while (true)
                 {
                     TcpClient client = listener.AcceptTcpClient();
+                    clients.Add(client);
                     Thread serve = new Thread(() => Serve(client, shots));
                     serve.IsBackground = true;
                     serve.Start();
@@ -69,7 +71,11 @@ namespace RadarDevice
             }
             catch (SocketException)
             {
-                // The listener was stopped.
+                // The listener was stopped: the device goes away, and its connections with it.
+                foreach (TcpClient client in clients)
+                {
+                    client.Close();
+                }
             }
         }
 
@@ -90,9 +96,9 @@ namespace RadarDevice
                 {
                 }
             }
-            catch (IOException)
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
             {
-                // The client reset the connection.
+                // The client reset the connection, or the device stopped.
             }
             client.Close();
             Console.WriteLine("radar device: " + peer + " closed");

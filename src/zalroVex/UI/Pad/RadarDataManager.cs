@@ -348,7 +348,7 @@ namespace zalroVex.UI.Pad
                             this.LogSave(System.Text.Encoding.UTF8.GetString(this.buf, 0, readCount));
                             if (readCount <= 0)
                             {
-                                continue;
+                                break;
                             }
 
                             this.LogSave(System.Text.Encoding.UTF8.GetString(this.buf, 0, readCount));
@@ -666,11 +666,10 @@ namespace zalroVex.UI.Pad
 
                             memoryStream = new MemoryStream();
 
-                            // A read of 0 means the peer closed; the loop keeps calling Read while
-                            // isRunning.
+                            // A read of 0 means the peer closed: the reader ends.
                             if (readCount <= 0)
                             {
-                                continue;
+                                break;
                             }
 
                             this.f3++;
