@@ -586,12 +586,12 @@ namespace zalroVex.Data
 				float CarryDist = float.Parse(Carry);
 				float LaunchAzim = float.Parse(HorizontalLaunch);
 				float Side = float.Parse(this.Side);
-				Trajectory = Trajectory.Replace("_"," ");
 
 				float spinAxisVerticcal = float.Parse (SpinAxisVerticcal);
 				// This uses the spin-axis overload; the carry, azimuth and side values parsed
 				// above only have to parse, otherwise the classification is skipped.
 				Trajectory = ClassifyShot(spinAxisVerticcal, float.Parse(HorizontalLaunch)).ToString();
+				Trajectory = Trajectory.Replace("_"," ");
 			}
 			catch (System.Exception e)
 			{
