@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Client.Utils;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -95,7 +96,7 @@ namespace zalroVex.Tests
                     errors.Add(message);
             };
             Application.logMessageReceived += log;
-            string[] shots = { "Clubhead Speed - - mph, Carry - - m", "Clubhead Speed 153.0 mph, Carry 204.9 m", "Clubhead Speed 158.4 mph, Carry 219.9 m" };
+            string[] shots = { "Clubhead Speed - - mph, Carry - - yds", "Clubhead Speed 95.1 mph, Carry 204.9 yds", "Clubhead Speed 98.4 mph, Carry 219.9 yds" };
             try
             {
                 RadarDataShow list = SwingPage();
@@ -129,21 +130,44 @@ namespace zalroVex.Tests
             }
         }
 
-        // TrackMan's documents take another parser (XmlDocument into TrackManData).
+        // TrackMan's documents take another parser (XmlDocument into TrackManData). A swing recorded while the shots
+        // arrive is saved with the last one: its history row shows the radar's icon and, loaded on the Review page, its
+        // cards show the shot, its compound shape (Push_Fade) too. A device that goes away ends the reader: the raw
+        // log stops growing after the closed link's one empty read.
         [Fact]
-        public void TrackMan_TwoShotsShow()
+        public void TrackMan_ShotsShow_ARecordedSwingKeepsTheLastShot_AClosedDeviceEndsTheReader()
         {
             TcpListener device = Device("trackman-shots.xml");
+            string rawLog = Path.Combine(TestRun.RunDir, "radar-raw-log.txt");
             try
             {
-                RadarDataShow list = SwingPage();
+                SwingsTests.Connect();
+                Base.It.ConfigData.isLogRawRadarData = false;
+                RadarDataShow list = MonoSingleton<RadarMonitor>.Instance.ReviewList.GetComponent<RadarDataShow>();
                 Submit(OpenWindow(list), "2TrackMan", Port(device));
-                Assert.Equal(new[] { "Club Speed - - mph, Carry - - m", "Club Speed 150.5 mph, Carry 199.8 m", "Club Speed 162.7 mph, Carry 224.7 m" }, Cards(list, 3));
+                Assert.Equal(new[] { "Club Speed - - mph, Carry - - yds", "Club Speed 93.5 mph, Carry 199.8 yds", "Club Speed 101.1 mph, Carry 224.7 yds" }, Cards(list, 3));
+                SwingsTests.RecordSwing("Radar take");
+
+                MonoSingleton<RadarDataManager>.Instance.strpath = rawLog;
+                Base.It.ConfigData.isLogRawRadarData = true;
+                device.Stop();
+                Thread.Sleep(500);
+                long logged = new FileInfo(rawLog).Length;
+                Thread.Sleep(1000);
+                Assert.Equal(logged, new FileInfo(rawLog).Length);
+                Base.It.ConfigData.isLogRawRadarData = false;
+
+                SwingsTests.Page("ReviewButton");
+                SwingsTests.PlayFromHistory("Radar take", row => Assert.True(row.Find("Radar_Img").gameObject.activeSelf));
+                Assert.Equal("TrackMan", list.RadarName.text);
+                Assert.Equal("Club Speed 101.1 mph, Carry 224.7 yds, Trajectory Push Slice", (Card(list, "Item_0") + ", " + Card(list, "Item_1") + ", " + Card(list, "Item_5")).TrimEnd());
             }
             finally
             {
+                Base.It.ConfigData.isLogRawRadarData = false;
                 MonoSingleton<RadarDataManager>.Instance.EndTask();
                 device.Stop();
+                new SwingsTests().Dispose();
             }
         }
     }

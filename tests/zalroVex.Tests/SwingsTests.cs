@@ -30,14 +30,14 @@ namespace zalroVex.Tests
 
         static string TimeLabel { get { return Bar.transform.Find("playerUI/anchor_progress/timeLabel").GetComponent<Text>().text; } }
 
-        static void Page(string button)
+        internal static void Page(string button)
         {
             SensorHubTests.Click(Singleton<ApplicationUI>.Instance.mainUI.topMenuUI, button);
             PlayerLoop.RunFrames(30);
         }
 
         // The start scene, the Swing page and the hub connected from the bottom panel.
-        static void Connect()
+        internal static void Connect()
         {
             SensorHubTests.StartScene();
             Page("SwingButton");
@@ -47,7 +47,7 @@ namespace zalroVex.Tests
 
         // Record, the 3 s countdown, the hub's frames for as long as the motion file's swing, Stop, then the comment
         // window's title and Save and Continue. Returns the number of frames recorded.
-        static int RecordSwing(string title)
+        internal static int RecordSwing(string title)
         {
             SensorHubTests.Click(Bar, "quickUI/RecordButton");
             PlayerLoop.RunFrames(60 * 3 + 5);
@@ -64,13 +64,14 @@ namespace zalroVex.Tests
         }
 
         // The play button with no swing loaded opens the swing history; a click on its row loads the swing into the
-        // figure the page picked.
-        static People PlayFromHistory(string title)
+        // figure the page picked (seeRow, if given, looks at the row first).
+        internal static People PlayFromHistory(string title, Action<Transform> seeRow = null)
         {
             SensorHubTests.Click(Bar, "playerUI/PlayButton");
             PlayerLoop.RunFrames(5);
             HistoryListControllerSwing history = Object.FindObjectOfType<HistoryListControllerSwing>();
             Transform row = history.transform.Find("SwingContent").Cast<Transform>().Single(r => r.name == "SwingHitDataPrefab(Clone)" && r.Find("Title_Text").GetComponent<Text>().text == title);
+            seeRow?.Invoke(row);
             Assert.NotNull(UIEvents.Click(row.gameObject));
             MonoSingleton<FileManager>.Instance.Flush();
             PlayerLoop.RunFrames(30);
