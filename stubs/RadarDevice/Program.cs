@@ -57,13 +57,13 @@ namespace RadarDevice
 
         static void Accept(TcpListener listener, List<byte[]> shots)
         {
-            List<TcpClient> clients = new List<TcpClient>();
+            List<Socket> clients = new List<Socket>();
             try
             {
                 while (true)
                 {
                     TcpClient client = listener.AcceptTcpClient();
-                    clients.Add(client);
+                    clients.Add(client.Client);
                     Thread serve = new Thread(() => Serve(client, shots));
                     serve.IsBackground = true;
                     serve.Start();
@@ -71,10 +71,18 @@ namespace RadarDevice
             }
             catch (SocketException)
             {
-                // The listener was stopped: the device goes away, and its connections with it.
-                foreach (TcpClient client in clients)
+                // The listener was stopped: the device goes away, and its connections end as a stopped process ends
+                // them (each sends its end; the serving thread's read returns 0 and it closes the client).
+                foreach (Socket client in clients)
                 {
-                    client.Close();
+                    try
+                    {
+                        client.Shutdown(SocketShutdown.Both);
+                    }
+                    catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+                    {
+                        // That client had closed already.
+                    }
                 }
             }
         }
@@ -96,9 +104,9 @@ namespace RadarDevice
                 {
                 }
             }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+            catch (IOException)
             {
-                // The client reset the connection, or the device stopped.
+                // The client reset the connection.
             }
             client.Close();
             Console.WriteLine("radar device: " + peer + " closed");
