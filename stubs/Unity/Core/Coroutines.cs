@@ -26,6 +26,7 @@ namespace UnityEngine
         internal bool done;
         internal Wait wait;
         internal int waitFrame;
+        internal bool betweenFrames;
         internal double waitUntilTime;
         internal Func<bool> condition;
 

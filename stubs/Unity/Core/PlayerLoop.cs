@@ -32,6 +32,7 @@ namespace UnityEngine.StandIn
         static readonly Dictionary<Type, PropertyInfo> isDoneCache = new Dictionary<Type, PropertyInfo>();
         static readonly Type[] intParam = { typeof(int) };
         static bool quitRaised;
+        static bool inFrame;
 
         public static float FixedStep = 1f / 60f;
 
@@ -49,6 +50,10 @@ namespace UnityEngine.StandIn
 
         public static void RunFrame()
         {
+            // The engine handles input (a click, typed text) inside a frame, whose end follows before the next frame's
+            // Update: what it left waiting for the end of the frame resumes first.
+            RunCoroutines(true);
+            inFrame = true;
             Time.frame++;
             Time.now += FixedStep;
             Input.BeginFrame();
@@ -103,6 +108,7 @@ namespace UnityEngine.StandIn
                     Object.DestroyImmediate(o);
                 }
             }
+            inFrame = false;
         }
 
         static void Tick(MonoBehaviour[] scripts, string message)
@@ -410,7 +416,7 @@ namespace UnityEngine.StandIn
                     c.done = true;
                     continue;
                 }
-                if (endOfFrame != (c.wait == Coroutine.Wait.EndOfFrame) || (!endOfFrame && c.waitFrame >= Time.frame))
+                if (endOfFrame != (c.wait == Coroutine.Wait.EndOfFrame) || (!endOfFrame && c.waitFrame >= Time.frame) || (endOfFrame && !inFrame && !c.betweenFrames))
                 {
                     continue;
                 }
@@ -477,6 +483,7 @@ namespace UnityEngine.StandIn
                 }
                 object y = top.Current;
                 c.waitFrame = Time.frame;
+                c.betweenFrames = !inFrame;
                 c.wait = Coroutine.Wait.NextFrame;
                 c.condition = null;
                 if (y is CustomYieldInstruction)
