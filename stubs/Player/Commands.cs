@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: the user's hand. Reads commands line by line and plays them on the running scene:
-// frames N | wait SECONDS | tree [PATH] | click PATH | toggle PATH on|off | type PATH TEXT | set PATH VALUE | key KEYCODE | gui [LABEL] |
-// send OBJECT METHOD [ARG] | quit
+// frames N | wait SECONDS | tree [PATH] | click PATH | drag PATH DX [DY] | toggle PATH on|off | type PATH TEXT | set PATH VALUE |
+// key KEYCODE | gui [LABEL] | send OBJECT METHOD [ARG] | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -83,6 +83,9 @@ namespace UnityPlayer
                 case "click":
                     Click(rest);
                     return;
+                case "drag":
+                    Drag(rest);
+                    return;
                 case "toggle":
                     SetToggle(rest);
                     return;
@@ -114,7 +117,7 @@ namespace UnityPlayer
                     Application.Quit();
                     return;
                 default:
-                    Console.WriteLine("error: unknown command '" + command + "' (frames N, wait SECONDS, tree [PATH], click PATH, toggle PATH on|off, type PATH TEXT, set PATH VALUE, key KEYCODE, gui [LABEL], send OBJECT METHOD [ARG], quit)");
+                    Console.WriteLine("error: unknown command '" + command + "' (frames N, wait SECONDS, tree [PATH], click PATH, drag PATH DX [DY], toggle PATH on|off, type PATH TEXT, set PATH VALUE, key KEYCODE, gui [LABEL], send OBJECT METHOD [ARG], quit)");
                     return;
             }
         }
@@ -262,6 +265,26 @@ namespace UnityPlayer
             }
             if (UIEvents.Click(go) == null)
                 Console.WriteLine("error: nothing at '" + path + "' takes a click");
+        }
+
+        // A drag with the left button from the object's position, DX (and DY) screen pixels away.
+        static void Drag(string rest)
+        {
+            string path = NextToken(rest, out rest);
+            string dx = NextToken(rest, out rest);
+            string dy = NextToken(rest, out rest);
+            Vector2 delta;
+            if (!float.TryParse(dx, NumberStyles.Float, CultureInfo.InvariantCulture, out delta.x)
+                || !float.TryParse(dy.Length == 0 ? "0" : dy, NumberStyles.Float, CultureInfo.InvariantCulture, out delta.y))
+            {
+                Console.WriteLine("error: drag needs DX [DY] in pixels");
+                return;
+            }
+            GameObject go = FindOrReport(path);
+            if (go == null || !Reachable(go, path))
+                return;
+            if (UIEvents.Drag(go, delta) == null)
+                Console.WriteLine("error: nothing at '" + path + "' takes a drag");
         }
 
         static void SetToggle(string rest)

@@ -268,16 +268,14 @@ namespace zalroVex.Tests
             Assert.Equal(marker, people.PlayCurrentIndex);
             SensorHubTests.Click(Bar, "playerUI/makerPointEidtButton");
 
-            // Contact dragged five frames on along the bar, then the edit bar's Save.
+            // Contact dragged five frames on along the bar, as the player's drag command does, then the edit bar's Save.
             KeyPoint contact = Point(HitState.Bat_Contact);
             int original = contact.index;
             float x = (original + 5) * contact.progress.GetComponent<RectTransform>().rect.width / (people.HitDatas.Count - 1);
-            PointerEventData drag = new PointerEventData(EventSystem.current) { pointerDrag = contact.gameObject };
-            drag.position = contact.transform.parent.TransformPoint(new Vector3(x, 0, 0));
-            UIEvents.Execute<IDragHandler>(contact.gameObject, h => h.OnDrag(drag));
-            UIEvents.Execute<IEndDragHandler>(contact.gameObject, h => h.OnEndDrag(drag));
+            Vector3 to = contact.transform.parent.TransformPoint(new Vector3(x, contact.transform.localPosition.y, 0));
+            Assert.Same(contact.gameObject, UIEvents.Drag(contact.gameObject, to - contact.transform.position));
             int dropped = contact.index;
-            Assert.NotEqual(original, dropped);
+            Assert.Equal(original + 5, dropped);
             SensorHubTests.Click(Singleton<ApplicationUI>.Instance.mainUI.centerUI, "keyPointEditUI/saveButton");
 
             // The client closed and started again: the swing from the history holds all three.

@@ -67,5 +67,33 @@ namespace UnityEngine.StandIn
             Execute<IPointerClickHandler>(clicked, h => h.OnPointerClick(data));
             return clicked;
         }
+
+        /// <summary>
+        /// A left-button drag of go by delta (screen pixels) as the input module sends it: pointer down (as Click), begin
+        /// drag and drag on the nearest object up the hierarchy that handles drags, then the release: pointer up (no
+        /// script here handles it), the click when the pressed object is the dragged one (it stays under the pointer;
+        /// a script that is dragging ignores it) and end drag. Returns the dragged object, or null.
+        /// </summary>
+        public static GameObject Drag(GameObject go, Vector2 delta)
+        {
+            EventSystem es = EventSystem.current;
+            PointerEventData data = new PointerEventData(es);
+            data.position = go.transform.position;
+            if (es != null && GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject)
+                es.SetSelectedGameObject(null, data);
+            GameObject pressed = GetEventHandler<IPointerDownHandler>(go);
+            Execute<IPointerDownHandler>(pressed, h => h.OnPointerDown(data));
+            data.pointerDrag = GetEventHandler<IDragHandler>(go);
+            if (data.pointerDrag == null)
+                return null;
+            Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
+            data.delta = delta;
+            data.position += delta;
+            Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
+            if ((pressed ?? GetEventHandler<IPointerClickHandler>(go)) == data.pointerDrag)
+                Execute<IPointerClickHandler>(data.pointerDrag, h => h.OnPointerClick(data));
+            Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
+            return data.pointerDrag;
+        }
     }
 }
