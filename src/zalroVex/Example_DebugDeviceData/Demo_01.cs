@@ -14,6 +14,7 @@ namespace zalroVex.Example_DebugDeviceData
 		// Use this for initialization
 		void Start ()
 		{
+			PnMobile.NcLibDef.Init();
 			string folderpath = @"C:\Users\torvafen\Desktop\09_54_55_8839";
 			string fileName = "orign_binary_data.txt";
 			string path =string.Format ("{0}/{1}",folderpath,fileName);

@@ -70,6 +70,7 @@ namespace zalroVex.Example_DebugDeviceData
 
 		void Start ()
 		{
+			PnMobile.NcLibDef.Init();
 			Root = "D:\\git_torvafen\\zalrovex_dev\\Assets\\Examples\\Example_DebugDeviceData\\Demo_02";
 			Apose_filename = FileHelper.FormatPath (string.Format ("{0}/{1}", Root, "APOS_16_04_39_8067/orign_binary_data.txt"));
 			Tpose_filename = FileHelper.FormatPath (string.Format ("{0}/{1}", Root, "TPOS_16_03_31_2139/orign_binary_data.txt"));

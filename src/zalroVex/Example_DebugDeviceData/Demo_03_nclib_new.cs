@@ -120,6 +120,7 @@ namespace zalroVex.Example_DebugDeviceData
         // Use this for initialization
         void Start()
         {
+            PnMobile.NcLibDef.Init();
             Init_new();
 
             APOSE_FilePath = string.Format("{0}/{1}", PoseDataRoot, Apose_filename);
