@@ -3,6 +3,7 @@
 // copies them onto the clone's objects, RemoveAllListeners leaves them, and they run before the runtime listeners.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine.StandIn;
@@ -26,7 +27,10 @@ namespace UnityEngine.Events
         {
             if (target == null)
                 return;
-            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            // Of overloads, the one whose parameters match the call (none for a call without an argument on an event
+            // without values) comes first, as the prefab stores the method with its signature.
+            MethodInfo[] methods = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            foreach (MethodInfo m in argument == null && values.Length == 0 ? methods.OrderBy(x => x.GetParameters().Length) : methods.AsEnumerable())
             {
                 ParameterInfo[] ps = m.GetParameters();
                 if (m.Name != methodName || ps.Length > 1 || (argument != null && ps.Length != 1))
