@@ -21,8 +21,8 @@ namespace zalroVex.Tests
 {
     // The web jobs against the web service stand-in, started in-process on a free loopback port that the client's URL
     // settings (UrlConfig, UrlAddress) are pointed at: activation stays refused; behind the gate (the token a login
-    // grants, set by the test) users sync, the installer downloads, a swing and its comment upload; the web build's scene
-    // plays an uploaded swing that the server serves.
+    // grants, set by the test) users sync, the update window and the Tutorial page download the installer, the history
+    // window uploads a swing and its comment; the web build's scene plays an uploaded swing that the server serves.
     public class WebTests : IDisposable
     {
         const string Coach = "coach@demo.example", Password = "pw-of-this-test";
@@ -108,6 +108,20 @@ namespace zalroVex.Tests
             return saved;
         }
 
+        // The history window lists the saved swings; its upload button queues them all, and SyncManager sends them one
+        // by one (an upload cut off by the next test's scene would hold its queue).
+        static void UploadFromHistoryWindow()
+        {
+            MainUIContext.Instance.CurrentOpenDataType = OpenDataType.Swing;
+            HistoryListController history = Singleton<ApplicationUI>.Instance.openWindowObject<HistoryListController>(WINDOWOBJECT_TYPE.IP_HISTORYWINDOW, SHOW_EFFECT.ZOOM, true, true);
+            RunUntil(() => history.hitItemList.Count == DataManager.Instance.HitConfigDataList.Count(d => d.swingVersion.state != SyncDataProcesState.DELETE));
+            UIEvents.Click(history.transform.Find("UpLoadButton").gameObject);
+            ICollection uping = (ICollection)typeof(SyncManager).GetField("_upingList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SyncManager.Instance);
+            ICollection queued = (ICollection)typeof(SyncManager).GetField("_addUpList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SyncManager.Instance);
+            Assert.NotEmpty(queued);
+            RunUntil(() => uping.Count + queued.Count == 0);
+        }
+
         [Fact]
         public void ActivationWithAKnownAccountIsRefusedAndNoKeyIsKept()
         {
@@ -159,22 +173,38 @@ namespace zalroVex.Tests
         }
 
         [Fact]
-        public void UpdateButtonChecksTheVersionAndDownloadsTheInstaller()
+        public void UpdateWindowOpensTheTutorialPageWhoseButtonDownloadsTheInstallerAgainAfterAFailure()
         {
             Start();
             string target = CommonVariable.UpdatestzalroVexProPath + "/zalroVexPro_3.2.0.exe";
             if (File.Exists(target))
                 File.Delete(target);
-            // The update page's component with the tip and the button it writes to.
-            SoftWareUpdateComment update = new GameObject("Update").AddComponent<SoftWareUpdateComment>();
-            update.tip = update.gameObject.AddComponent<Text>();
-            update.OperationBtn = new GameObject("OperationBtn").AddComponent<Button>();
-            new GameObject("Text").AddComponent<Text>().transform.SetParent(update.OperationBtn.transform);
-            update.LoadUpadateSoftWareProscenium();
-            RunUntil(() => update.updatePhase == SoftWareUpdateComment.UpadatePhase.DownLoadFinesh);
+            // Not served yet: the first download fails.
+            byte[] installer = File.ReadAllBytes(Path.Combine(dir, "setup.exe"));
+            File.Delete(Path.Combine(dir, "setup.exe"));
+            // What BgNetManagerSimple.Start does past the activation gate: the version check, answered by its callback.
+            NetSynchronization.Instances.chkVersion((chkVersionCallBack)Delegate.CreateDelegate(typeof(chkVersionCallBack), BgNetManagerSimple.Instances, "ChkVersionCallBack"), true, false);
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<SoftwareUpdate>() != null);
+            Transform window = UnityEngine.Object.FindObjectOfType<SoftwareUpdate>().transform;
+            Assert.Equal("Faster saves.\r\nNew report page.\r\n", window.Find("MainPanel/tempTxt").GetComponent<Text>().text);
+            Assert.Equal("Remind Me Later", window.Find("MainPanel/RemindButton/Text").GetComponent<Text>().text);
 
-            Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "setup.exe")), File.ReadAllBytes(target));
-            Assert.Equal("Download is finished.", update.tip.text);
+            UIEvents.Click(window.Find("MainPanel/OpenButton").gameObject);
+            Assert.Equal(PageType.Tutorial, MainUIContext.Instance.currentPage);
+            SoftWareUpdateComment page = UnityEngine.Object.FindObjectOfType<HelpPageController>().GetComponentInChildren<SoftWareUpdateComment>();
+            Text label = page.OperationBtn.transform.Find("Text").GetComponent<Text>();
+            RunUntil(() => page.updatePhase == SoftWareUpdateComment.UpadatePhase.None);
+            Assert.True(window == null);
+            Assert.Equal("New Software Available.", page.tip.text);
+            Assert.Equal("DownLoad", label.text);
+            Assert.False(File.Exists(target));
+
+            File.WriteAllBytes(Path.Combine(dir, "setup.exe"), installer);
+            UIEvents.Click(page.OperationBtn.gameObject);
+            RunUntil(() => page.updatePhase == SoftWareUpdateComment.UpadatePhase.DownLoadFinesh);
+            Assert.Equal(installer, File.ReadAllBytes(target));
+            Assert.Equal("Download is finished.", page.tip.text);
+            Assert.Equal("Update", label.text);
             File.Delete(target);
         }
 
@@ -189,11 +219,9 @@ namespace zalroVex.Tests
             comment.addNewCommnetinfo(comment, Coach, 10, new CommentInfo { commenttext = "Keep the elbow in" }, saved);
             dm.WriteSwingComment(comment, saved);
 
-            // As the history window's upload button queues it.
-            SyncManager.Instance.AddSyncObject(saved, null, null);
+            UploadFromHistoryWindow();
             string swingDir = Path.Combine(dir, "data", "swings", saved.swingVersion.id);
             string commentFile = Path.Combine(swingDir, "comments", saved.swingCommentVersion.id + ".commentData");
-            RunUntil(() => File.Exists(commentFile));
 
             var swingJson = MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(swingDir, "swing.swingData"))) as Dictionary<string, object>;
             SwingClubData swing = new SwingClubData(swingJson, ClientConfig.DataVersionCode);
@@ -210,8 +238,7 @@ namespace zalroVex.Tests
             Start();
             Assert.Equal(1, Login(Password));
             HitConfigData saved = SaveSwing(40);
-            int upload = SyncManager.Instance.AddSyncObject(saved, null, null);
-            RunUntil(() => SyncManager.Instance.getSyncObject(upload) == null);
+            UploadFromHistoryWindow();
 
             // The web build's scene, driven as its host page drives it.
             TestRun.NewScene();
