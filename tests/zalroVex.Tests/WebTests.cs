@@ -22,7 +22,8 @@ namespace zalroVex.Tests
     // The web jobs against the web service stand-in, started in-process on a free loopback port that the client's URL
     // settings (UrlConfig, UrlAddress) are pointed at: activation stays refused; behind the gate (the token a login
     // grants, set by the test) users sync, the update window and the Tutorial page download the installer, the history
-    // window uploads a swing and its comment; the web build's scene plays an uploaded swing that the server serves.
+    // window uploads a swing and its comment, then its deletion; the web build's scene plays an uploaded swing that the
+    // server serves.
     public class WebTests : IDisposable
     {
         const string Coach = "coach@demo.example", Password = "pw-of-this-test";
@@ -108,13 +109,19 @@ namespace zalroVex.Tests
             return saved;
         }
 
-        // The history window lists the saved swings; its upload button queues them all, and SyncManager sends them one
-        // by one (an upload cut off by the next test's scene would hold its queue).
-        static void UploadFromHistoryWindow()
+        // The history window lists the saved swings.
+        static HistoryListController OpenHistoryWindow()
         {
             MainUIContext.Instance.CurrentOpenDataType = OpenDataType.Swing;
             HistoryListController history = Singleton<ApplicationUI>.Instance.openWindowObject<HistoryListController>(WINDOWOBJECT_TYPE.IP_HISTORYWINDOW, SHOW_EFFECT.ZOOM, true, true);
             RunUntil(() => history.hitItemList.Count == DataManager.Instance.HitConfigDataList.Count(d => d.swingVersion.state != SyncDataProcesState.DELETE));
+            return history;
+        }
+
+        // Its upload button queues them all, and SyncManager sends them one by one (an upload cut off by the next
+        // test's scene would hold its queue).
+        static void Upload(HistoryListController history)
+        {
             UIEvents.Click(history.transform.Find("UpLoadButton").gameObject);
             ICollection uping = (ICollection)typeof(SyncManager).GetField("_upingList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SyncManager.Instance);
             ICollection queued = (ICollection)typeof(SyncManager).GetField("_addUpList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SyncManager.Instance);
@@ -209,7 +216,7 @@ namespace zalroVex.Tests
         }
 
         [Fact]
-        public void SwingAndItsCommentUploadToTheServer()
+        public void SwingAndItsCommentUploadFromTheHistoryWindowAndSoDoesItsDeletion()
         {
             Start();
             Assert.Equal(1, Login(Password));
@@ -219,7 +226,8 @@ namespace zalroVex.Tests
             comment.addNewCommnetinfo(comment, Coach, 10, new CommentInfo { commenttext = "Keep the elbow in" }, saved);
             dm.WriteSwingComment(comment, saved);
 
-            UploadFromHistoryWindow();
+            HistoryListController history = OpenHistoryWindow();
+            Upload(history);
             string swingDir = Path.Combine(dir, "data", "swings", saved.swingVersion.id);
             string commentFile = Path.Combine(swingDir, "comments", saved.swingCommentVersion.id + ".commentData");
 
@@ -230,6 +238,16 @@ namespace zalroVex.Tests
             var commentJson = MiniJSON.Json.Deserialize(File.ReadAllText(commentFile)) as Dictionary<string, object>;
             SwingComment stored = new SwingComment(commentJson, ClientConfig.DataVersionCode);
             Assert.Equal("Keep the elbow in", stored.commentList.Single().commentDataListData.Single().commentList.Single().commenttext);
+
+            // Deleted from the history window (its row selected), the swing's next upload tells the server.
+            HitDataUIItem row = history.hitItemList.Single(item => item.data.swingVersion.id == saved.swingVersion.id);
+            row.selectToggle.isOn = true;
+            UIEvents.Click(history.transform.Find("DeleteButton").gameObject);
+            Assert.Equal(SyncDataProcesState.DELETE, row.data.swingVersion.state);
+            Upload(history);
+            var fields = MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(swingDir, "swing.json"))) as Dictionary<string, object>;
+            var version = MiniJSON.Json.Deserialize((string)fields["syncVersion"]) as Dictionary<string, object>;
+            Assert.Equal((long)SyncDataProcesState.DELETE, version["state"]);
         }
 
         [Fact]
@@ -238,7 +256,7 @@ namespace zalroVex.Tests
             Start();
             Assert.Equal(1, Login(Password));
             HitConfigData saved = SaveSwing(40);
-            UploadFromHistoryWindow();
+            Upload(OpenHistoryWindow());
 
             // The web build's scene, driven as its host page drives it.
             TestRun.NewScene();
