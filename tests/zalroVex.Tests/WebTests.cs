@@ -189,10 +189,7 @@ namespace zalroVex.Tests
             // Not served yet: the first download fails.
             byte[] installer = File.ReadAllBytes(Path.Combine(dir, "setup.exe"));
             File.Delete(Path.Combine(dir, "setup.exe"));
-            // What BgNetManagerSimple.Start does past the activation gate: the version check, answered by its callback.
-            NetSynchronization.Instances.chkVersion((chkVersionCallBack)Delegate.CreateDelegate(typeof(chkVersionCallBack), BgNetManagerSimple.Instances, "ChkVersionCallBack"), true, false);
-            RunUntil(() => UnityEngine.Object.FindObjectOfType<SoftwareUpdate>() != null);
-            Transform window = UnityEngine.Object.FindObjectOfType<SoftwareUpdate>().transform;
+            Transform window = OpenUpdateWindow();
             Assert.Equal("Faster saves.\r\nNew report page.\r\n", window.Find("MainPanel/tempTxt").GetComponent<Text>().text);
             Assert.Equal("Remind Me Later", window.Find("MainPanel/RemindButton/Text").GetComponent<Text>().text);
 
@@ -213,6 +210,33 @@ namespace zalroVex.Tests
             Assert.Equal("Download is finished.", page.tip.text);
             Assert.Equal("Update", label.text);
             File.Delete(target);
+        }
+
+        [Fact]
+        public void UpdateWindowsRemindMeLaterDownloadsTheInstallerInTheBackgroundAndWaitsAWeek()
+        {
+            PlayerPrefs.DeleteKey("zalroVexProUpdateDelay");
+            Start();
+            string target = CommonVariable.UpdatestzalroVexProPath + "/zalroVexPro_3.2.0.exe";
+            if (File.Exists(target))
+                File.Delete(target);
+            PlayerPrefs.DeleteKey(CommonVariable.isNeedUpdateSoft);
+            Transform window = OpenUpdateWindow();
+            UIEvents.Click(window.Find("MainPanel/RemindButton").gameObject);
+            RunUntil(() => File.Exists(target) && PlayerPrefs.GetInt(CommonVariable.isNeedUpdateSoft, 0) == 1);
+            Assert.True(window == null);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "setup.exe")), File.ReadAllBytes(target));
+            Assert.InRange((DateTime.Parse(PlayerPrefs.GetString("zalroVexProUpdateDelay")) - DateTime.Now).TotalDays, 6.9, 7);
+            File.Delete(target);
+        }
+
+        // What BgNetManagerSimple.Start does past the activation gate: the version check, answered by its callback,
+        // which opens the update window.
+        static Transform OpenUpdateWindow()
+        {
+            NetSynchronization.Instances.chkVersion((chkVersionCallBack)Delegate.CreateDelegate(typeof(chkVersionCallBack), BgNetManagerSimple.Instances, "ChkVersionCallBack"), true, false);
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<SoftwareUpdate>() != null);
+            return UnityEngine.Object.FindObjectOfType<SoftwareUpdate>().transform;
         }
 
         [Fact]
