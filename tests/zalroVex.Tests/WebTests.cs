@@ -109,10 +109,11 @@ namespace zalroVex.Tests
             return saved;
         }
 
-        // The history window lists the saved swings.
+        // The history window lists the saved swings (the Review page's data).
         static HistoryListController OpenHistoryWindow()
         {
-            MainUIContext.Instance.CurrentOpenDataType = OpenDataType.Swing;
+            SensorHubTests.Click(Singleton<ApplicationUI>.Instance.mainUI.topMenuUI, "ReviewButton");
+            PlayerLoop.RunFrames(30);
             HistoryListController history = Singleton<ApplicationUI>.Instance.openWindowObject<HistoryListController>(WINDOWOBJECT_TYPE.IP_HISTORYWINDOW, SHOW_EFFECT.ZOOM, true, true);
             RunUntil(() => history.hitItemList.Count == DataManager.Instance.HitConfigDataList.Count(d => d.swingVersion.state != SyncDataProcesState.DELETE));
             return history;
