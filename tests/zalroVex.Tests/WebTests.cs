@@ -266,7 +266,7 @@ namespace zalroVex.Tests
 
             // Deleted from the history window (its row selected), the swing's next upload tells the server.
             HitDataUIItem row = history.hitItemList.Single(item => item.data.swingVersion.id == saved.swingVersion.id);
-            row.selectToggle.isOn = true;
+            UIEvents.Click(row.selectToggle.gameObject);
             UIEvents.Click(history.transform.Find("DeleteButton").gameObject);
             Assert.Equal(SyncDataProcesState.DELETE, row.data.swingVersion.state);
             Upload(history);
