@@ -1847,10 +1847,6 @@ public class SenserManager : MonoSingleton<SenserManager>
             _PNHitData.hitData.skeletonsData[(int)SkeletonType.Head].accSpeed = _PNHitData.hitData.skeletonsData[(int)SkeletonType.LeftHand].accSpeed;
             _PNHitData.hitData.skeletonsData[(int)SkeletonType.Head].angleSpeed = _PNHitData.hitData.skeletonsData[(int)SkeletonType.LeftHand].angleSpeed;
 
-
-            _PNHitData.hitData.skeletonsData[(int)SkeletonType.Spine2].accSpeed = _PNHitData.hitData.skeletonsData[(int)SkeletonType.LeftHand].accSpeed;
-            _PNHitData.hitData.skeletonsData[(int)SkeletonType.Spine2].angleSpeed = _PNHitData.hitData.skeletonsData[(int)SkeletonType.LeftHand].angleSpeed;
-
             PnMobile.SensorModuleData clubSensorData = captureDataManager.GetSensorData(18);
 
             if (clubSensorData != null)
