@@ -3,7 +3,8 @@
  * and settings stored in their slots; one hub thread fires those callbacks as the hub does: startup, the
  * hub's connect (only at a loopback address; no socket is opened), the module list with ids and signal,
  * one data pack per sensor a frame at the rate asked for, stop; shutdown reports on the caller's thread.
- * The sensors' frames come from the motion file named by ZALROVEX_MOTION_FILE, played in a loop: one line
+ * The sensors' frames come from the motion file named by ZALROVEX_MOTION_FILE, played in a loop (from its first
+ * frame again when a take starts, see StandInAddress at the end): one line
  * a frame, for each sensor 11 numbers "id qx qy qz qw ax ay az gx gy gz" (quaternion in the sensor's
  * frame, acceleration in mg, angular velocity in deg/s); '#' starts a comment line. */
 #include <pthread.h>
@@ -204,13 +205,27 @@ static void sleep_until(struct timespec *next, uint32_t hz)
     clock_nanosleep(CLOCK_MONOTONIC, TIMER_ABSTIME, next, NULL);
 }
 
+/* One data pack per sensor of the frame through the value service's callback. */
+static void send_frame(const Frame *frame, uint32_t index, uint32_t hz, void **vs)
+{
+    AgqPack pack;
+    for (int i = 0; frame != NULL && i < frame->count && vs[VS_PACK] != NULL; i++)
+    {
+        const float *v = frame->samples[i].values;
+        pack = (AgqPack){ .timeStamp = (uint32_t)((uint64_t)index * 1000 / hz), .index = index,
+            .id = (uint32_t)frame->samples[i].id,
+            .quaternion = { v[0], v[1], v[2], v[3] },
+            .accelerometer = { v[4], v[5], v[6] }, .gyroscope = { v[7], v[8], v[9] } };
+        ((PtrCallback)vs[VS_PACK])(&pack, vs[VS_PACK + 1]);
+    }
+}
+
 /* One tick a frame: takes what is due under the lock, fires it outside (the C# side calls back in). */
 static void *hub_run(void *unused)
 {
     (void)unused;
     struct timespec next;
     clock_gettime(CLOCK_MONOTONIC, &next);
-    AgqPack pack;
     for (;;)
     {
         pthread_mutex_lock(&lock);
@@ -237,15 +252,7 @@ static void *hub_run(void *unused)
             ((IntCallback)vs[VS_STOP])(0, vs[VS_STOP + 1]);
         if (sending != NULL && vs != NULL && vs[VS_MODULES] != NULL)
             ((PtrCallback)vs[VS_MODULES])(sending, vs[VS_MODULES + 1]);
-        for (int i = 0; frame != NULL && i < frame->count && vs[VS_PACK] != NULL; i++)
-        {
-            const float *v = frame->samples[i].values;
-            pack = (AgqPack){ .timeStamp = (uint32_t)((uint64_t)index * 1000 / hz), .index = index,
-                .id = (uint32_t)frame->samples[i].id,
-                .quaternion = { v[0], v[1], v[2], v[3] },
-                .accelerometer = { v[4], v[5], v[6] }, .gyroscope = { v[7], v[8], v[9] } };
-            ((PtrCallback)vs[VS_PACK])(&pack, vs[VS_PACK + 1]);
-        }
+        send_frame(frame, index, hz, vs);
         sleep_until(&next, hz);
     }
 }
@@ -480,4 +487,18 @@ int DestroyAhrsAlgorithmControl(void *ahrsControl)
 {
     free(ahrsControl);
     return 0;
+}
+
+/* The athlete takes the address: the motion file plays again from its first frame, which is sent at once on the
+ * caller's thread. nclib's realtime reset calls this: the app resets the realtime solve where a take starts (its
+ * countdown is over) or the capture starts, and the athlete stands at the address there. */
+void StandInAddress(void)
+{
+    pthread_mutex_lock(&lock);
+    void **vs = service != NULL ? service->slots : NULL;
+    Frame *frame = capturing && !sensorsOff && vs != NULL ? &frames[0] : NULL;
+    cursor = frame != NULL ? 1 : 0;
+    uint32_t index = frame != NULL ? packIndex++ : 0, hz = rate;
+    pthread_mutex_unlock(&lock);
+    send_frame(frame, index, hz, vs);
 }

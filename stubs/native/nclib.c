@@ -8,10 +8,14 @@
  * NCRunATSPoseBase takes the A, T and S pose sets at once and calibrates the same way. The offline
  * (contact) run solves its frames one after another as realtime frames, from the state NCSetOfflineInit
  * gives, and keeps each frame's bone rotations and joint positions for the getters' frame numbers.
- * A body size nobody has set reads 0. */
+ * A body size nobody has set reads 0. A realtime reset also tells the hub stand-in beside this library (libcwr)
+ * that its athlete takes the address (see hub_address). */
+#define _GNU_SOURCE
+#include <dlfcn.h>
 #include <math.h>
 #include <stdbool.h>
 #include <stdint.h>
+#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 
@@ -249,11 +253,31 @@ static void quat_rotate(const float q[4], const float v[3], float out[3])
     memcpy(out, t, 3 * sizeof(float));
 }
 
+/* The app resets the realtime solve where a take starts (its countdown is over) or the capture starts; the athlete
+ * stands at the address there, so the hub stand-in (libcwr.so beside this library, when loaded) plays its motion
+ * file from the first frame again. */
+static void hub_address(void)
+{
+    Dl_info self;
+    char path[4096];
+    const char *slash = dladdr((void *)hub_address, &self) && self.dli_fname ? strrchr(self.dli_fname, '/') : 0;
+    if (!slash)
+        return;
+    snprintf(path, sizeof path, "%.*s/libcwr.so", (int)(slash - self.dli_fname), self.dli_fname);
+    void *hub = dlopen(path, RTLD_LAZY | RTLD_NOLOAD);
+    void (*address)(void) = hub ? (void (*)(void))dlsym(hub, "StandInAddress") : 0;
+    if (address)
+        address();
+    if (hub)
+        dlclose(hub);
+}
+
 int NCRunRealtimeReset(int avatarId)
 {
     Avatar *avatar = avatar_at(avatarId);
     if (!avatar)
         return -1;
+    hub_address();
     avatar->hasFrame = false;
     memset(avatar->jointVelo, 0, sizeof avatar->jointVelo);
     return 0;
