@@ -111,6 +111,11 @@ namespace zalroVex.Tests
                     Assert.Equal(people.HitStates[state], Point(state).index);
                     Assert.True(Point(state).gameObject.activeInHierarchy);
                 }
+                // In the swing's order (heel strike, top, contact, finish); the ribcage turns at its own speed, not the pelvis's.
+                int[] order = new[] { HitState.Bat_HeelStrike, HitState.ClubHeightMax, HitState.Bat_Contact, HitState.ClubHeightEndMax }.Select(state => people.HitStates[state]).ToArray();
+                Assert.Equal(order.Distinct().OrderBy(frame => frame), order);
+                HitDataCounterStore store = people.CurrentSwingClubData.dataStore;
+                Assert.NotEqual(store.GetCounterStore(HitDataCounterType.HipAngleSpeed)[order[2]], store.GetCounterStore(HitDataCounterType.Spine3AngleSpeed)[order[2]]);
             }
         }
 
