@@ -51,18 +51,28 @@ namespace UnityEngine.StandIn
             return null;
         }
 
-        /// <summary>
-        /// A left click on go: deselect on a change of selection, pointer down (a selectable selects itself), then click
-        /// on the nearest object up the hierarchy that handles clicks. Returns that object, or null.
-        /// </summary>
-        public static GameObject Click(GameObject go)
+        // The left button pressed on go: deselect on a change of selection, then pointer down on the nearest object up the
+        // hierarchy that handles it (pressed; a selectable selects itself).
+        static PointerEventData Press(GameObject go, out GameObject pressed)
         {
             EventSystem es = EventSystem.current;
             PointerEventData data = new PointerEventData(es);
             data.position = go.transform.position;
             if (es != null && GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject)
                 es.SetSelectedGameObject(null, data);
-            Execute<IPointerDownHandler>(GetEventHandler<IPointerDownHandler>(go), h => h.OnPointerDown(data));
+            pressed = GetEventHandler<IPointerDownHandler>(go);
+            Execute<IPointerDownHandler>(pressed, h => h.OnPointerDown(data));
+            return data;
+        }
+
+        /// <summary>
+        /// A left click on go: deselect on a change of selection, pointer down (a selectable selects itself), then click
+        /// on the nearest object up the hierarchy that handles clicks. Returns that object, or null.
+        /// </summary>
+        public static GameObject Click(GameObject go)
+        {
+            GameObject pressed;
+            PointerEventData data = Press(go, out pressed);
             GameObject clicked = GetEventHandler<IPointerClickHandler>(go);
             Execute<IPointerClickHandler>(clicked, h => h.OnPointerClick(data));
             return clicked;
@@ -76,13 +86,8 @@ namespace UnityEngine.StandIn
         /// </summary>
         public static GameObject Drag(GameObject go, Vector2 delta)
         {
-            EventSystem es = EventSystem.current;
-            PointerEventData data = new PointerEventData(es);
-            data.position = go.transform.position;
-            if (es != null && GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject)
-                es.SetSelectedGameObject(null, data);
-            GameObject pressed = GetEventHandler<IPointerDownHandler>(go);
-            Execute<IPointerDownHandler>(pressed, h => h.OnPointerDown(data));
+            GameObject pressed;
+            PointerEventData data = Press(go, out pressed);
             data.pointerDrag = GetEventHandler<IDragHandler>(go);
             if (data.pointerDrag == null)
                 return null;
