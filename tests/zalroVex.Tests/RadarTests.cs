@@ -133,7 +133,9 @@ namespace zalroVex.Tests
         // TrackMan's documents take another parser (XmlDocument into TrackManData). A swing recorded while the shots
         // arrive is saved with the last one: its history row shows the radar's icon and, loaded on the Review page, its
         // cards show the shot, its compound shape (Push_Fade) too. A device that goes away ends the reader: the raw
-        // log stops growing after the closed link's one empty read.
+        // log stops growing after the closed link's one empty read. A swing recorded after it, with no new shot, is saved
+        // with no radar: no icon on its row, blank cards on review (and the row the list hands on when it is sorted again
+        // shows the first one's icon).
         [Fact]
         public void TrackMan_ShotsShow_ARecordedSwingKeepsTheLastShot_AClosedDeviceEndsTheReader()
         {
@@ -156,9 +158,15 @@ namespace zalroVex.Tests
                 Thread.Sleep(1000);
                 Assert.Equal(logged, new FileInfo(rawLog).Length);
                 Base.It.ConfigData.isLogRawRadarData = false;
+                SwingsTests.RecordSwing("No-shot take");
 
                 SwingsTests.Page("ReviewButton");
-                SwingsTests.PlayFromHistory("Radar take", row => Assert.True(row.Find("Radar_Img").gameObject.activeSelf));
+                SwingsTests.PlayFromHistory("No-shot take", row => Assert.False(row.Find("Radar_Img").gameObject.activeSelf));
+                Assert.Equal("No Radar", list.RadarName.text);
+                Assert.Equal("Clubhead Speed - - mph, Carry - - yds", Card(list, "Item_0") + ", " + Card(list, "Item_1"));
+                SwingsTests.Page("SwingButton");
+                SwingsTests.Page("ReviewButton");
+                SwingsTests.PlayFromHistory("Radar take", row => Assert.True(row.Find("Radar_Img").gameObject.activeSelf), true);
                 Assert.Equal("TrackMan", list.RadarName.text);
                 Assert.Equal("Club Speed 101.1 mph, Carry 224.7 yds, Trajectory Push Slice", (Card(list, "Item_0") + ", " + Card(list, "Item_1") + ", " + Card(list, "Item_5")).TrimEnd());
             }

@@ -64,12 +64,14 @@ namespace zalroVex.Tests
         }
 
         // The play button with no swing loaded opens the swing history; a click on its row loads the swing into the
-        // figure the page picked (seeRow, if given, looks at the row first).
-        internal static People PlayFromHistory(string title, Action<Transform> seeRow = null)
+        // figure the page picked (seeRow, if given, looks at the row first; reSort first turns the date order over).
+        internal static People PlayFromHistory(string title, Action<Transform> seeRow = null, bool reSort = false)
         {
             SensorHubTests.Click(Bar, "playerUI/PlayButton");
             PlayerLoop.RunFrames(5);
             HistoryListControllerSwing history = Object.FindObjectOfType<HistoryListControllerSwing>();
+            if (reSort)
+                SensorHubTests.Click(history, "dateSortToggle");
             Transform row = history.transform.Find("SwingContent").Cast<Transform>().Single(r => r.name == "SwingHitDataPrefab(Clone)" && r.Find("Title_Text").GetComponent<Text>().text == title);
             seeRow?.Invoke(row);
             Assert.NotNull(UIEvents.Click(row.gameObject));

@@ -135,6 +135,8 @@ namespace zalroVex.UI.Pad
             hitdataconfig = hg;
             // Reports are only allowed for swing data, never for pitching.
             reportTog.interactable = hitdataconfig.currentSwingType == OpenDataType.Swing|| hitdataconfig.currentSwingType == OpenDataType.Swing_Softball;
+            // A row from the pool may come back with the image hidden by the swing it showed before.
+            Radar_Img.gameObject.SetActive(true);
             // Calculated, none or unknown radar types have no icon, so the image is hidden.
             if (Radar_Img.sprite == null)
             {

@@ -1348,8 +1348,9 @@ namespace zalroVex.UI.Pad
             if (radarRealData != null && MonoSingleton<PeopleMag>.Instance.FirstPeople != null)
             {
                 HitConfigData config = MonoSingleton<PeopleMag>.Instance.FirstPeople.CurrentHitConfigData;
-                if (!radarRealData.isRealGetData)
+                if (!isGetRealData)
                 {
+                    radarRealData = saveFlightData(new FlightScopeResultData());
                     radarRealData.radarType = RadarType.none;
                 }
                 Singleton<zalroVex.Data.DataManager>.Instance.WriteFlightScopeData(radarRealData, config);
