@@ -92,9 +92,11 @@ namespace zalroVex.Tests
             RunUntil(() => merged);
         }
 
-        // The resource paths are picked once, for the client type of the first look-up (ResourceDefine.initialize).
+        // The resource paths are picked once, for the client type of the first look-up (ResourceDefine.initialize), and
+        // ApplicationUI's windows keep the paths they were registered with.
         static void ForgetResourcePaths()
         {
+            typeof(Singleton<ApplicationUI>).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(ResourceDefine).GetField("bInitialize", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             ((Dictionary<int, string>)typeof(ResourceDefine).GetField("_ResourceNames", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
@@ -297,7 +299,12 @@ namespace zalroVex.Tests
             Assert.Equal(PageType.Review, MainUIContext.Instance.currentPage);
             Assert.Equal(saved.swingVersion.id, first.CurrentSwingClubData.syncVersion.id);
             Assert.Equal(40, first.HitDatas.Count);
-            Assert.Equal("Title", first.CurrentHitConfigData.swingDescTitle);
+            // The page's comments button shows the title and notes the server sent.
+            SensorHubTests.Click(Singleton<ApplicationUI>.Instance.mainUI, "anchor_Left/LeftActionUI(Clone)/swingButtonUI/CommentsButton");
+            PlayerLoop.RunFrames(10);
+            SimpleCommentUI comment = UnityEngine.Object.FindObjectOfType<SimpleCommentUI>();
+            Assert.Equal("Title", comment.transform.Find("titleLabel").GetComponent<InputField>().text);
+            Assert.Equal("Desc", comment.transform.Find("contentLabel").GetComponent<InputField>().text);
 
             plugin.SendMessage("Review", Guid.NewGuid().ToString());
             RunUntil(() => UnityEngine.Object.FindObjectOfType<IP_MessageBox1Button>() != null);
