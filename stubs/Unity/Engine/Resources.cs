@@ -36,7 +36,7 @@ namespace UnityEngine
         static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg", ".bmp", ".tga", ".gif" };
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
-        static string Root
+        internal static string Root
         {
             get { return Path.Combine(Settings.DataPath, "Resources"); }
         }
