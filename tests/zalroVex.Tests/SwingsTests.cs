@@ -207,11 +207,15 @@ namespace zalroVex.Tests
             Assert.Equal(TableManager.Instance.TableGraph.Datas().Values.Count(g => g.ShowMode.Contains((int)ChartShowMode.Body)), items.Length);
             Assert.Equal("Kinematic Sequence", items[0].tableNamelabel.text);
 
-            // At the contact frame (its key point takes the player there) each curve's tile shows the curve's value.
-            Assert.NotNull(UIEvents.Click(Point(HitState.Bat_Contact).gameObject));
-            PlayerLoop.RunFrames(2);
+            // A key point takes the player to its own frame (not to the frame its place on the slider rounds down to).
+            foreach (HitState state in new[] { HitState.Bat_HeelStrike, HitState.ClubHeightEndMax, HitState.Bat_Contact })
+            {
+                Assert.NotNull(UIEvents.Click(Point(state).gameObject));
+                PlayerLoop.RunFrames(2);
+                Assert.Equal(people.HitStates[state], people.PlayCurrentIndex);
+            }
+            // At the contact frame each curve's tile shows the curve's value.
             int contact = people.HitStates[HitState.Bat_Contact];
-            Assert.Equal(contact, people.PlayCurrentIndex);
             GraphYValueColorItem[] tiles = items[0].titleGrid.GetComponentsInChildren<GraphYValueColorItem>();
             Assert.Equal(4, tiles.Length);
             foreach (GraphYValueColorItem tile in tiles)

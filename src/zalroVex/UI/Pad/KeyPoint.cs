@@ -75,8 +75,8 @@ namespace zalroVex.UI.Pad
 
         public void SetProgress()
         {
-            PlayInFram(index, peopleId);
             progress.value = value;
+            PlayInFram(index, peopleId);
         }
 
         public void PlayInFram(int index, int peopleid)
