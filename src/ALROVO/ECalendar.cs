@@ -63,8 +63,11 @@ namespace ALROVO
         [ContextMenu("Generate Calendar")]
         protected void Initialize()   //generate the collection of the calendar
         {
-            // Reassigned here because a ContextMenu call in the editor may run before Start.
-            refreTransform = gameObject.GetComponent<RectTransform>();
+            // Assigned here when missing, because a ContextMenu call in the editor may run before Start.
+            if (refreTransform == null)
+            {
+                refreTransform = gameObject.GetComponent<RectTransform>();
+            }
             // Layout is built only once. After that, CalendarOuterImage being set means "already
             // built".
             if (CalendarOuterImage == null)
@@ -374,7 +377,7 @@ namespace ALROVO
                     //* check imge selected
                     ItemGo.gameObject.transform.Find("check").gameObject.SetActive(true);
                     //* point mark
-                    ItemGo.gameObject.transform.Find("dot").gameObject.SetActive(true);
+                    ItemGo.gameObject.transform.Find("dot")?.gameObject.SetActive(true);
 
                     ItemGo.gameObject.GetComponent<Toggle>().onValueChanged.RemoveAllListeners();
                     // Reset before the new listener is added, so clearing the old selection does
@@ -407,24 +410,24 @@ namespace ALROVO
                                 currentSysDateImg.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0.5f);
                                 currentSysDateImg.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;                           
                             }
-                            ItemGo.gameObject.transform.Find("dotLine").gameObject.SetActive(true);
+                            ItemGo.gameObject.transform.Find("dotLine")?.gameObject.SetActive(true);
                         }
                         else
                         {
-                            ItemGo.gameObject.transform.Find("dotLine").gameObject.SetActive(false);
+                            ItemGo.gameObject.transform.Find("dotLine")?.gameObject.SetActive(false);
                         }
                     }
                     else
                     {
-                        ItemGo.gameObject.transform.Find("dotLine").gameObject.SetActive(false);
+                        ItemGo.gameObject.transform.Find("dotLine")?.gameObject.SetActive(false);
                     }
 
                     //* whether today belongs to the light date
-                    if (isTodayBelongLightDay(new DateTime(yearNumSpecific, monthNumSpecific, dateDayName)))
+                    if (ItemGo.gameObject.transform.Find("dot") != null && isTodayBelongLightDay(new DateTime(yearNumSpecific, monthNumSpecific, dateDayName)))
                     {
                         ItemGo.gameObject.transform.Find("dot").GetComponent<Image>().color = new Color(31f / 255f, 181f / 255f, 172f / 255f, 1);
                     }
-                    else
+                    else if (ItemGo.gameObject.transform.Find("dot") != null)
                     {
                         ItemGo.gameObject.transform.Find("dot").GetComponent<Image>().color = new Color(0.6f, 0.6f, 0.6f, 0.5f);
                     }
@@ -443,8 +446,8 @@ namespace ALROVO
                         ItemGo.gameObject.GetComponent<Toggle>().enabled = false;
                     }           
                     ItemGo.gameObject.transform.Find("check").gameObject.SetActive(false);
-                    ItemGo.gameObject.transform.Find("dot").gameObject.SetActive(false);
-                    ItemGo.gameObject.transform.Find("dotLine").gameObject.SetActive(false);
+                    ItemGo.gameObject.transform.Find("dot")?.gameObject.SetActive(false);
+                    ItemGo.gameObject.transform.Find("dotLine")?.gameObject.SetActive(false);
                 }
 
                 //the days of the previous month
@@ -462,8 +465,8 @@ namespace ALROVO
                         ItemGo.gameObject.GetComponent<Toggle>().enabled = false;
                     }
                     ItemGo.gameObject.transform.Find("check").gameObject.SetActive(false);
-                    ItemGo.gameObject.transform.Find("dot").gameObject.SetActive(false);
-                    ItemGo.gameObject.transform.Find("dotLine").gameObject.SetActive(false);
+                    ItemGo.gameObject.transform.Find("dot")?.gameObject.SetActive(false);
+                    ItemGo.gameObject.transform.Find("dotLine")?.gameObject.SetActive(false);
                 }
                 i++;
             }
