@@ -237,16 +237,15 @@ namespace ALROVO
 				
 				itemSingleDropDownItem = itemContent.gameObject.GetComponent<DropDownShowSingleItem>();
 				itemSingleDropDownItem.txt.text = list[i].name;
-				// Set while the old listeners are still attached, so the change can reach the
+				// Cleared before a new listener is added because a pooled toggle still holds the
+				// listener from its previous use.
+				itemSingleDropDownItem.tog.onValueChanged.RemoveAllListeners();
+				// Set after the old listeners are removed, so the change does not reach the
 				// previous callback. Disabled items are then forced unchecked.
 				itemSingleDropDownItem.tog.isOn = list[i].isShowItem;
 				// Copied into a local so that each listener captures the group of its own item
 				// rather than the loop variable.
 				int GroupID = list[i].groupID;
-				
-				// Cleared before a new listener is added because a pooled toggle still holds the
-				// listener from its previous use.
-				itemSingleDropDownItem.tog.onValueChanged.RemoveAllListeners();
 				
 				if(list[i].isEnable)
 				{
@@ -327,7 +326,10 @@ namespace ALROVO
 			
 			//Reset Size
 			G_EDropDownCenterContetn_GOb.GetComponent<RectTransform>().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, G_TopPartHeight, beforeHeight);
-			G_EDropDownBottom_GOb.GetComponent<RectTransform>().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, G_TopPartHeight + beforeHeight, G_BottomPartHeight);
+			if(G_EDropDownBottom_GOb != null)
+			{
+				G_EDropDownBottom_GOb.GetComponent<RectTransform>().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, G_TopPartHeight + beforeHeight, G_BottomPartHeight);
+			}
 			EDropDownContentGlobal.rectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, contentPosOffset.y, G_TopPartHeight + beforeHeight + G_BottomPartHeight);
 		}
 		public void OnClickClose(GameObject go)
@@ -652,6 +654,10 @@ namespace ALROVO
 						childToggle.GetComponent<RectTransform>().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 200, 80);
 						childToggle.GetComponent<RectTransform>().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, 40);
 						childToggle.graphic = background;
+
+						Image icon = AddChildImage(tempGameObject.GetComponent<RectTransform>());
+						icon.gameObject.name = "Icon";
+						tempGameObject.AddComponent<DropDownShowSingleItem>().SetDropDownShowSingleItem(childToggle, label, icon);
 
 					}
 				}
