@@ -334,6 +334,7 @@ namespace Client.Utils
                         {
                             w.windowObject.SetActive(true);
                         }
+                        w.state = UI_STATE.SHOWING;
                         Common.StartCoroutine(showWindowObjectEffect(w,type,isShadow,isNeenCloseShadow));
                     }
                     return w.windowObject;
@@ -457,7 +458,7 @@ namespace Client.Utils
         IEnumerator OnShowPositionFinished(object o)
         {
             var type = (WINDOWOBJECT_TYPE)o;
-            if (objects.ContainsKey(type))
+            if (objects.ContainsKey(type) && objects[type].state == UI_STATE.SHOWING && objects[type].windowObject != null)
             {
                 var obj = objects[type];
                 obj.state = UI_STATE.SHOW;
@@ -597,7 +598,7 @@ namespace Client.Utils
         IEnumerator OnHidePositionFinished(object o)
         {
             var type = (WINDOWOBJECT_TYPE)o;
-            if (objects.ContainsKey(type))
+            if (objects.ContainsKey(type) && objects[type].state == UI_STATE.HIDING)
             {
                 var obj = objects[type];
                 if (obj.isDestroy)
