@@ -464,6 +464,10 @@ namespace Client.Utils
                 loadingAssetBundle.Add(file);
                 yield return assetRequest;
                 loadingAssetBundle.Remove(file);
+                if (assetRequest.assetBundle == null)
+                {
+                    yield break;
+                }
 
                 // Cached until Clear or Destroy. Later requests reuse the bundle's mainAsset
                 // without reading the file again.
