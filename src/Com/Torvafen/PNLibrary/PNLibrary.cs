@@ -214,7 +214,7 @@ namespace Com.Torvafen.PNLibrary
             get
             {
                 return boneStartSpeed +
-                       Vector3.Cross((sensorPosition - bonePosition)*boneLength/(sensorPosition - bonePosition).magnitude,
+                       Vector3.Cross((sensorPosition - bonePosition).normalized*boneLength,
                            sensorAngSpeed);
             }
         }
