@@ -184,7 +184,9 @@ namespace Com.Torvafen.PNSerialPort
 		public bool DestroyDevice ()
 		{
 			// Called even when the handle is zero.
-			return DestroySerialPort (serialPortDevice);
+			bool destroyed = DestroySerialPort (serialPortDevice);
+			serialPortDevice = UIntPtr.Zero;
+			return destroyed;
 		}
 
 		public bool RegisterReceivedDataCallback (PNSerialPortReceivedDataCallback handle)
