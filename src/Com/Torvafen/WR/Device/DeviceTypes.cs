@@ -22,7 +22,7 @@ namespace Com.Torvafen.WR.Device
 	              {
 	               // Slot 1 holds the id in the pointer-sized return; only the low 32 bits are
 	               // kept.
-	               return (uint) WRDeviceController.libcwr.GetSensorModuleLong( 1, _sensorModuleRef ).ToInt32();
+	               return unchecked( (uint) WRDeviceController.libcwr.GetSensorModuleLong( 1, _sensorModuleRef ).ToInt64() );
 	              }
 	         }
 
@@ -74,7 +74,7 @@ namespace Com.Torvafen.WR.Device
 	         {
 	          get
 	              {
-	               return (uint) WRDeviceController.libcwr.GetSensorHubLong( 1, _sensorHubRef ).ToInt32();
+	               return unchecked( (uint) WRDeviceController.libcwr.GetSensorHubLong( 1, _sensorHubRef ).ToInt64() );
 	              }
 	         }
 
