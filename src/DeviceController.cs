@@ -202,6 +202,14 @@ public void startRecv( AsyncSensorModuleAgqPackHandler packHandler, AsyncModules
 	    public AsyncSensorHubEventHandler _sensorHubConnectCallback;
 	    public AsyncSensorHubEventHandler _sensorHubLostCallback;
 
+	    private InternalAsyncSensorHubEventHandler _sensorHubConnectProc;
+	    private InternalAsyncSensorHubEventHandler _sensorHubLostProc;
+	    private InternalOpenSensorModuleCaptureServiceCallbackProc _openSensorModuleCaptureServiceProc;
+	    private InternalSensorModuleAGQPackCallbackProc _sensorModuleAGQPackProc;
+	    private InternalAsyncCallbackProc _stopCaptureProc;
+	    private InternalAsyncCallbackProc _startupProc;
+	    private InternalAsyncCallbackProc _shutdownProc;
+
             /// <summary>
             /// new IntPtr() equals IntPtr.Zero, which init treats as not yet created.
             /// </summary>
@@ -217,20 +225,19 @@ public void startRecv( AsyncSensorModuleAgqPackHandler packHandler, AsyncModules
 	                  _deviceControlRef = CreateDeviceControl();
 
 	                //启动init
-	                  setDeviceControlCallback( 4, startupDeviceControlCallback );
+	                  setDeviceControlCallback( 4, _startupProc = startupDeviceControlCallback );
 
 	       	         //关闭callback
-	                  setDeviceControlCallback( 6, shutdownDeviceControlCallback );
+	                  setDeviceControlCallback( 6, _shutdownProc = shutdownDeviceControlCallback );
 
 	                  //设备连接index 8
-	                  InternalAsyncSensorHubEventHandler sensorHubConnectCallback = new InternalAsyncSensorHubEventHandler(InternalSensorHubConnectCallback);
-	                  // Only a function pointer crosses to native code and the local delegate is
-	                  // not stored, so the garbage collector may collect it while the library
-	                  // still holds the pointer.
+	                  InternalAsyncSensorHubEventHandler sensorHubConnectCallback = _sensorHubConnectProc = new InternalAsyncSensorHubEventHandler(InternalSensorHubConnectCallback);
+	                  // Only a function pointer crosses to native code, so the delegate is kept
+	                  // in a field while the library still holds the pointer.
 	                  setDeviceControlCallback( 8, (Delegate) sensorHubConnectCallback );
 
 	                  //设备掉线 index 10
-	                  InternalAsyncSensorHubEventHandler sensorHubLostCallback = new InternalAsyncSensorHubEventHandler(InternalSensorHubLostCallback);
+	                  InternalAsyncSensorHubEventHandler sensorHubLostCallback = _sensorHubLostProc = new InternalAsyncSensorHubEventHandler(InternalSensorHubLostCallback);
 	                  setDeviceControlCallback( 10, (Delegate)sensorHubLostCallback );
 	                  }
 
@@ -241,15 +248,15 @@ public void startRecv( AsyncSensorModuleAgqPackHandler packHandler, AsyncModules
 	                   _sensorModuleValueServiceRef = CreateSensorModuleValueService( _deviceControlRef );
 
 	                  //打开init
-	                  InternalOpenSensorModuleCaptureServiceCallbackProc openSensorModuleCaptureServiceCallback = (InternalOpenSensorModuleCaptureServiceCallbackProc) InternalOpenSensorModuleCaptureServiceCallback;
+	                  InternalOpenSensorModuleCaptureServiceCallbackProc openSensorModuleCaptureServiceCallback = _openSensorModuleCaptureServiceProc = (InternalOpenSensorModuleCaptureServiceCallbackProc) InternalOpenSensorModuleCaptureServiceCallback;
 	                  setSensorModuleValueServiceCallback ( 1, openSensorModuleCaptureServiceCallback );
 	                  
 	                  //获取数据AGQ
-	                  InternalSensorModuleAGQPackCallbackProc sensorModuleAGQPackCallback = new InternalSensorModuleAGQPackCallbackProc(SensorModuleAGQPackCallback);
+	                  InternalSensorModuleAGQPackCallbackProc sensorModuleAGQPackCallback = _sensorModuleAGQPackProc = new InternalSensorModuleAGQPackCallbackProc(SensorModuleAGQPackCallback);
 	                  setSensorModuleValueServiceCallback( 3, (Delegate) sensorModuleAGQPackCallback );
 
 	                  //停止获取 5
-	                  InternalAsyncCallbackProc stopCaptureCallback = (InternalAsyncCallbackProc) internalStopCaptureCallback;
+	                  InternalAsyncCallbackProc stopCaptureCallback = _stopCaptureProc = (InternalAsyncCallbackProc) internalStopCaptureCallback;
 	                  setSensorModuleValueServiceCallback( 5, stopCaptureCallback );
 	                  }
 	            }//init end
