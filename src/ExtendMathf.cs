@@ -15,8 +15,8 @@ public class ExtendMathf
     }
     public static bool IsNumberDot(string value)
     {
-        // Matches text starting with a digit or ending with a dot, so "1a" passes.
-        return Regex.IsMatch(value, @"^[0-9]|\.$");
+        // Matches digits with at most one dot; an empty string also matches.
+        return Regex.IsMatch(value, @"^[0-9]*\.?[0-9]*$");
     }
     public static bool NoCharacter(string value)
     {
