@@ -204,7 +204,8 @@ public class HisogramCube : MonoBehaviour
         // With min 0, max 50, five steps and height 1, a value of 25 selects box 2. Its fill is
         // (25 - 20) / 10 * 1 = 0.5, boxes 0 and 1 are full, and the rest are hidden. box must have
         // more than YtitleCount - 1 entries.
-        var valueIndex = GetYValueIndex(value);
+        var valueIndex = value >= maxyValue ? YtitleCount - 1 : GetYValueIndex(value);
+        value = Mathf.Min(value, maxyValue);
         var beginY = YValueArray[valueIndex];
         var levelValue = (maxyValue - minyValue) / YtitleCount;
         var yOffset = ( value - beginY ) / levelValue * height;
