@@ -26,9 +26,9 @@ public class InputFieldHoverHighlight : InputField
 	public override void OnPointerExit(PointerEventData eventData)
 	{
 		base.OnPointerExit(eventData);
-		// On exit the colour returns to the Image's own colour; the null check covers a missing
+		// On exit the colour returns to the normal colour; the null check covers a missing
 		// Image.
 		if (background != null && interactable && Client.Utils.ClientConfig.skinType == zalroVex.EnumSkinSetting.Normal)
-			targetGraphic.color = background.color;
+			targetGraphic.color = colors.normalColor;
 	}
 }
