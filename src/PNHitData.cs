@@ -467,10 +467,10 @@ public class PNHitDataQueue
             //Triggered Club data index is packageIndex
             if (this.triggeredBoneData.isDirty)
             {
-                curBufferedBoneData = this.bufferedBoneDataQueue[insertPosition - 1];
+                curBufferedBoneData = insertPosition > 0 ? this.bufferedBoneDataQueue[insertPosition - 1] : null;
                 // A buffered sample right before the trigger's index is the same moment once the
                 // trigger is shifted back by one, so it is removed.
-                if (curBufferedBoneData.totalIndex == this.triggeredBoneData.totalIndex - 1)
+                if (curBufferedBoneData != null && curBufferedBoneData.totalIndex == this.triggeredBoneData.totalIndex - 1)
                 {
                     this.bufferedBoneDataQueue.RemoveAt(insertPosition - 1);
                     insertPosition--;
