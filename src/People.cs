@@ -1804,14 +1804,14 @@ public class People : MonoBehaviour {
     public void GetClubPath()
     {
         // The scan continues after lastAngleIndex, so repeated calls add only new points. A point
-        // is kept when the club turned more than ClubPathAngle or moved more than ClubPathPos
-        // since the last kept point. ClearClubData resets this state.
+        // is kept when none is kept yet, or when the club turned more than ClubPathAngle or moved
+        // more than ClubPathPos since the last kept point. ClearClubData resets this state.
         for (int i = lastAngleIndex + 1; skeletonTypePosList.ContainsKey(SkeletonType.Club) && i >= 0 && i < skeletonTypePosList[SkeletonType.Club].Length; i++)
         {
             Vector3 currentPos = skeletonTypePosList[SkeletonType.Club][i];
             Vector3 currentForword = Quaternion.Euler(skeletonTypeRotList[SkeletonType.Club][i]) * Vector3.down;
             float _angle = Vector3.Angle(lastForword, currentForword);
-            if (_angle > Base.It.ClubPathAngle || (lastClubPos != Vector3.zero && Vector3.Distance(lastClubPos, currentPos) > Base.It.ClubPathPos))
+            if (lastForword == Vector3.zero || _angle > Base.It.ClubPathAngle || (lastClubPos != Vector3.zero && Vector3.Distance(lastClubPos, currentPos) > Base.It.ClubPathPos))
             {
                 lastAngleCut = _angle - Base.It.ClubPathAngle;
                 lastAngleIndex = i;
@@ -2019,6 +2019,9 @@ public class People : MonoBehaviour {
 
         swingBufferDatas.Clear();
         testBufferDatas.Clear();
+        baseballBufferDatas.Clear();
+        blankBufferDatas.Clear();
+        CancelInvoke("StopRecording");
 
         CurrentSwingClubData = null;
         lastHitData = null;
