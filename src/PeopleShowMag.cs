@@ -924,9 +924,13 @@ public class PeopleShowMag : MonoSingleton<PeopleShowMag>
     private Material GetColorMat(People people, int index)
     {
         // Frames before the club-height peak get the up-swing material and frames from the peak on
-        // get the back material. The indexer throws if the swing data has no ClubHeightMax entry,
-        // unlike GetColor below, which checks for it.
-        var temph = people.CurrentSwingClubData.peakData[HitState.ClubHeightMax];
+        // get the back material. Without a ClubHeightMax entry the split falls at half the hit
+        // data, as in GetColor below.
+        var temph = people.CurrentSwingClubData.hitData.Count / 2;
+        if (people.CurrentSwingClubData.peakData.ContainsKey(HitState.ClubHeightMax))
+        {
+            temph = people.CurrentSwingClubData.peakData[HitState.ClubHeightMax];
+        }
         if (index < temph)
         {
             return Base.It.RenderUpClubMat;
