@@ -46,10 +46,18 @@ namespace PnMobile
         /// </summary>
         public void OnReceiveSensorModuleAgqPack(SensorModuleAgqPack agqPack)
         {
-            SensorModuleDataCaptureTime[agqPack._data._id] = System.DateTime.Now;
-            if (SensorModuleDatas.ContainsKey(agqPack._data._id))
+            lock (SensorModuleDataCaptureTime)
             {
-                SensorModuleDatas[agqPack._data._id].UpgradeByModulePack(agqPack);
+                SensorModuleDataCaptureTime[agqPack._data._id] = System.DateTime.Now;
+            }
+            SensorModuleData knownModule;
+            lock (newReceiveMOudlePackLock)
+            {
+                SensorModuleDatas.TryGetValue(agqPack._data._id, out knownModule);
+            }
+            if (knownModule != null)
+            {
+                knownModule.UpgradeByModulePack(agqPack);
             }
             else
             {
@@ -100,7 +108,10 @@ namespace PnMobile
         /// </summary>
         public bool IsSensorExist(UInt32 sensorId)
         {
-            return SensorModuleDatas.ContainsKey(sensorId) && (SensorModuleDataCaptureTime.ContainsKey(sensorId) && (System.DateTime.Now- SensorModuleDataCaptureTime[sensorId]).TotalSeconds<1.0);
+            lock (SensorModuleDataCaptureTime)
+            {
+                return SensorModuleDatas.ContainsKey(sensorId) && (SensorModuleDataCaptureTime.ContainsKey(sensorId) && (System.DateTime.Now- SensorModuleDataCaptureTime[sensorId]).TotalSeconds<1.0);
+            }
         }
 
         public SensorModuleData GetSensorData(UInt32 sensorId)
