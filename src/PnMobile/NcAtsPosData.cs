@@ -140,6 +140,24 @@ namespace PnMobile
                 wpose_gyro = new List<List<float>>();
                 wpose_lost = new List<List<byte>>();
             }
+            switch (state)
+            {
+                case AtsPosState.recordingA:
+                    apose_quat.Clear(); apose_acce.Clear(); apose_gyro.Clear(); apose_lost.Clear();
+                    break;
+                case AtsPosState.recordingT:
+                    tpose_quat.Clear(); tpose_acce.Clear(); tpose_gyro.Clear(); tpose_lost.Clear();
+                    break;
+                case AtsPosState.recordingS:
+                    spose_quat.Clear(); spose_acce.Clear(); spose_gyro.Clear(); spose_lost.Clear();
+                    break;
+                case AtsPosState.recordingV:
+                    vpose_quat.Clear(); vpose_acce.Clear(); vpose_gyro.Clear(); vpose_lost.Clear();
+                    break;
+                case AtsPosState.recordingW:
+                    wpose_quat.Clear(); wpose_acce.Clear(); wpose_gyro.Clear(); wpose_lost.Clear();
+                    break;
+            }
         }
 
         void Clear()
