@@ -53,6 +53,8 @@ namespace PnMobile
         {
             if (!inited)
             {
+                zerooutRotation = Quaternion.identity;
+                zerooutY_Rotation = Quaternion.identity;
                 sensorAdapter = new NcSensorAdapter();
                 sensorAdapter.Init(0, na);
                 inited = true;
@@ -478,11 +480,11 @@ namespace PnMobile
                 var lostArray = new byte[167];
                 for (int i = 0; i < 167; i++)
                 {
-                    // A null or short frame leaves zero arrays with lost flag 0 for the missing
-                    // slots, unlike a null sensor, which gets identity, zeros and lost flag 1.
-                    if (WRRawDatasCache[frame] == null || i >= WRRawDatasCache[frame].Length)
-                        continue;
-                    var sensorData = WRRawDatasCache[frame][i];
+                    // A null or short frame treats the missing slots like a null sensor, which
+                    // gets identity, zeros and lost flag 1.
+                    SensorModuleData sensorData = null;
+                    if (WRRawDatasCache[frame] != null && i < WRRawDatasCache[frame].Length)
+                        sensorData = WRRawDatasCache[frame][i];
                     if (sensorData != null)
                     {
                         CommonUtility.SetQToFArray(ref quatArray, sensorData.nclibRotation, i * 4, true);
