@@ -116,9 +116,9 @@ namespace PnMobile
         public static int NCRemoveAvatar(int index)
         {
             int ret = Nclib.NCRemoveAvatar(index);
-            // The set is updated with the native return value, and that value is also logged as a
-            // count, not as the removed index.
-            avatarSet.Remove(ret);
+            // The set is updated with the removed index, and the native return value is logged as a
+            // count.
+            avatarSet.Remove(index);
             Debug.Log("remove nc avatar count: " + ret);
             return ret;
         }
@@ -306,11 +306,16 @@ namespace PnMobile
             // A zero pointer from any one input stream aborts with -1 and skips the native call.
             // The List<float[]> and List<byte[]> converters shown here never return zero, though;
             // they index element 0 first, so an empty list throws instead.
+            int ret = -1;
             if (quat_ptr != IntPtr.Zero && acce_ptr != IntPtr.Zero && gyro_ptr != IntPtr.Zero && lost_ptr != IntPtr.Zero)
             {
-                return Nclib.NCRunOfflineBase(avatar_id, count, quat_ptr, acce_ptr, gyro_ptr, lost_ptr);
+                ret = Nclib.NCRunOfflineBase(avatar_id, count, quat_ptr, acce_ptr, gyro_ptr, lost_ptr);
             }
-            return -1;
+            FreeRowTable(quat_ptr, quat.Count);
+            FreeRowTable(acce_ptr, acce.Count);
+            FreeRowTable(gyro_ptr, gyro.Count);
+            FreeRowTable(lost_ptr, lost.Count);
+            return ret;
         }
 
         /// <summary>
@@ -333,13 +338,18 @@ namespace PnMobile
 
             IntPtr lost_ptr = Bool2ArrayToIntPtr(lost);
 
+            int ret = -1;
             if (quat_ptr != IntPtr.Zero && acce_ptr != IntPtr.Zero && gyro_ptr != IntPtr.Zero && lost_ptr != IntPtr.Zero)
             {
                 // The trailing five pointers are passed as zero: no edit, contact, contact count,
                 // bone quaternion or joint position buffers are supplied for this run.
-                return Nclib.NCRunOfflineBase(avatar_id, init_posi, init_velo, count, quat_ptr, acce_ptr, gyro_ptr, lost_ptr, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+                ret = Nclib.NCRunOfflineBase(avatar_id, init_posi, init_velo, count, quat_ptr, acce_ptr, gyro_ptr, lost_ptr, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
             }
-            return -1;
+            FreeRowTable(quat_ptr, quat.Count);
+            FreeRowTable(acce_ptr, acce.Count);
+            FreeRowTable(gyro_ptr, gyro.Count);
+            FreeRowTable(lost_ptr, lost.Count);
+            return ret;
         }
 
         public static int NCRunContactBase(int avatar_id, int count, List<float[]> quat, List<float[]> acce, List<float[]> gyro, List<byte[]> lost)
@@ -362,8 +372,17 @@ namespace PnMobile
                 int contact_count = 0;
                 IntPtr bone_quat_ptr = IntPtr.Zero; //促动句柄才有值，数据接入用不到
                 IntPtr joint_posi_ptr = IntPtr.Zero; //促动句柄才有值，数据接入用不到
-                return Nclib.NCRunContactBase(avatar_id, count, quat_ptr, acce_ptr, gyro_ptr, lost_ptr, edit_ptr, contact_ptr, contact_count, bone_quat_ptr, joint_posi_ptr);
+                int ret = Nclib.NCRunContactBase(avatar_id, count, quat_ptr, acce_ptr, gyro_ptr, lost_ptr, edit_ptr, contact_ptr, contact_count, bone_quat_ptr, joint_posi_ptr);
+                FreeRowTable(quat_ptr, quat.Count);
+                FreeRowTable(acce_ptr, acce.Count);
+                FreeRowTable(gyro_ptr, gyro.Count);
+                FreeRowTable(lost_ptr, lost.Count);
+                return ret;
             }
+            FreeRowTable(quat_ptr, quat.Count);
+            FreeRowTable(acce_ptr, acce.Count);
+            FreeRowTable(gyro_ptr, gyro.Count);
+            FreeRowTable(lost_ptr, lost.Count);
             return -1;
         }
 
@@ -608,14 +627,14 @@ namespace PnMobile
             // Every buffer is released only after the native call returns, because the native side
             // reads the data through these pointers during the call. FreeHGlobal on IntPtr.Zero
             // does nothing, so the freed S-pose pointers are harmless here.
-            Marshal.FreeHGlobal(apose_quat_ptr);
-            Marshal.FreeHGlobal(apose_acce_ptr);
-            Marshal.FreeHGlobal(apose_lost_ptr);
-            Marshal.FreeHGlobal(tpose_quat_ptr);
-            Marshal.FreeHGlobal(tpose_acce_ptr);
-            Marshal.FreeHGlobal(tpose_lost_ptr);
-            Marshal.FreeHGlobal(spose_quat_ptr);
-            Marshal.FreeHGlobal(spose_lost_ptr);
+            FreeRowTable(apose_quat_ptr, apose_cnt);
+            FreeRowTable(apose_acce_ptr, apose_cnt);
+            FreeRowTable(apose_lost_ptr, apose_cnt);
+            FreeRowTable(tpose_quat_ptr, tpose_cnt);
+            FreeRowTable(tpose_acce_ptr, tpose_cnt);
+            FreeRowTable(tpose_lost_ptr, tpose_cnt);
+            FreeRowTable(spose_quat_ptr, spose_cnt);
+            FreeRowTable(spose_lost_ptr, spose_cnt);
             return result;
         }
 
@@ -636,10 +655,10 @@ namespace PnMobile
 
             // Buffers are freed after the native call has consumed them. A converter that got null
             // or an empty list returned zero, and freeing zero does nothing.
-            Marshal.FreeHGlobal(apose_lost_ptr);
-            Marshal.FreeHGlobal(pose_quat_ptr);
-            Marshal.FreeHGlobal(pose_acce_ptr);
-            Marshal.FreeHGlobal(pose_gyro_ptr);
+            FreeRowTable(apose_lost_ptr, apose_cnt);
+            FreeRowTable(pose_quat_ptr, apose_cnt);
+            FreeRowTable(pose_acce_ptr, apose_cnt);
+            FreeRowTable(pose_gyro_ptr, apose_cnt);
             return result;
         }
 
@@ -698,14 +717,14 @@ namespace PnMobile
             // All three pose groups go to the same native ATS entry used by NCRunATSVPoseBase.
             // Only the S-pose handling differs between the two methods.
             int result = Nclib.NCRunATSPoseBase(avatar_id, apose_cnt, apose_quat_ptr, apose_acce_ptr, apose_lost_ptr, tpose_cnt, tpose_quat_ptr, tpose_acce_ptr, tpose_lost_ptr, spose_cnt, spose_quat_ptr, spose_lost_ptr);
-            Marshal.FreeHGlobal(apose_quat_ptr);
-            Marshal.FreeHGlobal(apose_acce_ptr);
-            Marshal.FreeHGlobal(apose_lost_ptr);
-            Marshal.FreeHGlobal(tpose_quat_ptr);
-            Marshal.FreeHGlobal(tpose_acce_ptr);
-            Marshal.FreeHGlobal(tpose_lost_ptr);
-            Marshal.FreeHGlobal(spose_quat_ptr);
-            Marshal.FreeHGlobal(spose_lost_ptr);
+            FreeRowTable(apose_quat_ptr, apose_cnt);
+            FreeRowTable(apose_acce_ptr, apose_cnt);
+            FreeRowTable(apose_lost_ptr, apose_cnt);
+            FreeRowTable(tpose_quat_ptr, tpose_cnt);
+            FreeRowTable(tpose_acce_ptr, tpose_cnt);
+            FreeRowTable(tpose_lost_ptr, tpose_cnt);
+            FreeRowTable(spose_quat_ptr, spose_cnt);
+            FreeRowTable(spose_lost_ptr, spose_cnt);
             return result;
         }
 
@@ -717,6 +736,19 @@ namespace PnMobile
         #endregion
 
         #region 数据转换
+        private static void FreeRowTable(IntPtr table, int count)
+        {
+            if (table == IntPtr.Zero)
+            {
+                return;
+            }
+            for (int i = 0; i < count; i++)
+            {
+                Marshal.FreeHGlobal(Marshal.ReadIntPtr(table, i * IntPtr.Size));
+            }
+            Marshal.FreeHGlobal(table);
+        }
+
         /// <summary>
         /// Copies a jagged list into a rectangular array. The width is taken from row 0, so any
         /// longer row is truncated and any shorter row throws. An empty list throws on farray[0].
