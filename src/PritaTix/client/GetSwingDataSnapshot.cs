@@ -1250,6 +1250,7 @@ namespace PritaTix.client
             Destroy(snapShotRenderTexure);
             // 将图片信息编码为字节信息
             byte[] bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
 
             // 保存
             try
