@@ -100,12 +100,17 @@ namespace PritaTix.client
                             {
                                 PeopleMag.Instance.PlaySnapShot(SnapShotImage);
                             }
+                            else
+                            {
+                                SinglePlayEnd();
+                            }
                         }
                         break;
                     case FileTaskStatus.Failed:
-                        // On a read failure the state stays Prcessing and currentHitConfigData
-                        // stays set, so the queue is not advanced here.
+                        // On a read failure the prompt is shown and the current record is ended,
+                        // so the queue moves on.
                         Singleton<PromptManager>.Instance.ShowPrompt(5018);
+                        SinglePlayEnd();
                         break;
                 }
             }
@@ -216,6 +221,7 @@ namespace PritaTix.client
                 // Writes a 512 x 512 JPEG under the swing's snapshot folder, overwriting a file of
                 // the same id.
                 Texture2D _texture1 = CaptureCamera(myCamera, new Rect(0, 0, 512, 512), fullPath);
+                GameObject.Destroy(_texture1);
             }
         }
         Texture2D CaptureCamera(Camera camera, Rect rect, string path)//截图函数，由相机名稿，矩阵参数，图片存储路径
@@ -288,9 +294,9 @@ namespace PritaTix.client
         }
         public void StopGenerateImg()
         {
-            // Stopping by name only affects coroutines started by name; the queue is dropped and
-            // the current record ended either way.
-            StopCoroutine("IESnapShotImage");
+            // Any running capture coroutine is stopped; the queue is dropped and the current
+            // record ended either way.
+            StopAllCoroutines();
             if (list != null)
             {
                 list.Clear();
