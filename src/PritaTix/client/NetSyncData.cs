@@ -154,8 +154,7 @@ namespace PritaTix.client
             _Dic.SetInteger("hdcp", hdcp);
             _Dic.SetInteger("age_region", age_region);
             _Dic.SetInteger("height_region", height_region);
-            // Written with a capital W but read back as weight_region, so a round trip through
-            // these two methods does not restore it.
+            // Written and read back under Weight_region, the key the upload record uses.
             _Dic.SetInteger("Weight_region", weight_region);
             _Dic.SetString("first_name", first_name);
             _Dic.SetString("last_name", last_name);
@@ -181,7 +180,7 @@ namespace PritaTix.client
             hdcp = json.GetInteger("hdcp");
             age_region = json.GetInteger("age_region");
             height_region = json.GetInteger("height_region");
-            weight_region = json.GetInteger("weight_region");
+            weight_region = json.GetInteger("Weight_region");
             snapshot_list = json.GetStringList("snapshot_list");
             swingdata_createtime = json.GetString("swingdata_createtime");
         }
