@@ -30,6 +30,23 @@ namespace PritaTix.client
         [SerializeField]
         RadarDetailItem[] radarItems = new RadarDetailItem[12];
 
+        /// <summary>
+        /// Textures made by loadExternalPicture, per raw image
+        /// </summary>
+        private Dictionary<RawImage, Texture2D> loadedTextures = new Dictionary<RawImage, Texture2D>();
+
+        void OnDestroy()
+        {
+            foreach (Texture2D t in loadedTextures.Values)
+            {
+                if (t != null)
+                {
+                    Destroy(t);
+                }
+            }
+            loadedTextures.Clear();
+        }
+
         // Use this for initialization
         void Start()
         {
@@ -219,9 +236,15 @@ namespace PritaTix.client
             //Width and height
             int width = (int)256;
             int height = (int)427;
+            Texture2D oldTexture;
+            if (loadedTextures.TryGetValue(rawImage, out oldTexture) && oldTexture != null)
+            {
+                Destroy(oldTexture);
+            }
             Texture2D texture = new Texture2D(width, height);
             texture.LoadImage(m_Bytes);
             rawImage.texture = texture;
+            loadedTextures[rawImage] = texture;
 
         }
         /// <summary>
