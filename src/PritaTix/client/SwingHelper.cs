@@ -184,7 +184,7 @@ namespace PritaTix.client
             hdcp = json.GetInteger("hdcp");
             age_region = json.GetInteger("age_region");
             height_region = json.GetInteger("height_region");
-            weight_region = json.GetInteger("weight_region");
+            weight_region = json.GetInteger("Weight_region");
             snapshot_list = json.GetStringList("snapshot_list");
             swingdata_createtime = json.GetString("swingdata_createtime");
             snapshot_listType = json.GetStringList("snapshot_listType");
