@@ -22,12 +22,15 @@ public class RenderItem
         // Count is captured before the loop, so only the original entries are looked up and the
         // ones appended during the loop are never revisited.
         int count = render.Count;
+        Renderer[] all = GameObject.FindObjectsOfType<Renderer>();
         for (int i = 0; i < count; i++)
         {
-            // GameObject.Find returns the first active match for that name, which may be the same
-            // object.
-            Renderer re = GameObject.Find(render[i].gameObject.name).GetComponent<Renderer>();
-            render.Add(re);
+            // Every other active renderer whose object has the same name is added once.
+            foreach (Renderer re in all)
+            {
+                if (re != render[i] && re.gameObject.name == render[i].gameObject.name && !render.Contains(re))
+                    render.Add(re);
+            }
         }
     }
     public List<Renderer> Render

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Object (Unity engine, not available here): == treats a destroyed object as null.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -145,6 +146,11 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             return (T)FindObjectOfType(typeof(T));
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return FindAll(typeof(T)).Cast<T>().ToArray();
         }
 
         static IEnumerable<Object> FindAll(Type type)
