@@ -1113,7 +1113,7 @@ public class SenserManager : MonoSingleton<SenserManager>
             foreach (int sensorId in changedSensorIds)
             {
                 var sv = sensors.FirstOrDefault(s => s.sensorId == sensorId);
-                if (!sv.isValid() && latest.bootVer.Equals(sv.bootVer) && latest.m0Ver.Equals(sv.m0Ver) && latest.m4Ver.Equals(sv.m4Ver))
+                if (!sv.isValid() || !latest.bootVer.Equals(sv.bootVer) || !latest.m0Ver.Equals(sv.m0Ver) || !latest.m4Ver.Equals(sv.m4Ver))
                 {
                     failReason = "UpdFirware.sensorUpdFailed";
                     Debug.LogFormat("Sensor {0} Version mismatch boot:{1} m0:{2} m4:{3} latest boot:{4} m0:{5} m4:{6}", sv.sensorId, sv.bootVer.str(), sv.m0Ver.str(), sv.m4Ver.str(), latest.bootVer.str(), latest.m0Ver.str(), latest.m4Ver.str());
