@@ -212,6 +212,12 @@ public class ShowBodyLine : MonoBehaviour
         RenderHipForwardLine(people.CurrentHitData);
         //跨度
         RenderStrideLine(people.CurrentHitData);
+        //肩膀倾斜
+        RenderShoulderTiltLine(people.CurrentHitData);
+        //胯骨倾斜
+        RenderHipTiltLine(people.CurrentHitData);
+        //胸廓倾斜
+        RenderRibcageTiltLine(people.CurrentHitData);
         //各个围度
         RenderBodyPlane();
 
