@@ -72,8 +72,8 @@ public class SwingCalculate
         // frames 0, 4, 8 and so on.
         List<HitData> arrayList = new List<HitData>();
         int step = 0;
-        // Integer division; a sampling rate above the target gives 0, so only frame 0 is kept.
-        int skipFactor = targetFrameRate / Base.It.ConfigData.samplingRate;
+        // Integer division; the larger of the two ratios is used, so a sampling rate above the target keeps every (rate / target)-th frame.
+        int skipFactor = Mathf.Max(targetFrameRate / Base.It.ConfigData.samplingRate, Base.It.ConfigData.samplingRate / targetFrameRate);
         for (int i = 0; i < swingClubData.hitData.Count; i++)
         {
             if (i == step)
@@ -156,7 +156,7 @@ public class SwingCalculate
             {
                  // j = 0 is added only for the first gap; later gaps skip it because the previous
                  // gap's j = interval added that frame.
-                 if (i == 0 && j == 0 || i > 0 && j > 0) {
+                 if (i == 0 || j > 0) {
 
                     Debug.LogFormat("i+1:{0} i*interval:{1} i*interval + s:{2}", i+1, i*interval, i * interval +j);
 
