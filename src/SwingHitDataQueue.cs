@@ -1086,7 +1086,7 @@ public class SwingHitDataQueue
         maxAngle /= angleList.Count;
         maxAxis /= angleList.Count;
 
-        q1 = Quaternion.AngleAxis(maxAngle, maxAxis.normalized);
+        q1 = Quaternion.AngleAxis(maxAngle * Mathf.Rad2Deg, maxAxis.normalized);
         return q1;
     }
 
