@@ -257,7 +257,7 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
                 List<SyncVersion> snapShotVersionList = _checkHitConfigData.snapShotVersionList;
 
 
-                if (swingVersion.state != SyncDataProcesState.SYNC)
+                if (swingVersion.state != SyncDataProcesState.SYNC && swingVersion.state != SyncDataProcesState.DOWN)
                 {
                     //swing data
                     Dictionary<string, string> upLoad_dic = new Dictionary<string, string>();
@@ -300,7 +300,7 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
                 {
                     foreach (var item in commentVersionList)
                     {
-                        if (item.state != SyncDataProcesState.SYNC)
+                        if (item.state != SyncDataProcesState.SYNC && item.state != SyncDataProcesState.DOWN)
                         {
                             // The comment file is read for the whole swing, so every pending
                             // comment version posts the same content and differs only in
@@ -341,7 +341,7 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
                 {
                     foreach (var item in snapShotVersionList)
                     {
-                        if (item.state != SyncDataProcesState.SYNC)
+                        if (item.state != SyncDataProcesState.SYNC && item.state != SyncDataProcesState.DOWN)
                         {
                             SnapShotData _snapShotData = Singleton<DataManager>.Instance
                                 .ReadSnapShotData(_configObject);
