@@ -133,8 +133,8 @@ public class WebPlayerPlugin : MonoSingleton<WebPlayerPlugin>
 		else if (ClientConfig.webViewType == WebViewType.SwingCompare)
 		{
 			string[] swings = swingid.Split('&');
-			// Split always returns at least one element, so this test is always true. swings[1]
-			// needs a '&' in the ID string.
+			// Split always returns at least one element, so this test is always true. A second
+			// swing is loaded only when the ID string holds a '&'.
 			if (swings != null && swings.Length > 0)
 			{
 				CoroutineParam param1 = new CoroutineParam();
@@ -143,6 +143,11 @@ public class WebPlayerPlugin : MonoSingleton<WebPlayerPlugin>
 				{
                     Debug.LogError("下载失败. " + ((int)(param1.param)));
                     Singleton<PromptManager>.Instance.ShowPrompt(5052);
+					Singleton<ApplicationUI>.Instance.closeWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW_START, SHOW_EFFECT.ZOOM, true);
+					yield break;
+				}
+				if (swings.Length < 2)
+				{
 					Singleton<ApplicationUI>.Instance.closeWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW_START, SHOW_EFFECT.ZOOM, true);
 					yield break;
 				}
@@ -347,6 +352,10 @@ public class WebPlayerPlugin : MonoSingleton<WebPlayerPlugin>
                     {
                         resultparam.param = -2;
                     }
+                }
+                else
+                {
+                    resultparam.param = -2;
                 }
             }
             else
