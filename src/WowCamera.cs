@@ -134,7 +134,7 @@ public class WowCamera : MonoBehaviour
         // orbit from the rotation placed in the editor.
         Vector3 angles = transform.eulerAngles;
         startDistance = distance;
-        y = angles.x;
+        y = Mathf.DeltaAngle(0f, angles.x);
         x = angles.y;
         currentDistance = distance;
         desiredDistance = distance;
