@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Text;
+using System.Globalization;
 
 using zalroVex.Utls;
 using System.Linq;
@@ -263,9 +264,10 @@ namespace zalroVex.Data{
         public override void Deserialize(Dictionary<string, object> json, int vercode)
         {
             var strTime = json.GetString("time");
-            // Parses the text that Serialize wrote with DateTime.ToString, so both ends use the
-            // current culture format.
-            time = DateTime.Parse(strTime);
+            // Parses the text that Serialize wrote with DateTime.ToString in the current culture;
+            // text written in another culture's format falls back to the invariant culture.
+            if (!DateTime.TryParse(strTime, out time))
+                time = DateTime.Parse(strTime, CultureInfo.InvariantCulture);
             var userinfojson = json.Get<Dictionary<string, object>>("userInfo");
             if (userinfojson != null)
             {
