@@ -70,7 +70,7 @@ namespace zalroVex.Data
         //删除SnapShotObject
         public void DelSnapShotObject(string id)
         {
-            // Unlike the overload taking an object, removal by id leaves syncVersion unchanged.
+            // Like the overload taking an object, removal by id bumps syncVersion.
             SnapShotObject obj = null;
             for (int i = 0; i < snapShotList.Count; i++)
             {
@@ -83,6 +83,7 @@ namespace zalroVex.Data
             if (obj != null)
             {
                 snapShotList.Remove(obj);
+                syncVersion.IncreaseVersionNumber();
             }
         }
 
