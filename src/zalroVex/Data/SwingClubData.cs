@@ -962,7 +962,7 @@ namespace zalroVex.Data {
                 // the same frames; marks that were -1 before become negative.
                 int shift = peakData [HitState.Idle];
                 this.hitData.RemoveRange (0, shift);
-                for (int i = 0; i < (int)HitState.End; ++i) {
+                for (int i = 0; i <= (int)HitState.End; ++i) {
                     peakData [(HitState)i] = peakData [(HitState)i] - shift;
                 }
             }
