@@ -188,7 +188,7 @@ namespace zalroVex.Data
                 {
                     swingClubDataID = currentHitConfigData.swingVersion.id,
                     syncVersion = new SyncVersion(),
-                    email = DataManager.Instance.usersData.CurrentUser.userBaseInfo.email,
+                    email = email,
                     userType = currentHitConfigData.userInfo.userBaseInfo.userType,
                     coachID = currentHitConfigData.userInfo.userBaseInfo.coachID
                 };
