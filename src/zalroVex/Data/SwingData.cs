@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Client.MiniJson.Extension;
 using Client.Utils;
@@ -141,8 +142,8 @@ namespace zalroVex.Data
         {
             Dictionary<string, object> obj = new Dictionary<string, object>();
             // The time is written with the current culture's default format and read back with
-            // DateTime.Parse, so reading on a machine with another culture can fail or swap day
-            // and month.
+            // DateTime.Parse, falling back to the invariant culture for text written in another
+            // culture's format.
             JsonHelper.SetString(obj, "time", time.ToString());
             // userInfo must be set before serializing; it is not created by any constructor here.
             Dictionary<string, object> userInfoJson = userInfo.Serialize(vercode);
@@ -161,7 +162,8 @@ namespace zalroVex.Data
             string timeString = JsonHelper.GetString(json, "time");
             // Parse throws if "time" is missing or not a date, which stops the rest of the fields
             // from loading.
-            time = DateTime.Parse(timeString);
+            if (!DateTime.TryParse(timeString, out time))
+                time = DateTime.Parse(timeString, CultureInfo.InvariantCulture);
             Dictionary<string, object> userInfoJson = JsonHelper.Get<Dictionary<string, object>>(json, "userInfo");
             // Without a "userInfo" object the field keeps its previous value, which is null for an
             // object built from JSON.
