@@ -12,6 +12,7 @@ namespace zalroVex.Example_03_GifToSprite
         public Texture2D[] texs;
         List<Texture2D> _mTexture2Ds = new List<Texture2D>();
         private float _mSpeed = 2;
+        private Sprite _mSprite;
 
 
         void Start()
@@ -29,9 +30,16 @@ namespace zalroVex.Example_03_GifToSprite
                 _mTime += 3 * Time.deltaTime;
                 int index = (int)(_mTime * _mSpeed) % _mTexture2Ds.Count;
                 // A new Sprite is cut every frame, so each texture must be at least 508 by 432.
-                this.gifTex.overrideSprite = Sprite.Create(_mTexture2Ds[index],
+                if (null != _mSprite) Destroy(_mSprite);
+                _mSprite = Sprite.Create(_mTexture2Ds[index],
                     new Rect(0, 0, 508, 432), Vector2.zero);
+                this.gifTex.overrideSprite = _mSprite;
             }
+        }
+
+        void OnDestroy()
+        {
+            if (null != _mSprite) Destroy(_mSprite);
         }
     }
 }
