@@ -57,6 +57,7 @@ namespace zalroVex.Example_DebugDeviceData
 		private float[] init_joint_velo;
 		private HandleCWRRawData CWRRawDataHandler;
 		public bool isStartCollectOfflineData;
+		private bool isOfflineCalcRunning;
 		private int WRRawDataCacheCounter;
 		private Quaternion zerooutRotaton = Quaternion.identity;
 
@@ -405,7 +406,9 @@ namespace zalroVex.Example_DebugDeviceData
 							zerooutRotaton = DeviceDataUtils.GetZerooutRotation (bonequat_);
 						}
 						PNHitData pndata = DeviceDataUtils.PackegePNHitData (WRRawDatasCache_temp [i], bonequat_, jointPosi_, jointVelo_, zerooutRotaton, bonemass);
+						isOfflineCalcRunning = true;
 						PNHitDataReceived (pndata, zerooutRotaton, currentUserInfo);
+						isOfflineCalcRunning = false;
 					}
 				}
 			}
@@ -550,12 +553,12 @@ namespace zalroVex.Example_DebugDeviceData
 				}
 				hitData.hitData.skeletonsData[21].position = hitData.hitData.skeletonsData[10].position + (Quaternion.Euler(hitData.hitData.skeletonsData[10].rotation) * Vector3.right).normalized * 0.06f - (Quaternion.Euler(hitData.hitData.skeletonsData[21].rotation) * Vector3.down).normalized * 0.08f;
 			}
-			if (isSaveRealCalcData) {
+			// Offline frames go to the offline history only; real-time frames to the real-time one.
+			if (isOfflineCalcRunning) {
+				_offline_historyData.Add (hitData);
+			} else if (isSaveRealCalcData) {
 				_realtime_historyData.Add (hitData);
 			}
-			// Every frame is appended to the offline history, including real-time frames. After
-			// both modes have run, offline playback shows real-time frames first.
-			_offline_historyData.Add (hitData);
 			_debugPlayer.PlayRealtimeHitData (hitData);
 		}
 

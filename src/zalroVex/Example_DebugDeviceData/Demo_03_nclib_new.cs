@@ -93,6 +93,7 @@ namespace zalroVex.Example_DebugDeviceData
         private HandleCWRRawData CWRRawDataHandler;
         public delegate void HandleCWRRawData(SensorModuleData[] sensorModuleDatas);
         public bool isStartCollectOfflineData = false;
+        private bool isOfflineCalcRunning = false;
         private int WRRawDataCacheCounter = 0;
         /// <summary>
         /// Raw frames are cached between StartCache and StopCache for the offline solve. Null
@@ -497,7 +498,15 @@ namespace zalroVex.Example_DebugDeviceData
                             zerooutRotaton = DeviceDataUtils.GetZerooutRotation(boneQuat);
                         }
                         PNHitData hitdata = DeviceDataUtils.PackegePNHitData(_sensorModuleDatasPost[i], boneQuat, jointPosi, jointVelo, zerooutRotaton, massCenter);
-                        PNHitDataReceived(hitdata, zerooutRotaton, currentUserInfo);
+                        isOfflineCalcRunning = true;
+                        try
+                        {
+                            PNHitDataReceived(hitdata, zerooutRotaton, currentUserInfo);
+                        }
+                        finally
+                        {
+                            isOfflineCalcRunning = false;
+                        }
                     }
                 }
             }
@@ -683,13 +692,15 @@ namespace zalroVex.Example_DebugDeviceData
             }
 
             // The realtime history is only filled when the save flag is on. The offline history
-            // below is appended on every call, including during the realtime simulation, so both
-            // runs accumulate there.
-            if (isSaveRealCalcData)
+            // below is only appended during the offline computation.
+            if (isOfflineCalcRunning)
+            {
+                _offline_historyData.Add(hitData);
+            }
+            else if (isSaveRealCalcData)
             {
                 _realtime_historyData.Add(hitData);
             }
-            _offline_historyData.Add(hitData);
             _debugPlayer.PlayRealtimeHitData(hitData);
         }
         /// <summary>
