@@ -19,7 +19,7 @@ namespace zalroVex.Graph
             var x_direction = vertices[1] - vertices[0];
             // One normal from the cross product of the two edges is used for all three vertices,
             // so the triangle shades flat. Swapping the vertex order flips the normal.
-            var noraml = Vector3.Cross( z_direction, x_direction ).normalized;
+            var noraml = Vector3.Cross( x_direction, z_direction ).normalized;
             mesh.normals = new Vector3[] { noraml, noraml, noraml };
             mesh.RecalculateBounds ();
             mf.mesh = mesh;
