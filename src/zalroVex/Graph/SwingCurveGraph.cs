@@ -96,8 +96,15 @@ namespace zalroVex.Graph
 
         void OnDestroy()
         {
-            // The texture is only dropped here, not released; Destroy then removes the drawn
-            // lines.
+            // The camera lets go of the texture, which is then released and destroyed; Destroy
+            // then removes the drawn lines.
+            if (Cam != null && Cam.targetTexture == renderTex)
+                Cam.targetTexture = null;
+            if (renderTex != null)
+            {
+                renderTex.Release();
+                UnityEngine.Object.Destroy(renderTex);
+            }
             renderTex = null;
             Destroy();
         }

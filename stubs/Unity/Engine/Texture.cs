@@ -189,6 +189,11 @@ namespace UnityEngine
             pixelWidth = width;
             pixelHeight = height;
         }
+
+        // Nothing is held on a graphics card here, so there is nothing to let go of.
+        public void Release()
+        {
+        }
     }
 
     public class Sprite : Object
