@@ -325,7 +325,7 @@ namespace zalroVex.Graph
                         // gridPixelsAdd carries over between calls.
                         gridPixelsAdd = (XAxisEndPoint.x - origin.x) / 9f * 1.5f;
                     }
-                    else if (_tmpindex == 1)
+                    else
                     {
                         gridPixelsAdd += (XAxisEndPoint.x - origin.x) / 9f * 2f;
                     }
