@@ -71,6 +71,7 @@ namespace zalroVex
             {
                 pointmapindex_dic.Add(map.Value, map.Key);
             }
+            _isInit = true;
         }
     }
 }
