@@ -454,7 +454,7 @@ namespace zalroVex.NCLib
                 if (hitData.hitData.skeletonsData[(int)SkeletonType.ULClubHead].accSpeed.Equals(Vector3.zero))
                 {
                     hitData.hitData.skeletonsData[(int)SkeletonType.ULClubHead].rotation =
-          (zerooutRotation * Quaternion.FromToRotation(Vector3.down, Quaternion.Euler(hitData.hitData.skeletonsData[(int)SkeletonType.RightFoot].rotation) * Vector3.forward)).eulerAngles;
+          Quaternion.FromToRotation(Vector3.down, Quaternion.Euler(hitData.hitData.skeletonsData[(int)SkeletonType.RightFoot].rotation) * Vector3.forward).eulerAngles;
                     hitData.hitData.skeletonsData[(int)SkeletonType.ULClubHead].accSpeed = hitData.hitData.skeletonsData[(int)SkeletonType.RightFoot].accSpeed;
                     hitData.hitData.skeletonsData[(int)SkeletonType.ULClubHead].angleSpeed = hitData.hitData.skeletonsData[(int)SkeletonType.RightFoot].angleSpeed;
                 }
@@ -470,7 +470,7 @@ namespace zalroVex.NCLib
                 if (hitData.hitData.skeletonsData[(int)SkeletonType.ULClubHead].accSpeed.Equals(Vector3.zero))
                 {
                     hitData.hitData.skeletonsData[(int)SkeletonType.ULClubHead].rotation =
-          (zerooutRotation * Quaternion.FromToRotation(Vector3.down, Quaternion.Euler(hitData.hitData.skeletonsData[(int)SkeletonType.LeftFoot].rotation) * Vector3.forward)).eulerAngles;
+          Quaternion.FromToRotation(Vector3.down, Quaternion.Euler(hitData.hitData.skeletonsData[(int)SkeletonType.LeftFoot].rotation) * Vector3.forward).eulerAngles;
                     hitData.hitData.skeletonsData[(int)SkeletonType.ULClubHead].accSpeed = hitData.hitData.skeletonsData[(int)SkeletonType.LeftFoot].accSpeed;
                     hitData.hitData.skeletonsData[(int)SkeletonType.ULClubHead].angleSpeed = hitData.hitData.skeletonsData[(int)SkeletonType.LeftFoot].angleSpeed;
                 }
