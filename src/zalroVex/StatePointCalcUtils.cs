@@ -1191,7 +1191,7 @@ namespace zalroVex
             }
             else
             {
-                kneeUpIndex = GetKneeUpIndex_Swing(data, SkeletonType.LeftFoot);
+                kneeUpIndex = GetKneeUpIndex_Swing(data, SkeletonType.RightFoot);
             }
             int start_index = kneeUpIndex;
             int result = -1;
