@@ -344,6 +344,9 @@ namespace zalroVex.UI.Pad
                     {
                         Debug.Log("从网络下载最新文件失败" + wDownLoad.error + Time.time);
                         Singleton<PromptManager>.Instance.ShowPrompt(5040);
+                        isShowSlider = false;
+                        Destroy(gameObject);
+                        yield break;
                     }
                     isShowSlider = false;
                 }
