@@ -804,7 +804,7 @@ namespace zalroVex.UI.Pad
 
                                 if (MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Train||MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Train_Softball)
                                 {
-                                    if (MonoSingleton<MainUIContext>.Instance.PlayerTrainState == PlayerTrainState.Play)
+                                    if (MonoSingleton<MainUIContext>.Instance.PlayerTrainState == PlayerTrainState.Play && TrainActionView.CurrentTrainObjectState == TrainObjectState.ShoulderTilt)
                                     {
                                         SetOutRangeAlert(currentAngle, ref lineLabel);
                                     }
@@ -1534,8 +1534,8 @@ namespace zalroVex.UI.Pad
                                         SetLabelPoistion(CalculateLabelPosition(pos2, dir2, 0.45f), ref lineLabel);
                                         Vector3 dir3 = (people.GetSkeleton(SkeletonType.LeftForeArm).rotation * (Vector3.right));
                                         // Right-handed: the angle between the left forearm's right
-                                        // axis and the shaft. Left-handed: the right upper-arm
-                                        // bone's left axis is used instead.
+                                        // axis and the shaft. Left-handed: the right forearm's
+                                        // left axis is used instead.
                                         var result = Vector3.Angle(dir3, dir1);//第一个是小臂，第二个是持杆位置。
                                         lineLabel.text = string.Format("{0:F0}", result);
                                     }
@@ -1544,7 +1544,7 @@ namespace zalroVex.UI.Pad
                                         Vector3 pos2 = people.GetSkeleton(SkeletonType.RightHand).position;
                                         Vector3 dir2 = people.GetSkeleton(SkeletonType.Club).rotation * Vector3.down; ;
                                         SetLabelPoistion(CalculateLabelPosition(pos2, dir2, 0.45f), ref lineLabel);
-                                        Vector3 dir3 = (people.GetSkeleton(SkeletonType.RightArm).rotation * (Vector3.left));
+                                        Vector3 dir3 = (people.GetSkeleton(SkeletonType.RightForeArm).rotation * (Vector3.left));
                                         var result = Vector3.Angle(dir3, dir1);//第一个位小臂，第二个是持杆位置。
                                         lineLabel.text = string.Format("{0:F0}", result);
                                     }
@@ -2357,7 +2357,7 @@ namespace zalroVex.UI.Pad
 
                         if (MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Train || MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Train_Softball)
                         {
-                            if (MonoSingleton<MainUIContext>.Instance.PlayerTrainState == PlayerTrainState.Play)
+                            if (MonoSingleton<MainUIContext>.Instance.PlayerTrainState == PlayerTrainState.Play && TrainActionView.CurrentTrainObjectState == TrainObjectState.Thighs)
                             {
                                 SetOutRangeAlert(currentAngle, ref upLegCenterLabel);
                             }
@@ -2592,8 +2592,8 @@ namespace zalroVex.UI.Pad
             }
             else if (type == BodyLineType.LeadArmAdduction)
             {
-                // Adduction here always uses the right arm and its left axis, whatever the grip.
-                Quaternion temp1 = Quaternion.Euler(hitData.skeletonsData[(int)SkeletonType.RightArm].rotation);
+                // Adduction here uses the lead arm (left for right-handed users) and its left axis.
+                Quaternion temp1 = Quaternion.Euler(hitData.skeletonsData[(int)(isRight ? SkeletonType.LeftArm : SkeletonType.RightArm)].rotation);
                 Vector3 armVector = temp1 * Vector3.left;
                 Quaternion tpep = Quaternion.Euler(hitData.skeletonsData[(int)SkeletonType.Spine2].rotation);
                 Vector3 spineVector = tpep * Vector3.right;
