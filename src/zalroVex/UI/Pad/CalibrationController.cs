@@ -251,19 +251,20 @@ namespace zalroVex.UI.Pad
 
         public void OnClickStartButton()
         {
-            // Closing the panel here does not stop the coroutine below, which starts in every
-            // branch.
+            // Each failing check closes the panel and returns before the coroutine below starts.
             if (MonoSingleton<SenserManager>.Instance.currentConnectionStatus == EnumConnectionStatus.Unconnect)
             {
                 ClosePanel();
 
                 Singleton<PromptManager>.Instance.ShowPrompt(5010);
+                return;
             }
             else if (!MonoSingleton<SenserManager>.Instance.readyForCalibration() && testForCheckBeforeCalibration)
             {
                 ClosePanel();
 
                 Singleton<PromptManager>.Instance.ShowPrompt(5028);
+                return;
             }
 
             Common.StartCoroutine(StartCalibrate_impl());
@@ -408,6 +409,10 @@ namespace zalroVex.UI.Pad
 
         IEnumerator OnClibrateReadWaitEnd(object o)
         {
+            if (this == null || !isActiveAndEnabled || _calibrationStatus != CalibrationStatus.Ready)
+            {
+                yield break;
+            }
 
             // The countdown window and the timer that ends it both use WAIT_FOR_CALIBRATION_READY,
             // so they finish together.
@@ -424,6 +429,11 @@ namespace zalroVex.UI.Pad
 
         IEnumerator OnClibrateReadEnd(object o)
         {
+            if (this == null || !isActiveAndEnabled || _calibrationStatus != CalibrationStatus.Ready)
+            {
+                Singleton<ApplicationUI>.Instance.closeWindowObject(WINDOWOBJECT_TYPE.COUNTDOWN, SHOW_EFFECT.NONE, true);
+                yield break;
+            }
             CalibrateReadEnd();
             yield break;
         }
