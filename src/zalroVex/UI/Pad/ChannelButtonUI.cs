@@ -150,6 +150,7 @@ namespace zalroVex.UI.Pad
         public void RefreshChannelIconAndText()
         {
             EnumSenserChannel senserChannel = MonoSingleton<SenserManager>.Instance.currentSenserChannel;
+            dropdown.RefreshShownValue();
             string text = string.Empty;
             Color color = Color.clear;
 
@@ -206,10 +207,7 @@ namespace zalroVex.UI.Pad
                 text = "none";
                
                 color = new Color(197f / 255, 197f / 255, 197f / 255);
-                if (dropdown.value != -1)
-                {
-                    dropdown.value = -1;
-                }
+                dropdown.captionText.text = "None";
             }
 
             // An unrecognised channel leaves the text empty and the icon clear.
