@@ -328,14 +328,12 @@ namespace zalroVex.UI.Pad
             {
                 if (isMetric)
                 {
-                    tempBatLengthIn = num / 2.54f;
+                    batLengthValue.text = (tempBatLengthIn * 2.54f).ToString("#0.00");
                 }
                 else
                 {
-                    tempBatLengthIn = num;
+                    batLengthValue.text = tempBatLengthIn.ToString("#0.00");
                 }
-
-                batLengthValue.text = (tempBatLengthIn).ToString("#0.00");
             }
         }
 
