@@ -20,7 +20,7 @@ namespace EDH.GolfSensor.GolfSensorLocal
         public double ClubFaceAngleDeg { get; set; }
         public double LaunchSpeed { get; set; }
         public double ClubAttackAngleDeg { get; set; }
-        public double LandingElevDeg { get; set; }
+        public double LaunchElevDeg { get; set; }
         public double LaunchAzimDeg { get; set; }
         public double ClubSwingPlaneTiltDeg { get; set; }
         public double ClubSwingPlaneRotationDeg { get; set; }

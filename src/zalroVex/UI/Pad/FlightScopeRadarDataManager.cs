@@ -102,7 +102,7 @@ namespace zalroVex.UI.Pad
             radarData.AttackAngle.value = (float)result.ClubAttackAngleDeg;
 
             radarData.VerticalLaunch.title = "Vertiacl Launch";
-            radarData.VerticalLaunch.value = (float)result.LandingElevDeg;
+            radarData.VerticalLaunch.value = (float)result.LaunchElevDeg;
 
             radarData.HorizontalLaunch.title = "Horizontal Launch";
             radarData.HorizontalLaunch.value = (float)result.LaunchAzimDeg;
