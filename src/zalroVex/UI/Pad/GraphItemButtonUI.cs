@@ -146,15 +146,15 @@ namespace zalroVex.UI.Pad
             //设置Compare的按钮的样式
             else if (itemType == GraphGridType.CompareVec)
             {
-                // This repeats the hiding done above, so compare types end with both zoom buttons
-                // hidden.
+                // This repeats the state set above, so compare types end with zoomOut hidden and
+                // zoomIn shown.
                 zoomOutButton.gameObject.SetActive(false);
-                zoomInButton.gameObject.SetActive(false);
+                zoomInButton.gameObject.SetActive(true);
             }
             else if (itemType == GraphGridType.CompareVecBig)
             {
                 zoomOutButton.gameObject.SetActive(false);
-                zoomInButton.gameObject.SetActive(false);
+                zoomInButton.gameObject.SetActive(true);
             }
         }
 
