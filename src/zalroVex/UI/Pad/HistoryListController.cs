@@ -108,7 +108,7 @@ namespace zalroVex.UI.Pad
 			GameObject cliockObj = obj as GameObject;
 			if (cliockObj != null) {
 				HitDataUIItem tempHitData = cliockObj.GetComponent<HitDataUIItem> ();
-				if (tempHitData.selectToggle.isOn) {
+				if (tempHitData.selectToggle.isOn || selectItemList.Contains (tempHitData)) {
 					AddSelectList (tempHitData);
 				}
 			}
@@ -154,9 +154,6 @@ namespace zalroVex.UI.Pad
 				return;
 			}
 		
-			foreach (HitDataUIItem item in selectItemList) {
-				SyncManager.Instance.AddSyncObject (item.data, null, null);
-			}
 			foreach (HitDataUIItem item in this.hitItemList) {
 				SyncManager.Instance.AddSyncObject (item.data, null, null);
 			}
