@@ -87,8 +87,7 @@ namespace zalroVex.UI.Pad
 				if(list == null)
 				{
 					list = new List<OverlapObject>();
-					// Left is set when the run opens, but the Center assignment below overwrites
-					// it, so the first member ends up Center unless it is also the last point.
+					// Left is set when the run opens; the Center assignment below leaves it as is.
 					obj.layout = OverlapLayout.Left;
 				}
 				
@@ -101,7 +100,7 @@ namespace zalroVex.UI.Pad
 					obj.layout = OverlapLayout.Right;
 					multiObjs.Add(list);
 				}
-				else
+				else if(obj.layout != OverlapLayout.Left)
 				{
 					obj.layout = OverlapLayout.Center;
 				}
