@@ -177,7 +177,7 @@ namespace zalroVex.UI.Pad
                                 {
                                     testGaugeItem.initUI(testGaugeIndexItemData);
                                     testGaugeItem.Init(testGaugeObject);
-                                    if (_people1.CurrentTestGaugeData != null && _people1.CurrentSwingClubData != null)
+                                    if (_people1.CurrentTestGaugeData != null && _people1.CurrentSwingClubData != null && step < _people1.CurrentTestGaugeData.stepList.Count && i < _people1.CurrentTestGaugeData.stepList[step].gaugeList.Count)
                                     {
                                         // Indexes the stored gauge data by step and by i, so it
                                         // relies on stepList[step].gaugeList lining up with the
