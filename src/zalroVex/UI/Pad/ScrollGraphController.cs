@@ -339,13 +339,13 @@ namespace zalroVex.UI.Pad
 					} else if (yu < rows_height / 2) {
 						o = i;
 					}
-				} else if(yu <= rows_height / 2) {
+				} else if(Mathf.Abs (yu) >= rows_height / 2) {
 					o = i - 1;
-				}else if(yu > rows_height / 2) {
+				}else if(Mathf.Abs (yu) < rows_height / 2) {
 					o = i;
 				}
 			} else {
-				if (i >= 0) {
+				if (rows >= 0) {
 					if (Mathf.Abs (yu) >= rows_height / 2) {
 						o = -1 - i;
 					} else if (Mathf.Abs (yu) < rows_height / 2) {
@@ -377,6 +377,7 @@ namespace zalroVex.UI.Pad
 				CenterOnItem (moveItem.GetComponent<RectTransform> (), false);
 			} else {
 				MonoSingleton<LogManager>.Instance.error (gameObject.name +" ArgumentOutOfRangeException:" + ItemIndex +" count:"+_grapIdList.Count);
+				isMove = false;
 			}
 		}
 
