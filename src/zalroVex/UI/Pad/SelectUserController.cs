@@ -107,9 +107,9 @@ namespace zalroVex.UI.Pad
                 prefabItem.transform.SetParent(userListGrid.transform);
                 prefabItem.transform.localScale = Vector3.one;
                 prefabItem.gameObject.GetComponent<Button>().interactable = true;
-                // Throws if neither the apply user nor the current user was found, since info is
-                // then null.
-                if (info.userBaseInfo.email == tmpInfo.userBaseInfo.email)
+                // No row is highlighted if neither the apply user nor the current user was found,
+                // since info is then null.
+                if (info != null && info.userBaseInfo.email == tmpInfo.userBaseInfo.email)
                 {
                     // Only the row matching the current athlete gets the highlighted name colour.
                     prefabItem.GetComponent<SelectUserListItem>().setContent(tmpInfo, true, true);
