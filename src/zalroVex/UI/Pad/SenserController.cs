@@ -91,9 +91,9 @@ namespace zalroVex.UI.Pad
             foreach (SenserStatusInfo item in MonoSingleton<SenserManager>.Instance.senserStatusList.Values)
             {
 
-                // When no sensor filter is set, every sensor is skipped and the list stays empty.
-                // Sensors the filter ignores are skipped as well.
-                if (PNLibManager.sensorFilter == null || PNLibManager.sensorFilter.Ignore(item.sensorId))
+                // When no sensor filter is set, every sensor is listed.
+                // Sensors the filter ignores are skipped.
+                if (PNLibManager.sensorFilter != null && PNLibManager.sensorFilter.Ignore(item.sensorId))
                 {
                     continue;
                 }
