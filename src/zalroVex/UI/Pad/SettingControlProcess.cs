@@ -1130,7 +1130,7 @@ namespace zalroVex.UI.Pad
                         }
                         else
                         {
-                            MonoSingleton<PeopleShowMag>.Instance.ShowrRightArmJointsP2(true);
+                            MonoSingleton<PeopleShowMag>.Instance.ShowrLeftArmJointsP2(true);
                         }
                     }
                 }
