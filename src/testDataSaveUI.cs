@@ -126,7 +126,7 @@ public class TestDataSaveUI : MonoBehaviour
             Client.Utils.MonoSingleton<PeopleMag>.Instance.SaveTestData(isPass, commentsInput.text);
         }
         // 如果是编辑测试名或者注释
-        else if (Client.Utils.MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Review
+        else if ((Client.Utils.MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Review && Client.Utils.MonoSingleton<CommentTagMag>.Instance.currentTestHitConfigData != null)
                 || (Client.Utils.MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Swing &&
                    (Client.Utils.MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Screens ||
                     Client.Utils.MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Screen_Softball)

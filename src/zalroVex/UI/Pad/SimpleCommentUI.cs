@@ -79,7 +79,7 @@ namespace zalroVex.UI.Pad
             {
                 // Buttons whose names start with "Cl" close the dialog without writing the edited
                 // text back.
-                if (!name.StartsWith("Cl"))
+                if (!name.StartsWith("Cl") && MonoSingleton<CommentTagMag>.Instance.currentHitConfigData != null)
                 {
                     MonoSingleton<CommentTagMag>.Instance.currentHitConfigData.swingDescTitle = titleLabel.text;
                     // The flag is cleared on each local edit before the mapping is written.
