@@ -114,9 +114,9 @@ namespace zalroVex.UI.Pad
 					if (element != null)
 					{
 						bigCurveItem.Destroy();
-						// The grid type follows the current layout: SimpleHorizontal in
+						// The grid type follows the current layout: SimpleBig in
 						// big-plus-horizontal mode, otherwise SimpleFull.
-						bigCurveItem.init(element, (MonoSingleton<GraphContext>.Instance.CurrentSimpleShowType == SimpleShowType.BigAndHorizontal) ? GraphGridType.SimpleHorizontal : GraphGridType.SimpleFull, MonoSingleton<GraphContext>.Instance.CurrentGraphType);
+						bigCurveItem.init(element, (MonoSingleton<GraphContext>.Instance.CurrentSimpleShowType == SimpleShowType.BigAndHorizontal) ? GraphGridType.SimpleBig : GraphGridType.SimpleFull, MonoSingleton<GraphContext>.Instance.CurrentGraphType);
 						bigCurveItem.initGraphWidget();
 						bigCurveItem.RefreashCamreaSettings();
 						bigCurveItem.UpdateGraph(_swingClubData);
