@@ -145,7 +145,7 @@ namespace zalroVex.UI.Pad {
                 {
                     if (graphType == GraphType.Histogram)
                     {
-                        if((graphData.Type == (int)GraphTableType.TRACE_IMPACT_FIRST) || graphData.Type == (int)GraphTableType.ATTACK_ANGLE || graphData.Type == (int)GraphTableType.SLICE)
+                        if((graphData.Type == (int)GraphTableType.TRACE_IMPACT_FIRST) || graphData.Type == (int)GraphTableType.ATTACK_ANGLE || graphData.Type == (int)GraphTableType.SLICE || graphData.Type == (int)GraphTableType.ROTATION)
                         {
                             if (threeAxisGraphItem != null)
                             {
@@ -758,7 +758,7 @@ namespace zalroVex.UI.Pad {
         {
             if (graphType == GraphType.Curve && xRangeValue != null && curveRange != null)
             {
-                int index = swingClubData.peakData[HitState.Impact];
+                int index = swingClubData.peakData.ContainsKey(HitState.Impact) ? swingClubData.peakData[HitState.Impact] : playindex;
                 // Writes the play index back into peakData as the new impact. Later full redraws
                 // in updateCurveLine place the impact line there.
                 swingClubData.peakData[HitState.Impact] = playindex;
