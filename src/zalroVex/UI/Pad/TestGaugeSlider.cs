@@ -199,9 +199,8 @@ namespace zalroVex.UI.Pad
 
         public override void ShowGaugeInfo(TestGaugeObject _testGaugeObject)
         {
-            // This tests the stored field, not the argument, so nothing is shown until
-            // testGaugeObject has been set elsewhere.
-            if (testGaugeObject == null)
+            // Nothing is shown when no object is given.
+            if (_testGaugeObject == null)
             {
                 return;
             }
