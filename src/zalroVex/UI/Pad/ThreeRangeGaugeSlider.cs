@@ -178,9 +178,8 @@ namespace zalroVex.UI.Pad
 
         public override void ShowGaugeInfo(TestGaugeObject _testGaugeObject)
         {
-            // Checks the stored field rather than the argument, so nothing is shown while
-            // testGaugeObject is still unset.
-            if (testGaugeObject == null)
+            // Checks the argument, so nothing is shown when no gauge object is passed.
+            if (_testGaugeObject == null)
             {
                 return;
             }
