@@ -159,9 +159,8 @@ namespace zalroVex.UI.Pad
 
         public override void ShowGaugeInfo(zalroVex.Data.TestGaugeObject _testGaugeObject)
         {
-            // This checks the stored field, not the argument. While the field is still null, every
-            // call returns here, and the field is never assigned.
-            if (this.testGaugeObject == null)
+            // Returns early when no gauge object is given; otherwise it is stored below.
+            if (_testGaugeObject == null)
             {
                 return;
             }
@@ -207,11 +206,9 @@ namespace zalroVex.UI.Pad
 
                 if (value >= data.LeftRange[0] && value <= data.LeftRange[1])
                 { 
-                    // Left segment fills 0..1/3 of the bar. The value is divided by the range
-                    // width without subtracting LeftRange[0], so the mapping starts at
-                    // LeftRange[0] only when that bound is 0. Example: LeftRange 0..30 and value
-                    // 15 give 1/3 * 15/30 = 0.1667.
-                    tempValue = 1f/3f * value / ((data.LeftRange[1] - data.LeftRange[0])); ;
+                    // Left segment fills 0..1/3 of the bar and is offset by LeftRange[0].
+                    // Example: LeftRange 0..30 and value 15 give 1/3 * 15/30 = 0.1667.
+                    tempValue = 1f/3f * (value - data.LeftRange[0]) / ((data.LeftRange[1] - data.LeftRange[0])); ;
                 }
                 else if (value >data.CenterRange[0] && value <= data.CenterRange[1])
                 {
@@ -282,7 +279,7 @@ namespace zalroVex.UI.Pad
                 // same rules for bounds, offsets and divisors hold here.
                 if (tempValue >= data.LeftRange[0] && tempValue <= data.LeftRange[1])
                 {
-                    value = 1f / 3f * tempValue / ((data.LeftRange[1] - data.LeftRange[0])); ;
+                    value = 1f / 3f * (tempValue - data.LeftRange[0]) / ((data.LeftRange[1] - data.LeftRange[0])); ;
                 }
                 else if (tempValue > data.CenterRange[0] && tempValue <= data.CenterRange[1])
                 {
