@@ -110,9 +110,13 @@ namespace zalroVex.UI.Pad
             Messenger.AddListener(Event_DefineAllEnum.m_ui_evt_current_rightlayout_changed.ToString(), OnLayoutChange);
         }
 
+        void OnDestroy()
+        {
+            Destory();
+        }
+
         /// <summary>
-        /// Unity only calls a method named OnDestroy, so this method runs only when called
-        /// directly.
+        /// Unity only calls a method named OnDestroy, which forwards to this method.
         /// </summary>
         void Destory()
         {
