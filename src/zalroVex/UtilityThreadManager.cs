@@ -32,7 +32,10 @@ namespace zalroVex
         {
             get
             {
-                return currentAllIP;
+                lock (lockobject)
+                {
+                    return new List<string>(currentAllIP);
+                }
             }
         }
 
@@ -79,7 +82,7 @@ namespace zalroVex
                 {
 
                     //在线程中执行的函数
-                    lock (this.currentAllIP)//线程锁 保证线程访问变量的安全性
+                    lock (lockobject)//线程锁 保证线程访问变量的安全性
                     {
                         UtilityCommon.getLocalIP(ref currentAllIP);
                         currentIPCount = currentAllIP.Count;
@@ -99,8 +102,13 @@ namespace zalroVex
                 lastCheckIPCount = currentIPCount;
                 if (IPChangeMethod != null)
                 {
-                    // Passes the shared list itself, not a copy.
-                    IPChangeMethod(currentAllIP);
+                    // Passes a copy of the list taken under the lock.
+                    List<string> ipCopy;
+                    lock (lockobject)
+                    {
+                        ipCopy = new List<string>(currentAllIP);
+                    }
+                    IPChangeMethod(ipCopy);
                 }
             }
         }
