@@ -160,14 +160,7 @@ namespace zalroVex.Tests
             ConnectFromTheBottomPanel();
             try
             {
-                // The tip on its calibration panel, as the bottom panel's calibrate button opens it (PlayerUI.StartCalibration).
-                MonoSingleton<WindowsPanelContext>.Instance.isNewCalibrateMode = true;
-                HelpTipsController tip = Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true);
-                tip.RefreshUI(TipsTypeEnum.Calibration);
-                PlayerLoop.RunFrames(2);
-                Click(tip, "calibrationPanel/QuickCalibrationBtn");
-                PlayerLoop.RunFrames(2);
-                CalibrationController window = Object.FindObjectOfType<CalibrationController>();
+                CalibrationController window = OpenCalibrationWindow();
                 // T, A and W pose: each step waits for the button, counts down 3 s and records its frames.
                 for (int step = 1; step <= 3; step++)
                 {
@@ -179,11 +172,32 @@ namespace zalroVex.Tests
                 // The last step closes the window and tells of the success.
                 Assert.True(window == null);
                 Assert.Equal("Calibration succeeded.", Object.FindObjectOfType<IP_MessageBox1Button>().text.text);
+
+                // With the hub gone, the start button closes the window and starts no step.
+                CalibrationController unconnected = OpenCalibrationWindow();
+                Manager.ClosePNStudioDevice();
+                RunRealTime(() => Manager.currentConnectionStatus == EnumConnectionStatus.Unconnect, 5);
+                Click(unconnected, "CalibrateButton");
+                PlayerLoop.RunFrames(2);
+                Assert.True(unconnected == null);
+                Assert.Equal(CalibrationStatus.None, unconnected._calibrationStatus);
             }
             finally
             {
                 Manager.ClosePNStudioDevice();
             }
+        }
+
+        // The tip on its calibration panel, as the bottom panel's calibrate button opens it (PlayerUI.StartCalibration).
+        static CalibrationController OpenCalibrationWindow()
+        {
+            MonoSingleton<WindowsPanelContext>.Instance.isNewCalibrateMode = true;
+            HelpTipsController tip = Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true);
+            tip.RefreshUI(TipsTypeEnum.Calibration);
+            PlayerLoop.RunFrames(2);
+            Click(tip, "calibrationPanel/QuickCalibrationBtn");
+            PlayerLoop.RunFrames(2);
+            return Object.FindObjectOfType<CalibrationController>();
         }
 
         static string Step(Component window)

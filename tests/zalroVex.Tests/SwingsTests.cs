@@ -131,6 +131,8 @@ namespace zalroVex.Tests
             People people = PlayFromHistory("Take");
             string length = Seconds(frames - 1);
             Assert.Equal("00.00/" + length + "s", TimeLabel);
+            // The club's path is traced over the swing.
+            Assert.NotEmpty(people.ClubPathIndexList);
 
             // 1 s at full speed is 90 frames.
             SensorHubTests.Click(Bar, "playerUI/PlayButton");

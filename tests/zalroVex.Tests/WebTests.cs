@@ -268,6 +268,11 @@ namespace zalroVex.Tests
 
             // Deleted from the history window (its row selected), the swing's next upload tells the server.
             HitDataUIItem row = history.hitItemList.Single(item => item.data.swingVersion.id == saved.swingVersion.id);
+            // A row checked and unchecked again is not deleted.
+            UIEvents.Click(row.selectToggle.gameObject);
+            UIEvents.Click(row.selectToggle.gameObject);
+            UIEvents.Click(history.transform.Find("DeleteButton").gameObject);
+            Assert.NotEqual(SyncDataProcesState.DELETE, row.data.swingVersion.state);
             UIEvents.Click(row.selectToggle.gameObject);
             UIEvents.Click(history.transform.Find("DeleteButton").gameObject);
             Assert.Equal(SyncDataProcesState.DELETE, row.data.swingVersion.state);
@@ -309,6 +314,11 @@ namespace zalroVex.Tests
             plugin.SendMessage("Review", Guid.NewGuid().ToString());
             RunUntil(() => UnityEngine.Object.FindObjectOfType<IP_MessageBox1Button>() != null);
             Assert.Equal("Downloading the swing data failed.", UnityEngine.Object.FindObjectOfType<IP_MessageBox1Button>().text.text);
+
+            // A compare of one swing plays it alone and closes the progress window.
+            plugin.SendMessage("Compare", saved.swingVersion.id);
+            RunUntil(() => first.CurrentSwingClubData != null && UnityEngine.Object.FindObjectOfType<ProgressBarUI>() == null);
+            Assert.Equal(saved.swingVersion.id, first.CurrentSwingClubData.syncVersion.id);
         }
     }
 }
