@@ -51,11 +51,11 @@ namespace zalroVex.UI.Pad
 
         private int type;
 
-        private int f3;
+        private int receiveCount;
 
-        private int f4;
+        private int processedCount;
 
-        private int f5;
+        private int deliveredCount;
 
         private StringBuilder sbF = new StringBuilder();
 
@@ -92,7 +92,7 @@ namespace zalroVex.UI.Pad
                         // The newest entries are added with AddFirst, so taking Last hands
                         // messages over oldest first.
                         this.isIdle = this.backMemoryStream(this.list.Last.Value);
-                        this.f5++;
+                        this.deliveredCount++;
 
                         try
                         {
@@ -528,7 +528,7 @@ namespace zalroVex.UI.Pad
                         while (true)
                         {
                             int count = this.clientScoket.Receive(this.buf);
-                            this.f3++;
+                            this.receiveCount++;
                             if (count > 0)
                             {
                                 string str = System.Text.Encoding.Default.GetString(this.buf, 0, count);
@@ -672,7 +672,7 @@ namespace zalroVex.UI.Pad
                                 break;
                             }
 
-                            this.f3++;
+                            this.receiveCount++;
                             int start = 0;
                             for (int i = 0; i < readCount; i++)
                             {
@@ -681,7 +681,7 @@ namespace zalroVex.UI.Pad
                                     this.memoryStream.Write(this.buf, start, i - start);
                                     string info = System.Text.Encoding.UTF8.GetString(this.memoryStream.ToArray());
                                     info = this.processStr_TrackMan(info);
-                                    this.f4++;
+                                    this.processedCount++;
                                     // Queued even when processing returns empty, and without
                                     // locking the list, which Update locks.
                                     this.list.AddFirst(info);
@@ -750,13 +750,13 @@ namespace zalroVex.UI.Pad
                         while (true)
                         {
                             int count = this.clientScoket.Receive(this.buf);
-                            this.f3++;
+                            this.receiveCount++;
                             if (count > 0)
                             {
                                 string str = System.Text.Encoding.UTF8.GetString(this.buf, 0, count);
                                 this.LogSave(str);
                                 str = this.processStr_TrackMan(str);
-                                this.f4++;
+                                this.processedCount++;
                                 if (str != string.Empty)
                                 {
                                     lock (this.list)

@@ -107,14 +107,14 @@ namespace zalroVex.UI.Pad
         private bool isTempShow;
 
         //for test
-        private int kk1 = 0;
-        private int kk2 = 0;
+        private int trackManParsedCount = 0;
+        private int trackManQueuedCount = 0;
 
-        private int kk3 = 0;
-        private int kk4 = 0;
-        private int kk5 = 0;
+        private int trackManReceivedCount = 0;
+        private int trackManStrokeCount = 0;
+        private int trackManStrokeStartedCount = 0;
 
-        private int kk6 = 0;
+        private int shownShotCount = 0;
 
 
 
@@ -221,7 +221,7 @@ namespace zalroVex.UI.Pad
                 {
                     setFlightData(listFlightData.Last.Value, true);
                     listFlightData.RemoveLast();
-                    kk6++;
+                    shownShotCount++;
                 }
             }
 
@@ -1226,7 +1226,7 @@ namespace zalroVex.UI.Pad
                 }
                 else if (radarType == RadarType.TrackMan)
                 {
-                    kk3++;
+                    trackManReceivedCount++;
                     try
                     {
                         xmldoc.LoadXml(stream);
@@ -1241,13 +1241,13 @@ namespace zalroVex.UI.Pad
                     // ignored.
                     if (xmldoc.DocumentElement.Name.Equals("StrokeData"))
                     {
-                        kk4++;
+                        trackManStrokeCount++;
 
                         #region get right data
                         TrackManData Data = new TrackManData(xmldoc);
                         lock (listFlightData)
                         {
-                            kk5++;
+                            trackManStrokeStartedCount++;
                             Data.refresh();
                             radarRealData = saveFlightData(Data);
                             radarRealData.radarType = RadarType.TrackMan;
@@ -1255,11 +1255,11 @@ namespace zalroVex.UI.Pad
                             listFlightData.AddFirst(radarRealData);
                             isGetRealData = true;
                             RadarRawDataStr = stream;
-                            kk2++;
+                            trackManQueuedCount++;
                         }
                         #endregion
                     }
-                    kk1++;
+                    trackManParsedCount++;
                     return true;
                 }
                 else if (radarType == RadarType.none)
