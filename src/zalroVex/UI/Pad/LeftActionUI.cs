@@ -23,8 +23,7 @@ namespace zalroVex.UI.Pad
 		{
 			// Only fills the slot when it is still empty, so a view registered elsewhere after
 			// Awake is not overwritten.
-			bool flag = MonoSingleton<SettingControlProcess>.Instance.cameraViewController == null;
-			if (flag)
+			if (MonoSingleton<SettingControlProcess>.Instance.cameraViewController == null)
 			{
 				MonoSingleton<SettingControlProcess>.Instance.cameraViewController = this.cameraUI;
 			}

@@ -67,8 +67,7 @@ namespace zalroVex.UI.Pad
 		{
 			get
 			{
-				bool flag = this._rightUI == null;
-				if (flag)
+				if (this._rightUI == null)
 				{
 					this._rightUI = Singleton<ApplicationUI>.Instance.LoadUI<TopSwitchMenuController>(WINDOWOBJECT_TYPE.IP_TOPSWITCHMMENUUI, this.anchor_Right);
 				}
@@ -84,8 +83,7 @@ namespace zalroVex.UI.Pad
 		{
 			get
 			{
-				bool flag = this._screenDataUI == null;
-				if (flag)
+				if (this._screenDataUI == null)
 				{
 					this._screenDataUI = Singleton<ApplicationUI>.Instance.LoadUI<ScreenDataUI>(WINDOWOBJECT_TYPE.IP_SCREENDATAUI, this.anchor_Right);
 				}
@@ -101,8 +99,7 @@ namespace zalroVex.UI.Pad
 		{
 			get
 			{
-				bool flag = this._trainDataUI == null;
-				if (flag)
+				if (this._trainDataUI == null)
 				{
 					this._trainDataUI = Singleton<ApplicationUI>.Instance.LoadUI<TrainDataUI>(WINDOWOBJECT_TYPE.IP_TRAINDATAUI, this.anchor_Right);
 				}
@@ -118,8 +115,7 @@ namespace zalroVex.UI.Pad
 		{
 			get
 			{
-				bool flag = this._leftUI == null;
-				if (flag)
+				if (this._leftUI == null)
 				{
 					this._leftUI = Singleton<ApplicationUI>.Instance.LoadUI<LeftActionUI>(WINDOWOBJECT_TYPE.IP_LEFT, this.anchor_Left);
 				}
@@ -135,8 +131,7 @@ namespace zalroVex.UI.Pad
 		{
 			get
 			{
-				bool flag = this._playerUI == null;
-				if (flag)
+				if (this._playerUI == null)
 				{
 					this._playerUI = Singleton<ApplicationUI>.Instance.LoadUI<PlayerUI>(WINDOWOBJECT_TYPE.IP_PLAYERUI, this.anchor_Bottom);
 				}
@@ -152,8 +147,7 @@ namespace zalroVex.UI.Pad
 		{
 			get
 			{
-				bool flag = this._centerUI == null;
-				if (flag)
+				if (this._centerUI == null)
 				{
 					this._centerUI = Singleton<ApplicationUI>.Instance.LoadUI<CameraAreaUI>(WINDOWOBJECT_TYPE.IP_MAINCENTERUI, this.anchor_Center);
 				}
@@ -169,8 +163,7 @@ namespace zalroVex.UI.Pad
 		{
 			get
 			{
-				bool flag = this._userUI == null;
-				if (flag)
+				if (this._userUI == null)
 				{
 					// Loading the user list also loads the snapshot panel under this object and
 					// moves its PDF graph directly under this object. The graph's scale is reset
@@ -194,8 +187,7 @@ namespace zalroVex.UI.Pad
 		{
 			get
 			{
-				bool flag = this._helpUI == null;
-				if (flag)
+				if (this._helpUI == null)
 				{
 					this._helpUI = Singleton<ApplicationUI>.Instance.LoadUI<HelpPageController>(WINDOWOBJECT_TYPE.IP_HELPUI, this.anchor_Center2);
 				}
@@ -217,8 +209,7 @@ namespace zalroVex.UI.Pad
 		private void Start()
 		{
 			// The top menu is loaded for every client type except the web client.
-			bool flag = Singleton<zalroVexClient>.Instance.clientType != EnumClientType.WEB;
-			if (flag)
+			if (Singleton<zalroVexClient>.Instance.clientType != EnumClientType.WEB)
 			{
 				this.topMenuUI = Singleton<ApplicationUI>.Instance.LoadUI<TopMenuController>(WINDOWOBJECT_TYPE.IP_TOPMENU, this.anchor_Top);
 			}
@@ -256,8 +247,7 @@ namespace zalroVex.UI.Pad
 								// Checks the backing field rather than the property, so hiding
 								// never forces the right panel to load. It is only destroyed and
 								// hidden when it already exists and is enabled.
-								bool flag = this._rightUI != null && this._rightUI.enabled;
-								if (flag)
+								if (this._rightUI != null && this._rightUI.enabled)
 								{
 									this.rightUI.Destroy();
 									this.rightUI.gameObject.SetActive(false);
@@ -270,15 +260,13 @@ namespace zalroVex.UI.Pad
 						{
 							// Student types get a matching initial data mode. Any other user type
 							// keeps the mode it had.
-							bool flag = Base.It.ConfigData.userType == UserType.Student;
-							if (flag)
+							if (Base.It.ConfigData.userType == UserType.Student)
 							{
 								MonoSingleton<MainUIContext>.Instance.SetInitOpenDataType(OpenDataType.Swing);
 							}
 							else
 							{
-								bool flag2 = Base.It.ConfigData.userType == UserType.Student_Softball;
-								if (flag2)
+								if (Base.It.ConfigData.userType == UserType.Student_Softball)
 								{
 									MonoSingleton<MainUIContext>.Instance.SetInitOpenDataType(OpenDataType.Swing_Softball);
 								}
@@ -299,15 +287,13 @@ namespace zalroVex.UI.Pad
 					}
 					else
 					{
-						bool flag3 = Base.It.ConfigData.userType == UserType.Student;
-						if (flag3)
+						if (Base.It.ConfigData.userType == UserType.Student)
 						{
 							MonoSingleton<MainUIContext>.Instance.SetInitOpenDataType(OpenDataType.Swing);
 						}
 						else
 						{
-							bool flag4 = Base.It.ConfigData.userType == UserType.Student_Softball;
-							if (flag4)
+							if (Base.It.ConfigData.userType == UserType.Student_Softball)
 							{
 								MonoSingleton<MainUIContext>.Instance.SetInitOpenDataType(OpenDataType.Swing_Softball);
 							}
@@ -328,15 +314,13 @@ namespace zalroVex.UI.Pad
 				}
 				else
 				{
-					bool flag5 = Base.It.ConfigData.userType == UserType.Student;
-					if (flag5)
+					if (Base.It.ConfigData.userType == UserType.Student)
 					{
 						MonoSingleton<MainUIContext>.Instance.SetInitOpenDataType(OpenDataType.Swing);
 					}
 					else
 					{
-						bool flag6 = Base.It.ConfigData.userType == UserType.Student_Softball;
-						if (flag6)
+						if (Base.It.ConfigData.userType == UserType.Student_Softball)
 						{
 							MonoSingleton<MainUIContext>.Instance.SetInitOpenDataType(OpenDataType.Swing_Softball);
 						}
@@ -363,8 +347,7 @@ namespace zalroVex.UI.Pad
 				this.userUI.gameObject.SetActive(true);
 				this.leftUI.gameObject.SetActive(false);
 				this.playerUI.gameObject.SetActive(false);
-				bool flag7 = this._rightUI != null && this._rightUI.enabled;
-				if (flag7)
+				if (this._rightUI != null && this._rightUI.enabled)
 				{
 					this.rightUI.Destroy();
 					this.rightUI.gameObject.SetActive(false);
