@@ -234,8 +234,8 @@ namespace PritaTix.client
             FileStream = null;
 
             //Width and height
-            int width = (int)256;
-            int height = (int)427;
+            int width = 256;
+            int height = 427;
             Texture2D oldTexture;
             if (loadedTextures.TryGetValue(rawImage, out oldTexture) && oldTexture != null)
             {

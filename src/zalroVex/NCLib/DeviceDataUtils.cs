@@ -135,7 +135,7 @@ namespace zalroVex.NCLib
             }
 
             int id;
-            int offset = (int)0;
+            int offset = 0;
 
             // Sized 167 to match the solver's input arrays, but only slots 0 to 20 are filled. The
             // rest stay null and are marked lost by GetCallNCLibData.
@@ -189,7 +189,7 @@ namespace zalroVex.NCLib
             }
 
             int id;
-            int offset = (int)0;
+            int offset = 0;
 
             SensorModuleData[] sensorDatas = new SensorModuleData[167];
 
@@ -238,7 +238,7 @@ namespace zalroVex.NCLib
             }
 
             int id;
-            int offset = (int)0;
+            int offset = 0;
 
             SensorModuleData[] sensorDatas = new SensorModuleData[167];
 

@@ -14,16 +14,16 @@ namespace Com.Torvafen.PNSerialPort
 
         public static readonly byte BYTE_DATA_TYPE_GYRO_CALI_INFO = (byte)121;
 
-        public static readonly int OFFSET_DATA_TYPE = (int)5;
+        public static readonly int OFFSET_DATA_TYPE = 5;
 
-        public static readonly int OFFSET_DATA_LEN = (int)6;
+        public static readonly int OFFSET_DATA_LEN = 6;
 
         /// <summary>
         /// Matches type-3 frames whose bytes 5, 6 and 7 are 1, 3 and 8. len is not checked.
         /// </summary>
         private static bool isGyroScopeResultFrame(List<byte> data, int start, int len)
         {
-            if (PNSerialPortFrame_Base.getValidFrameType(data, start) == (byte)0x03)
+            if (PNSerialPortFrame_Base.getValidFrameType(data, start) == 0x03)
             {
                 return (0x1 == (data[start + 5])
                     && (0x3 == data[start + 6]) && (0x8 == data[start + 7]));
@@ -43,7 +43,7 @@ namespace Com.Torvafen.PNSerialPort
                 // The bytes are summed as ints, so the sum is zero only when all three bytes are
                 // zero. That is the only outcome counted as success.
                 scaliResult.result = (((data[start + 8] + data[start + 9] +
-                    data[start + 10]) == (byte)0x00));
+                    data[start + 10]) == 0x00));
 
 
             }

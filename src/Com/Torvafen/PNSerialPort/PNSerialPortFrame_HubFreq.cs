@@ -8,7 +8,7 @@ namespace Com.Torvafen.PNSerialPort {
 
         public static readonly byte BYTE_DATA_TYPE_HUB_FREQ = (byte)18;
         
-        public static readonly int OFFSET_DATA_TYPE = (int)5;
+        public static readonly int OFFSET_DATA_TYPE = 5;
 
         public const int HUB_FREQ_BASE_OFFSET = 2400;
         

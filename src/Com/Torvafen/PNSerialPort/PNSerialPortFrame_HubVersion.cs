@@ -8,7 +8,7 @@ namespace Com.Torvafen.PNSerialPort {
 
         public static readonly byte BYTE_DATA_TYPE_HUBVERSION = (byte)1;
         
-        public static readonly int OFFSET_DATA_TYPE = (int)5;
+        public static readonly int OFFSET_DATA_TYPE = 5;
         
         
         public static List<HubVersion> getHubVersion(List<byte> data, int start, int len) {

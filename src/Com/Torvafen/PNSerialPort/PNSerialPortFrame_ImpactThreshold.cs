@@ -4,15 +4,15 @@ namespace Com.Torvafen.PNSerialPort
 {	
 	public class PNSerialPortFrame_ImpactThreshold : PNSerialPortFrame_Base
 	{
-		public static readonly byte BYTE_FRAME_TYPE_IMPACTTHRSHOLD = (byte)0x0A;
-		public static readonly byte BYTE_DATA_TYPE_IMPACTTHRESHOLD = (byte)0x55;
+		public static readonly byte BYTE_FRAME_TYPE_IMPACTTHRSHOLD = 0x0A;
+		public static readonly byte BYTE_DATA_TYPE_IMPACTTHRESHOLD = 0x55;
 		
-		public static readonly int OFFSET_DATA_TYPE = (int)5;
+		public static readonly int OFFSET_DATA_TYPE = 5;
 		
-		public static readonly int OFFSET_PARAMS_IMPACTTHRESHOLD = (int)7;
+		public static readonly int OFFSET_PARAMS_IMPACTTHRESHOLD = 7;
 		
 		private const byte LEN_FRAME_TYPE_IMPACTTHRESHOLD = (byte)15;
-		private const int LEN_PARAMS_IMPACTTHRESHOLD = (int)6;
+		private const int LEN_PARAMS_IMPACTTHRESHOLD = 6;
 		
 		/// <summary>
 		/// Builds a 15-byte frame: FD, type 0x0A, seq, A0 12, data type, length, 6 parameter bytes,
@@ -22,7 +22,7 @@ namespace Com.Torvafen.PNSerialPort
 		{
 			byte[] stream = new byte[15];
 			#region frame header
-			stream[0] = (byte)0xFD;
+			stream[0] = 0xFD;
 			stream[1] = (byte)PNSerialPortFrame_ImpactThreshold.BYTE_FRAME_TYPE_IMPACTTHRSHOLD;
             // Only the low 8 bits of seq are sent, so 256 and 0 produce the same byte.
             stream[2] = (byte)(seq&0xff);
@@ -43,7 +43,7 @@ namespace Com.Torvafen.PNSerialPort
 			// stream.
 			stream[13] = (byte)Com.Torvafen.Utils.ByteUtils.GetParity(stream, 13);
 			
-			stream[14] = (byte)0xFE;
+			stream[14] = 0xFE;
 			
 			return stream;
 		}
@@ -61,7 +61,7 @@ namespace Com.Torvafen.PNSerialPort
 
             #region frame header
 
-            stream[0] = (byte)0xFD;
+            stream[0] = 0xFD;
 
             stream[1] = (byte)PNSerialPortFrame_ImpactThreshold.BYTE_FRAME_TYPE_IMPACTTHRSHOLD;
 
@@ -102,7 +102,7 @@ namespace Com.Torvafen.PNSerialPort
 
             stream[13] = (byte)Com.Torvafen.Utils.ByteUtils.GetParity(stream, 13);
 
-            stream[14] = (byte)0xFE;
+            stream[14] = 0xFE;
 
             return stream;
 

@@ -4,11 +4,11 @@ namespace Com.Torvafen.PNSerialPort
 {
 	public class PNSerialPortFrame_PowerInfo:PNSerialPortFrame_Base
 	{		
-		public static readonly byte BYTE_FRAME_TYPE_POWERINFO = (byte)0x04;
+		public static readonly byte BYTE_FRAME_TYPE_POWERINFO = 0x04;
 	
-		public static readonly byte BYTE_DATA_TYPE_POWERINFO = (byte)0x72; 
+		public static readonly byte BYTE_DATA_TYPE_POWERINFO = 0x72; 
 				
-		public static readonly int OFFSET_DATA_TYPE = (int)5;
+		public static readonly int OFFSET_DATA_TYPE = 5;
 		
 
         #region parsing
@@ -24,9 +24,9 @@ namespace Com.Torvafen.PNSerialPort
             {
                 // 9 bytes of the frame are overhead and each sensor takes 3. For example, a len of
                 // 15 gives 2 sensors. Any leftover bytes are ignored.
-                int sensorPowerInfoCount = (len - (int)9) / (int)3;
+                int sensorPowerInfoCount = (len - 9) / 3;
                 powerInfo = new List<SensorPowerInfo>(sensorPowerInfoCount);
-                int sensorPowerIndex = start + (int)7;
+                int sensorPowerIndex = start + 7;
                 for (int i = 0; i < sensorPowerInfoCount; i++)
                 {
 
@@ -35,8 +35,8 @@ namespace Com.Torvafen.PNSerialPort
                     spi.sensorId = 0xff & (data[sensorPowerIndex]);
                     // The battery level is the top 3 bits of the entry's third byte, so it ranges
                     // from 0 to 7. The middle byte is not read.
-                    spi.powerLevel = 0xff & ((data[sensorPowerIndex + (int)2] & 0xe0) >> 5);
-                    sensorPowerIndex = sensorPowerIndex + (int)3;
+                    spi.powerLevel = 0xff & ((data[sensorPowerIndex + 2] & 0xe0) >> 5);
+                    sensorPowerIndex = sensorPowerIndex + 3;
                     powerInfo.Add(spi);
                 }
             }

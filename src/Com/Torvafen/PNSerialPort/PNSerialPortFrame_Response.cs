@@ -16,20 +16,20 @@ namespace Com.Torvafen.PNSerialPort
 
 	public class PNSerialPortFrame_Response:PNSerialPortFrame_Base
 	{	
-		public const byte BYTE_COMMAND_TYPE_SYSTEM = (byte)0x01;
+		public const byte BYTE_COMMAND_TYPE_SYSTEM = 0x01;
 	
-		public const byte BYTE_COMMAND_TYPE_QUERY = (byte)0x02;
+		public const byte BYTE_COMMAND_TYPE_QUERY = 0x02;
 		
-		public const byte BYTE_COMMAND_TYPE_CONFIG = (byte)0x03;
+		public const byte BYTE_COMMAND_TYPE_CONFIG = 0x03;
 		
 		private byte commandType;
 		
-		public static readonly int OFFSET_COMMAND_TYPE = (int)5;
+		public static readonly int OFFSET_COMMAND_TYPE = 5;
 		
-		public static readonly int OFFSET_COMMAND_PARAMS = (int)6;
-		public static readonly int LENGTH_COMMAND_PARAMS = (int)4;
+		public static readonly int OFFSET_COMMAND_PARAMS = 6;
+		public static readonly int LENGTH_COMMAND_PARAMS = 4;
 		
-		public static readonly int OFFSET_COMMAND_RESPONSE = (int)10;
+		public static readonly int OFFSET_COMMAND_RESPONSE = 10;
 
 
         #region parsing
@@ -40,7 +40,7 @@ namespace Com.Torvafen.PNSerialPort
         public static PNCommandResponseData getCommandResponseData(List<byte> data, int start, int len)
 		{ 
 			PNCommandResponseData response = null;
-            if (PNSerialPortFrame_Base.getValidFrameType(data, start) == (byte)0x02)
+            if (PNSerialPortFrame_Base.getValidFrameType(data, start) == 0x02)
             {
                 response = new PNCommandResponseData();
                 response.frameIndex = data[start + 2];

@@ -14,10 +14,10 @@ namespace Com.Torvafen.PNSerialPort
 	public class PNSerialPortFrame_SensorJumpResult:PNSerialPortFrame_Base
 	{
 
-		public static readonly int OFFSET_COMMAND_SENSORID = (int)3;
+		public static readonly int OFFSET_COMMAND_SENSORID = 3;
 		
-		public static readonly int OFFSET_COMMAND_PARAMS = (int)8;
-		public static readonly int LENGTH_COMMAND_PARAMS = (int)3;
+		public static readonly int OFFSET_COMMAND_PARAMS = 8;
+		public static readonly int LENGTH_COMMAND_PARAMS = 3;
 
         #region parsing
 		/// <summary>
@@ -26,7 +26,7 @@ namespace Com.Torvafen.PNSerialPort
 		/// </summary>
 		private static bool isJumpResultFrame(List<byte> data, int start, int len)
 		{
-			if (PNSerialPortFrame_Base.getValidFrameType(data, start) == (byte)0x03)
+			if (PNSerialPortFrame_Base.getValidFrameType(data, start) == 0x03)
 			{
 				return ((0x1 == data[start + 5] && 0x00 == data[start + 6])&& ((data[start+7] >=0x08)&&!(data[start+7] < 0x0a)));
 			}

@@ -14,11 +14,11 @@ namespace Com.Torvafen.PNSerialPort
 	}
 	public class PNSerialPortFrame_SensorVersion : PNSerialPortFrame_Base
 	{		
-		public static readonly byte BYTE_FRAME_TYPE_SENSORVERSION = (byte)0x04;
+		public static readonly byte BYTE_FRAME_TYPE_SENSORVERSION = 0x04;
 		
-		public static readonly byte BYTE_DATA_TYPE_SENSORVERSION = (byte)0x71; 
+		public static readonly byte BYTE_DATA_TYPE_SENSORVERSION = 0x71; 
 		
-		public static readonly int OFFSET_DATA_TYPE = (int)5;
+		public static readonly int OFFSET_DATA_TYPE = 5;
 		
 		
 		
@@ -36,9 +36,9 @@ namespace Com.Torvafen.PNSerialPort
             {
                 // Each sensor entry is 13 bytes after 9 bytes of overhead. For example, a len of
                 // 35 gives 2 entries.
-                int sensorVersionCount = (len - (int)9) / (int)13;
+                int sensorVersionCount = (len - 9) / 13;
                 versions = new List<SensorVersion>(sensorVersionCount);
-                int sensorVersionIndex = start + (int)7;
+                int sensorVersionIndex = start + 7;
                 for (int i = 0; i < sensorVersionCount; i++)
                 {
 

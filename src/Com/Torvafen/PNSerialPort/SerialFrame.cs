@@ -522,10 +522,10 @@ namespace Com.Torvafen.PNSerialPort
                 }
                 // Bytes 0, 2, 4 and 6 of the payload are overwritten with fixed values, so the
                 // payload must hold at least seven bytes.
-                info[0]=(byte)0x90;
-                info[2]=(byte)0x48;
-                info[4]=(byte)0x91;
-                info[6]=(byte)0x22;
+                info[0]=0x90;
+                info[2]=0x48;
+                info[4]=0x91;
+                info[6]=0x22;
             }
             return info;
         }
