@@ -35,7 +35,7 @@ namespace PnMobile
         /// </summary>
         private void GetTransfromQ()
         {
-            for (int i = 0; i < 167; ++i)
+            for (int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; ++i)
             {
                 if (ncTransforms.Count <= i)
                 {
@@ -69,7 +69,7 @@ namespace PnMobile
         //把动捕的骨架的q数据，倒回去做成agq数据
         private void MakeFakeAgqData()
         {
-            for(int i = 0; i < 167; ++i)
+            for(int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; ++i)
             {
                 //0-NcLibDef.NCNumSensors-1
                 var ncq = Quaternion.identity;

@@ -315,12 +315,12 @@ namespace PnMobile
         /// </summary>
         void RecordToPosList(List<List<float>> quatPosList, List<List<float>> accPosList, List<List<float>> gyroPosList, List<List<byte>> lostPosList, NcTransfromPlayer fakePlayer = null)
         {
-            float[] quatArray = new float[167 * 4];
-            float[] accArray = new float[167 * 3];
-            float[] gyroArray = new float[167 * 3];
-            byte[] lostArray = new byte[167];
+            float[] quatArray = new float[NcLibDef.FULL_BODY_BONE_COUNT * 4];
+            float[] accArray = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+            float[] gyroArray = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+            byte[] lostArray = new byte[NcLibDef.FULL_BODY_BONE_COUNT];
 
-            for (int i = 0; i < 167; i++)
+            for (int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; i++)
             {
                 int sensorId = NcLibDef.NcBoneIdToSensorTable[i];
                 var sensorData = SenserManager.Instance.captureDataManager.GetSensorData((uint)sensorId);

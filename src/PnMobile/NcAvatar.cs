@@ -158,14 +158,14 @@ namespace PnMobile
                     // runs; StartCacheCWRRawDataForNClibPost clears it to take a new one.
                     if (init_bone_quat == null || init_joint_posi == null || init_joint_velo == null)
                     {
-                        init_bone_quat = new float[167 * 4];
-                        Array.Copy(NclibAdapter.NCGetBoneQuat(GetAvatarId(), 0), init_bone_quat, 167 * 4);
+                        init_bone_quat = new float[NcLibDef.FULL_BODY_BONE_COUNT * 4];
+                        Array.Copy(NclibAdapter.NCGetBoneQuat(GetAvatarId(), 0), init_bone_quat, NcLibDef.FULL_BODY_BONE_COUNT * 4);
 
-                        init_joint_posi = new float[167 * 3];
-                        Array.Copy(NclibAdapter.NCGetJointPosi(GetAvatarId(), 0), init_joint_posi, 167 * 3);
+                        init_joint_posi = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+                        Array.Copy(NclibAdapter.NCGetJointPosi(GetAvatarId(), 0), init_joint_posi, NcLibDef.FULL_BODY_BONE_COUNT * 3);
                         var jv = NclibAdapter.NCGetJointVelo(GetAvatarId(), 0);
-                        init_joint_velo = new float[167 * 3];
-                        Array.Copy(jv, init_joint_velo, 167 * 3);
+                        init_joint_velo = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+                        Array.Copy(jv, init_joint_velo, NcLibDef.FULL_BODY_BONE_COUNT * 3);
                     }
                 }
                 else if (sensorAdapter.startedNcOffline)
@@ -474,11 +474,11 @@ namespace PnMobile
 
             for (int frame = 0; frame < WRRawDatasCache.Count; frame++)
             {
-                var quatArray = new float[167 * 4];
-                var accArray = new float[167 * 3];
-                var gyroArray = new float[167 * 3];
-                var lostArray = new byte[167];
-                for (int i = 0; i < 167; i++)
+                var quatArray = new float[NcLibDef.FULL_BODY_BONE_COUNT * 4];
+                var accArray = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+                var gyroArray = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+                var lostArray = new byte[NcLibDef.FULL_BODY_BONE_COUNT];
+                for (int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; i++)
                 {
                     // A null or short frame treats the missing slots like a null sensor, which
                     // gets identity, zeros and lost flag 1.

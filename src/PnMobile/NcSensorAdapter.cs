@@ -81,7 +81,7 @@ namespace PnMobile
         public bool startedNcRealTime = false;
         public bool startedNcOffline = false;
 
-        public SensorModuleData[] boneSensorSources = new SensorModuleData[167];
+        public SensorModuleData[] boneSensorSources = new SensorModuleData[NcLibDef.FULL_BODY_BONE_COUNT];
 
         private NcTransfromPlayer fakeDataAvatar = null;
         public bool hasAtsPos = false;
@@ -101,10 +101,10 @@ namespace PnMobile
 
         private int freq = 90;
         //用于送进去的数据
-        float[] quat = new float[167 * 4];
-        float[] acce = new float[167 * 3];
-        float[] gyro = new float[167 * 3];
-        bool[] lost = new bool[167];
+        float[] quat = new float[NcLibDef.FULL_BODY_BONE_COUNT * 4];
+        float[] acce = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+        float[] gyro = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+        bool[] lost = new bool[NcLibDef.FULL_BODY_BONE_COUNT];
 
         private int offlineFrameId;
         private float offlineTimer;
@@ -208,7 +208,7 @@ namespace PnMobile
 
                 // Every slot is unbound first; afterwards only bones 0 to 6 get hardware sensors 1
                 // to 7.
-                for (int i = 0; i < 167; i++)
+                for (int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; i++)
                 {
                     NclibAdapter.NCBindSensor(ncAvatarId, i, -1);
                 }
@@ -248,7 +248,7 @@ namespace PnMobile
       
 
             // Binds each bone according to the table; the table must have at least 167 entries.
-            for (int i = 0; i < 167; i++)
+            for (int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; i++)
             {
                 UnityEngine.Debug.LogErrorFormat("NCBindSensor {0}:{1} ", i, NcLibDef.NcBoneIdToSensorTable[i]);
                 NclibAdapter.NCBindSensor(ncAvatarId, i, NcLibDef.NcBoneIdToSensorTable[i]);
@@ -384,7 +384,7 @@ namespace PnMobile
 
             if (fakeDataAvatar == null)
             {
-                for (int i = 0; i < 167; i++)
+                for (int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; i++)
                 {
                     SensorModuleData source = null;
                     if (i < boneSensorSources.Length)
@@ -417,7 +417,7 @@ namespace PnMobile
             }
             else
             {
-                for (int i = 0; i < 167; i++)
+                for (int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; i++)
                 {
                     Quaternion q = Quaternion.identity;
                     if ((i < NcLibDef.NcBoneIdToSensorTable.Length) && NcLibDef.NcBoneIdToSensorTable[i] >= 0)

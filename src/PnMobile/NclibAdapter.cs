@@ -21,16 +21,16 @@ namespace PnMobile
         /// so a caller that keeps a result must copy it before the next call. The next call
         /// overwrites it in place.
         /// </summary>
-        private static float[] getBoneQArr = new float[167 * 4];
+        private static float[] getBoneQArr = new float[NcLibDef.FULL_BODY_BONE_COUNT * 4];
         /// <summary>
         /// One byte per bone. Each value is 0 (no contact) or 1 (contact).
         /// </summary>
-        private static byte[] getBoneContactArr = new byte[167];
+        private static byte[] getBoneContactArr = new byte[NcLibDef.FULL_BODY_BONE_COUNT];
         /// <summary>
         /// 167 joints × 3 floats = 501 floats, read as x, y, z per joint.
         /// </summary>
-        private static float[] getBonePArr = new float[167 * 3];
-        private static float[] getBoneVArr = new float[167 * 3];
+        private static float[] getBonePArr = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+        private static float[] getBoneVArr = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
 
         #endregion
 
@@ -51,7 +51,7 @@ namespace PnMobile
         /// One float per bone. Copied whole from the native yaw result on every nc_get_yaw_modify
         /// call.
         /// </summary>
-        private static float[] get_yaw_modify_array = new float[167];
+        private static float[] get_yaw_modify_array = new float[NcLibDef.FULL_BODY_BONE_COUNT];
 
         #endregion
 

@@ -53,7 +53,7 @@ namespace zalroVex.Example_DebugDeviceData
 
                 // Binds all 167 bone ids, each to the sensor slot that NcBoneIdToSensorTable gives
                 // at the same index.
-                for( int i = 0; i < 167; i++ )
+                for( int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; i++ )
                 {
                     NclibAdapter.NCBindSensor(ncAvatarId, (int) i, (int) NcLibDef.NcBoneIdToSensorTable[i]);
                 }

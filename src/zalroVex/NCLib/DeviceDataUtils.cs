@@ -139,7 +139,7 @@ namespace zalroVex.NCLib
 
             // Sized 167 to match the solver's input arrays, but only slots 0 to 20 are filled. The
             // rest stay null and are marked lost by GetCallNCLibData.
-            SensorModuleData[] sensorDatas = new SensorModuleData[167];
+            SensorModuleData[] sensorDatas = new SensorModuleData[NcLibDef.FULL_BODY_BONE_COUNT];
 
             for (int i = 0; i < sensorDatas.Length && i < 21; i++)
             {
@@ -191,7 +191,7 @@ namespace zalroVex.NCLib
             int id;
             int offset = 0;
 
-            SensorModuleData[] sensorDatas = new SensorModuleData[167];
+            SensorModuleData[] sensorDatas = new SensorModuleData[NcLibDef.FULL_BODY_BONE_COUNT];
 
             for (int i = 0; i < sensorDatas.Length && i < 21; i++)
             {
@@ -240,7 +240,7 @@ namespace zalroVex.NCLib
             int id;
             int offset = 0;
 
-            SensorModuleData[] sensorDatas = new SensorModuleData[167];
+            SensorModuleData[] sensorDatas = new SensorModuleData[NcLibDef.FULL_BODY_BONE_COUNT];
 
             for (int i = 0; i < sensorDatas.Length && i < 21; i++)
             {
@@ -488,13 +488,13 @@ namespace zalroVex.NCLib
         public static void GetCallNCLibData(SensorModuleData[] boneSensorSources, ref float[] quat, ref float[] acce, ref float[] gyro, ref byte[] lost)
         {
             //构造NCLib函数需要的数据 四元数、加速度等是float[]  lost是byte[]
-            quat = new float[167 * 4];
-            acce = new float[167 * 3];
-            gyro = new float[167 * 3];
-            lost = new byte[167];
+            quat = new float[NcLibDef.FULL_BODY_BONE_COUNT * 4];
+            acce = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+            gyro = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+            lost = new byte[NcLibDef.FULL_BODY_BONE_COUNT];
 
             //数据结构赋值
-            for (int i = 0; i < 167; i++)
+            for (int i = 0; i < NcLibDef.FULL_BODY_BONE_COUNT; i++)
             {
                 SensorModuleData data = boneSensorSources[i];
                 if (data != null)

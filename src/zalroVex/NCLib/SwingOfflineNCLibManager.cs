@@ -24,10 +24,10 @@ namespace zalroVex.NCLib
         /// <summary>
         /// Sized per bone, but only the first 21 entries are ever filled or read back.
         /// </summary>
-        Quaternion[] quatInBoneRhand = new Quaternion[167];
-        Vector3[] acceInBoneRhand = new Vector3[167];
+        Quaternion[] quatInBoneRhand = new Quaternion[NcLibDef.FULL_BODY_BONE_COUNT];
+        Vector3[] acceInBoneRhand = new Vector3[NcLibDef.FULL_BODY_BONE_COUNT];
         float club_yaw;
-        float[] yaw_modifys = new float[167];
+        float[] yaw_modifys = new float[NcLibDef.FULL_BODY_BONE_COUNT];
         private int bindID_club_senser = 26;
 
         private float[] init_bone_quat;
@@ -91,7 +91,7 @@ namespace zalroVex.NCLib
 
                 NclibAdapter.NCSetHubFrequency(ncAvatarId, freq);
 
-                for (int id = 0; id < 167; id++)
+                for (int id = 0; id < NcLibDef.FULL_BODY_BONE_COUNT; id++)
                 {
                     NclibAdapter.NCBindSensor(NcAvatarId, id, NcLibDef.NcBoneIdToSensorTable[id]);
                 }
@@ -164,14 +164,14 @@ namespace zalroVex.NCLib
 
                 // 167 bones × 4 quaternion floats = 668; positions and velocities use 167 × 3 =
                 // 501. Array.Copy throws if the solver returns fewer.
-                init_bone_quat = new float[167 * 4];
-                Array.Copy(quat, init_bone_quat, 167 * 4);
+                init_bone_quat = new float[NcLibDef.FULL_BODY_BONE_COUNT * 4];
+                Array.Copy(quat, init_bone_quat, NcLibDef.FULL_BODY_BONE_COUNT * 4);
 
-                init_joint_posi = new float[167 * 3];
-                Array.Copy(posi, init_joint_posi, 167 * 3);
+                init_joint_posi = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+                Array.Copy(posi, init_joint_posi, NcLibDef.FULL_BODY_BONE_COUNT * 3);
 
-                init_joint_velo = new float[167 * 3];
-                Array.Copy(velo, init_joint_velo, 167 * 3);
+                init_joint_velo = new float[NcLibDef.FULL_BODY_BONE_COUNT * 3];
+                Array.Copy(velo, init_joint_velo, NcLibDef.FULL_BODY_BONE_COUNT * 3);
             }
 
             isStartCollectOfflineData = true;

@@ -31,13 +31,13 @@ namespace Com.Torvafen.PNLibrary
         /// <summary>
         /// Each of these three arrays is inlined as exactly 167 elements when marshalled.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 167)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = PNLibManager.FULL_BODY_BONE_COUNT)]
         public PNLibCSharpImporter.Vector3_t[] BoneDirections;
 
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 167)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = PNLibManager.FULL_BODY_BONE_COUNT)]
         public PNLibCSharpImporter.Vector3_t[] BoneLeft;
 
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 167)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = PNLibManager.FULL_BODY_BONE_COUNT)]
         public PNLibCSharpImporter.Vector3_t[] AccData;
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace Com.Torvafen.PNLibrary
 
             // Sized to the SizeConst of 167 so the result can be passed straight back to
             // PNSetCalibrationData.
-            data.BoneDirections = new PNLibCSharpImporter.Vector3_t[167];
+            data.BoneDirections = new PNLibCSharpImporter.Vector3_t[PNLibManager.FULL_BODY_BONE_COUNT];
             for (int i = 0; i < data.BoneDirections.Length; ++i)
             {
                 data.BoneDirections[i].x = json.GetFloat("BoneDirections_X" + i);
@@ -142,7 +142,7 @@ namespace Com.Torvafen.PNLibrary
                 data.BoneDirections[i].z = json.GetFloat("BoneDirections_Z" + i);
             }
 
-            data.BoneLeft = new PNLibCSharpImporter.Vector3_t[167];
+            data.BoneLeft = new PNLibCSharpImporter.Vector3_t[PNLibManager.FULL_BODY_BONE_COUNT];
             for (int i = 0; i < data.BoneDirections.Length; ++i)
             {
                 data.BoneLeft[i].x = json.GetFloat("BoneLeft_X" + i);
@@ -150,7 +150,7 @@ namespace Com.Torvafen.PNLibrary
                 data.BoneLeft[i].z = json.GetFloat("BoneLeft_Z" + i);
             }
 
-            data.AccData = new PNLibCSharpImporter.Vector3_t[167];
+            data.AccData = new PNLibCSharpImporter.Vector3_t[PNLibManager.FULL_BODY_BONE_COUNT];
             for (int i = 0; i < data.AccData.Length; ++i)
             {
                 data.AccData[i].x = json.GetFloat("AccData_X" + i);
