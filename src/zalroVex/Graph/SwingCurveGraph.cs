@@ -96,16 +96,8 @@ namespace zalroVex.Graph
 
         void OnDestroy()
         {
-            // The camera lets go of the texture, which is then released and destroyed; Destroy
-            // then removes the drawn lines.
-            if (Cam != null && Cam.targetTexture == renderTex)
-                Cam.targetTexture = null;
-            if (renderTex != null)
-            {
-                renderTex.Release();
-                UnityEngine.Object.Destroy(renderTex);
-            }
-            renderTex = null;
+            // The render texture is released first; Destroy then removes the drawn lines.
+            ReleaseRenderTexture();
             Destroy();
         }
 

@@ -62,6 +62,19 @@ namespace zalroVex.Graph
             Vectrosity.VectorLine.vectorLayer3D = gameObject.layer;
         }
 
+        // The camera lets go of the render texture, which is then released and destroyed.
+        protected void ReleaseRenderTexture()
+        {
+            if (Cam != null && Cam.targetTexture == renderTex)
+                Cam.targetTexture = null;
+            if (renderTex != null)
+            {
+                renderTex.Release();
+                UnityEngine.Object.Destroy(renderTex);
+            }
+            renderTex = null;
+        }
+
         //打开对应Ui相机
         public void OpenCamera()
         {

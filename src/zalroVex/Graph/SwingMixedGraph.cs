@@ -102,14 +102,7 @@ namespace zalroVex.Graph
 
         void OnDestroy()
         {
-            if (Cam != null && Cam.targetTexture == renderTex)
-                Cam.targetTexture = null;
-            if (renderTex != null)
-            {
-                renderTex.Release();
-                UnityEngine.Object.Destroy(renderTex);
-            }
-            renderTex = null;
+            ReleaseRenderTexture();
             Destroy();
         }
 
