@@ -299,11 +299,10 @@ namespace zalroVex.UI.Pad
                         {
                             int readCount;
                             readCount = this.networkStream.Read(this.buf, 0, this.buf.Length);
-                            // A read of 0 means the peer closed; the loop continues while
-                            // isRunning is true.
+                            // A read of 0 means the peer closed: the reader ends.
                             if (readCount <= 0)
                             {
-                                continue;
+                                break;
                             }
 
                             this.memoryStream.Write(this.buf, 0, readCount);
@@ -468,7 +467,7 @@ namespace zalroVex.UI.Pad
                             memoryStream = new MemoryStream();
                             if (readCount <= 0)
                             {
-                                continue;
+                                break;
                             }
 
                             this.memoryStream.Write(this.buf, 0, readCount);
@@ -487,11 +486,10 @@ namespace zalroVex.UI.Pad
                                     this.list.AddFirst(value1 + arrayList[0]);
                                 }
 
-                                // The loop stops at Length - 2, so the second-to-last piece is not
-                                // queued and is not carried over either. Example: 4 pieces queue
-                                // only index 1 (plus index 0 when the text starts with the
-                                // marker).
-                                for (int j = 1; j < arrayList.Length - 2; j++)
+                                // Every piece between the first and the last is queued. Example: 4
+                                // pieces queue index 1 and 2 (plus index 0 when the text starts
+                                // with the marker).
+                                for (int j = 1; j < arrayList.Length - 1; j++)
                                 {
                                     this.list.AddFirst(value1 + arrayList[j]);
                                 }
@@ -541,6 +539,11 @@ namespace zalroVex.UI.Pad
                                     // lock.
                                     this.list.AddFirst(str);
                                 }
+                            }
+                            else
+                            {
+                                // A read of 0 means the peer closed: the reader ends.
+                                break;
                             }
                         }
                     }
@@ -764,6 +767,11 @@ namespace zalroVex.UI.Pad
                                         this.list.AddFirst(str);
                                     }
                                 }
+                            }
+                            else
+                            {
+                                // A read of 0 means the peer closed: the reader ends.
+                                break;
                             }
                         }
                     }
