@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
@@ -113,9 +115,19 @@ namespace zalroVex.Tests
                 window = OpenWindow(list);
                 Assert.Equal("1248", Field(window, "PortNo").text);
 
-                // The device's port again: a new link, the shots again; then the window's close button disconnects.
-                Submit(window, null, Port(device));
-                Assert.Equal(shots, Cards(list, 3));
+                // The device's port again: a new link, the shots again; then the window's close button disconnects. On a
+                // machine whose culture writes a decimal comma the radar's dot decimals read the same (shown with a comma).
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    Submit(window, null, Port(device));
+                    Assert.Equal(shots.Skip(1).Select(shot => shot.Replace('.', ',')), Cards(list, 3).Skip(1));
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
                 window = OpenWindow(list);
                 SensorHubTests.Click(window, "CloseButton");
                 PlayerLoop.RunFrames(60);

@@ -7,6 +7,7 @@ using Client.MiniJson;
 using Client.MiniJson.Extension;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 
 namespace zalroVex.Data
 {
@@ -205,8 +206,9 @@ namespace zalroVex.Data
         }
 
         /// <summary>
-        /// float.Parse uses the current culture and throws on empty or non-numeric text, so every
-        /// source string must hold a number. Trajectory is text and goes into unitStr, not value.
+        /// float.Parse reads the radar's dot decimals whatever the culture, and throws on empty or
+        /// non-numeric text, so every source string must hold a number. Trajectory is text and
+        /// goes into unitStr, not value.
         /// </summary>
         public void getData(FlightScopeResultData info)
         {
@@ -227,18 +229,18 @@ namespace zalroVex.Data
             {
             }
             // Cary is the field whose XML element is CarryDist.
-            this.ClubSpeed.value = float.Parse(info.ClubHeadSpeed);
-            this.Carry.value = float.Parse(info.Cary);
-            this.Smash.value = float.Parse(info.Smash);
-            this.Path.value = float.Parse(info.ClubPath);
-            this.FaceToPath.value = float.Parse(info.FaceToPath);
+            this.ClubSpeed.value = float.Parse(info.ClubHeadSpeed, CultureInfo.InvariantCulture);
+            this.Carry.value = float.Parse(info.Cary, CultureInfo.InvariantCulture);
+            this.Smash.value = float.Parse(info.Smash, CultureInfo.InvariantCulture);
+            this.Path.value = float.Parse(info.ClubPath, CultureInfo.InvariantCulture);
+            this.FaceToPath.value = float.Parse(info.FaceToPath, CultureInfo.InvariantCulture);
             this.Trajectory.unitStr = info.Trajectory;
-            this.BallSpeed.value = float.Parse(info.BallSpeed);
-            this.VerticalLaunch.value = float.Parse(info.VerticalLaunch);
-            this.HorizontalLaunch.value = float.Parse(info.HorizontalLaunch);
-            this.AttackAngle.value = float.Parse(info.AoA);
-            this.VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel);
-            this.HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel);
+            this.BallSpeed.value = float.Parse(info.BallSpeed, CultureInfo.InvariantCulture);
+            this.VerticalLaunch.value = float.Parse(info.VerticalLaunch, CultureInfo.InvariantCulture);
+            this.HorizontalLaunch.value = float.Parse(info.HorizontalLaunch, CultureInfo.InvariantCulture);
+            this.AttackAngle.value = float.Parse(info.AoA, CultureInfo.InvariantCulture);
+            this.VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel, CultureInfo.InvariantCulture);
+            this.HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel, CultureInfo.InvariantCulture);
 
 
             this.ClubSpeed.radarDataValueType = RadarDataValueType.Speed;
@@ -274,18 +276,18 @@ namespace zalroVex.Data
             this.VerticalSwingPanel.title = "Swing Plane";
             this.HoizontalSwingPanel.title = "Swing Direction";
 
-            this.ClubSpeed.value = float.Parse(info.ClubHeadSpeed);
-            this.Carry.value = float.Parse(info.Carry);
-            this.Smash.value = float.Parse(info.Smash);
-            this.Path.value = float.Parse(info.ClubPath);
-            this.FaceToPath.value = float.Parse(info.FaceToPath);
+            this.ClubSpeed.value = float.Parse(info.ClubHeadSpeed, CultureInfo.InvariantCulture);
+            this.Carry.value = float.Parse(info.Carry, CultureInfo.InvariantCulture);
+            this.Smash.value = float.Parse(info.Smash, CultureInfo.InvariantCulture);
+            this.Path.value = float.Parse(info.ClubPath, CultureInfo.InvariantCulture);
+            this.FaceToPath.value = float.Parse(info.FaceToPath, CultureInfo.InvariantCulture);
             this.Trajectory.unitStr = info.Trajectory;
-            this.BallSpeed.value = float.Parse(info.BallSpeed);
-            this.VerticalLaunch.value = float.Parse(info.VerticalLaunch);
-            this.HorizontalLaunch.value = float.Parse(info.HorizontalLaunch);
-            this.AttackAngle.value = float.Parse(info.AoA);
-            this.VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel);
-            this.HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel);
+            this.BallSpeed.value = float.Parse(info.BallSpeed, CultureInfo.InvariantCulture);
+            this.VerticalLaunch.value = float.Parse(info.VerticalLaunch, CultureInfo.InvariantCulture);
+            this.HorizontalLaunch.value = float.Parse(info.HorizontalLaunch, CultureInfo.InvariantCulture);
+            this.AttackAngle.value = float.Parse(info.AoA, CultureInfo.InvariantCulture);
+            this.VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel, CultureInfo.InvariantCulture);
+            this.HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel, CultureInfo.InvariantCulture);
 
             this.ClubSpeed.radarDataValueType = RadarDataValueType.Speed;
             this.Carry.radarDataValueType = RadarDataValueType.Length;
@@ -468,7 +470,7 @@ namespace zalroVex.Data
         {
             try
             {
-                FaceToPath = (float.Parse(FaceAngle) - float.Parse(ClubPath)) + "";
+                FaceToPath = (float.Parse(FaceAngle, CultureInfo.InvariantCulture) - float.Parse(ClubPath, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
             }
             catch (System.Exception e)
             {
@@ -497,23 +499,23 @@ namespace zalroVex.Data
         }
 
         /// <summary>
-        /// Numbers are turned back into strings with the current culture, the same format that
+        /// Numbers are turned back into strings with the invariant culture, the same format that
         /// getData's float.Parse expects.
         /// </summary>
         public void getData(RadarRealData f)
         {
-            ClubHeadSpeed = f.ClubSpeed.value + "";
-            Cary = f.Carry.value + "";
-            Smash = f.Smash.value + "";
-            ClubPath = f.Path.value + "";
-            FaceToPath = f.FaceToPath.value + "";
-            AoA = f.AttackAngle.value + "";
+            ClubHeadSpeed = f.ClubSpeed.value.ToString(CultureInfo.InvariantCulture);
+            Cary = f.Carry.value.ToString(CultureInfo.InvariantCulture);
+            Smash = f.Smash.value.ToString(CultureInfo.InvariantCulture);
+            ClubPath = f.Path.value.ToString(CultureInfo.InvariantCulture);
+            FaceToPath = f.FaceToPath.value.ToString(CultureInfo.InvariantCulture);
+            AoA = f.AttackAngle.value.ToString(CultureInfo.InvariantCulture);
             Trajectory = f.Trajectory.unitStr;
-            BallSpeed = f.BallSpeed.value + "";
-            VerticalLaunch = f.VerticalLaunch.value + "";
-            HorizontalLaunch = f.HorizontalLaunch.value + "";
-            VerticalSwingPanel = f.VerticalSwingPanel.value + "";
-            HorizontalSwingPanel = f.HoizontalSwingPanel.value + "";
+            BallSpeed = f.BallSpeed.value.ToString(CultureInfo.InvariantCulture);
+            VerticalLaunch = f.VerticalLaunch.value.ToString(CultureInfo.InvariantCulture);
+            HorizontalLaunch = f.HorizontalLaunch.value.ToString(CultureInfo.InvariantCulture);
+            VerticalSwingPanel = f.VerticalSwingPanel.value.ToString(CultureInfo.InvariantCulture);
+            HorizontalSwingPanel = f.HoizontalSwingPanel.value.ToString(CultureInfo.InvariantCulture);
         }
     }
 
@@ -574,7 +576,7 @@ namespace zalroVex.Data
 		{
 			try
 			{
-				FaceToPath = (float.Parse (FaceAngle) - float.Parse (ClubPath)) + "";
+				FaceToPath = (float.Parse (FaceAngle, CultureInfo.InvariantCulture) - float.Parse (ClubPath, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
 			}
 			catch (System.Exception e)
 			{
@@ -583,14 +585,14 @@ namespace zalroVex.Data
 
 			try
 			{
-				float CarryDist = float.Parse(Carry);
-				float LaunchAzim = float.Parse(HorizontalLaunch);
-				float Side = float.Parse(this.Side);
+				float CarryDist = float.Parse(Carry, CultureInfo.InvariantCulture);
+				float LaunchAzim = float.Parse(HorizontalLaunch, CultureInfo.InvariantCulture);
+				float Side = float.Parse(this.Side, CultureInfo.InvariantCulture);
 
-				float spinAxisVerticcal = float.Parse (SpinAxisVerticcal);
+				float spinAxisVerticcal = float.Parse (SpinAxisVerticcal, CultureInfo.InvariantCulture);
 				// This uses the spin-axis overload; the carry, azimuth and side values parsed
 				// above only have to parse, otherwise the classification is skipped.
-				Trajectory = ClassifyShot(spinAxisVerticcal, float.Parse(HorizontalLaunch)).ToString();
+				Trajectory = ClassifyShot(spinAxisVerticcal, float.Parse(HorizontalLaunch, CultureInfo.InvariantCulture)).ToString();
 				Trajectory = Trajectory.Replace("_"," ");
 			}
 			catch (System.Exception e)
