@@ -1644,10 +1644,13 @@ public class HitDataCounterStore
                 break;
 
             case HitDataCounterType.LeadHandPronAndSup:
-                results = GetCounterStore(HitDataCounterType.LeadHandRotationY);
+                results = GetCounterStore(HitDataCounterType.LeadHandRotationX);
                 break;
             case HitDataCounterType.TrailHandPronAndSup:
-                results = GetCounterStore(HitDataCounterType.TrailHandRotationY);
+                // There is no TrailHandRotationX counter, so the trail forearm's rotation is read
+                // here, with the hand picked as TrailHandRotationY picks it.
+                reverse = !swingData.userInfo.userBaseInfo.grasp_ClubeStyle;
+                results = WristAngle_PronationAndSupination(swingData, reverse ? SkeletonType.LeftHand : SkeletonType.RightHand);
                 break;
 
 

@@ -134,6 +134,17 @@ namespace zalroVex.Tests
         {
             NewScene();
             AssertHandWorkedMetrics(Swing(true));
+
+            // Forearms turned about their own axis (lead 30°, trail 20°), the hands straight on them: the pronation and
+            // supination curves read the turn (-30, -20), not the hands' radial/ulnar deviation (0).
+            SwingClubData turned = Swing(true);
+            foreach (HitData frame in turned.hitData)
+            {
+                frame.skeletonsData[(int)SkeletonType.LeftForeArm].rotation = new Vector3(30, 0, 0);
+                frame.skeletonsData[(int)SkeletonType.RightForeArm].rotation = new Vector3(20, 0, 0);
+            }
+            Assert.Equal(-30.0, turned.dataStore.GetCounterStore(HitDataCounterType.LeadHandPronAndSup)[48], 0.01);
+            Assert.Equal(-20.0, turned.dataStore.GetCounterStore(HitDataCounterType.TrailHandPronAndSup)[48], 0.01);
         }
 
         // Rule: the handedness flag mirrors every side-dependent reading, so a left-hander's mirrored swing
