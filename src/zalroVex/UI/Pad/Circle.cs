@@ -379,13 +379,13 @@ namespace zalroVex.UI.Pad
             {
                 zeroLineLight.transform.localPosition = new Vector3(-4.345f, 0f, 0f);
                 zeroLineDark.transform.localPosition = new Vector3(-4.345f, 0f, 0f);
-                cubePos.localScale = new Vector3(1f, 1f, 1f);
+                cubePos.localScale = new Vector3(-1f, 1f, 1f);
             }
             else
             {
                 zeroLineDark.transform.localPosition = new Vector3(4.345f, 0f, 0f);
                 zeroLineLight.transform.localPosition = new Vector3(4.345f, 0f, 0f);
-                cubePos.localScale = new Vector3(-1f, 1f, 1f);
+                cubePos.localScale = new Vector3(1f, 1f, 1f);
             }
         }
 
