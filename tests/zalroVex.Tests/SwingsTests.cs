@@ -173,8 +173,12 @@ namespace zalroVex.Tests
         public void Compare_TwoSwingsPlayTogetherAndTheKeyTableShowsBoth()
         {
             Connect();
+            // A is recorded with the upper-body sensor setup, B arm only (the users page's setup toggles).
+            ClientConfig.modelType = EnumModelType.UpperBody;
             RecordSwing("A");
+            ClientConfig.modelType = EnumModelType.KinematicSequence;
             RecordSwing("B");
+            ClientConfig.modelType = EnumModelType.FullBody;
             // With nothing loaded the play button fills the left figure first, then the right one.
             Page("CompareButton");
             People first = PlayFromHistory("A");
@@ -195,6 +199,13 @@ namespace zalroVex.Tests
             CompareScrollGraphKeyDataController table = Graphs.compareGraphController.keyDataGraph;
             Assert.Equal(Turn(first, HitState.Bat_Contact), Reading(table, "RibcageRotationItem_Contact"));
             Assert.Equal(Turn(second, HitState.Bat_Contact), Reading(table, "RibcageRotationItem_Contact_1"));
+
+            // The settings window offers only what the more limited swing has: arm only greys out the body group's first
+            // option (0), which upper body keeps.
+            SensorHubTests.Click(Singleton<ApplicationUI>.Instance.mainUI.leftUI, "swingButtonUI/SettingButton");
+            PlayerLoop.RunFrames(30);
+            ShowBodySettingController settings = Singleton<ApplicationUI>.Instance.getWindowObject<ShowBodySettingController>(WINDOWOBJECT_TYPE.IP_SETTINGSWINDOW);
+            Assert.False(settings.content.Find("Body/gridContent/0").GetComponent<Toggle>().interactable);
         }
 
         [Fact]

@@ -59,8 +59,8 @@ namespace UI.Pad.Swing
                 //如果有数据，只显示模型数据最小的
                 EnumModelType modeltype = EnumModelType.FullBody;
                 // On Compare a full-body swing on either side, or no swing on both sides, keeps
-                // every option; otherwise the more limited model wins, so upper body is checked
-                // before kinematic sequence.
+                // every option; otherwise the more limited model wins, so kinematic sequence (arm
+                // only) is checked before upper body.
                 if ((MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentSwingClubData == null &&
                     MonoSingleton<PeopleMag>.Instance.G_PeopleList[1].CurrentSwingClubData == null)
                     ||
@@ -75,20 +75,20 @@ namespace UI.Pad.Swing
                     modeltype = EnumModelType.FullBody;
                 }
                 else if (MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentSwingClubData != null &&
-                    MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentSwingClubData.modelType == EnumModelType.UpperBody ||
-                    MonoSingleton<PeopleMag>.Instance.G_PeopleList[1].CurrentSwingClubData != null &&
-                    MonoSingleton<PeopleMag>.Instance.G_PeopleList[1].CurrentSwingClubData.modelType == EnumModelType.UpperBody
-                    )
-                {
-                    modeltype = EnumModelType.UpperBody;
-                }
-                else if (MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentSwingClubData != null &&
                     MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentSwingClubData.modelType == EnumModelType.KinematicSequence ||
                     MonoSingleton<PeopleMag>.Instance.G_PeopleList[1].CurrentSwingClubData != null &&
                     MonoSingleton<PeopleMag>.Instance.G_PeopleList[1].CurrentSwingClubData.modelType == EnumModelType.KinematicSequence
                     )
                 {
                     modeltype = EnumModelType.KinematicSequence;
+                }
+                else if (MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentSwingClubData != null &&
+                    MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentSwingClubData.modelType == EnumModelType.UpperBody ||
+                    MonoSingleton<PeopleMag>.Instance.G_PeopleList[1].CurrentSwingClubData != null &&
+                    MonoSingleton<PeopleMag>.Instance.G_PeopleList[1].CurrentSwingClubData.modelType == EnumModelType.UpperBody
+                    )
+                {
+                    modeltype = EnumModelType.UpperBody;
                 }
 
                 // Full body needs no filter because the loop above already enabled everything.
