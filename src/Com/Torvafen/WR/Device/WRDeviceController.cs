@@ -441,6 +441,10 @@ namespace Com.Torvafen.WR.Device
 
             private AsyncModulesResultCallback _resetMagnetometerFactorCallback;
 
+            // The native side calls this back after ResetMagnetometerFactor returns, so the delegate
+            // behind the pointer is kept in a static field rather than made for each call.
+            private static readonly InternalOpenSensorModuleCaptureServiceCallbackProc _resetMagnetometerFactorProc = ResetMagnetometerFactorCallback;
+
             /// <summary>
             /// A null list pointer is passed on to the caller as a null array rather than an empty
             /// one.
@@ -486,7 +490,7 @@ namespace Com.Torvafen.WR.Device
                 }
 
                 AhrsAlgorithmControlResetMagnetometerFactor(System.IntPtr.Zero,
-                ResetMagnetometerFactorCallback, _ahrsAlgorithmControlRef);
+                _resetMagnetometerFactorProc, _ahrsAlgorithmControlRef);
             }
 
 
