@@ -57,7 +57,8 @@ using Process = System.Diagnostics.Process;
         anx = AnimationCurve.EaseInOut(Time.time, 0, Time.time + time1, 1);
         any = AnimationCurve.EaseInOut(Time.time, 0, Time.time + time1, 1);
         anz = AnimationCurve.EaseInOut(Time.time, 0, Time.time + time1, 1);
-        showState = !obj.activeInHierarchy;
+        // It always grows, so it ends shown.
+        showState = true;
         obj.SetActive(true);
         currentAnimationObj = obj;
         isRunAnimation = true;
@@ -72,8 +73,8 @@ using Process = System.Diagnostics.Process;
         {
             return;
         }
-        // A hidden object grows from 0 to 1 and a visible one shrinks from 1 to 0. Either way it
-        // is left active.
+        // A hidden object grows from 0 to 1 and a visible one shrinks from 1 to 0. It is active
+        // while it animates, and a shrunk one that is not destroyed is hidden at the end.
         if (!obj.activeInHierarchy)
         {
             anx = AnimationCurve.EaseInOut(Time.time, 0, Time.time + time1, 1);
@@ -107,6 +108,7 @@ using Process = System.Diagnostics.Process;
         }
         else
         {
+            currentAnimationObj.SetActive(showState);
             currentAnimationObj = null;
         }
     }
