@@ -260,13 +260,15 @@ namespace zalroVex.UI.Pad
                 }
 
                 // The sign picks the side: a negative reading fills only the left slider and a
-                // zero or positive one only the right, and the other side is cleared.
+                // zero or positive one only the right, and the other side is cleared. A three-range
+                // half is full at Max, as its centre markers are.
+                float span = data.ChangeType == (int)TestGaugeSliderType.ThreeRange ? data.Max : data.Max - data.Min;
                 if (val < 0)
                 {
                     RightCurSlider.value = 0;
                     RightCurLabel.text = string.Empty;
 
-                    LeftCurSlider.value = Mathf.Abs(val) / (data.Max - data.Min);
+                    LeftCurSlider.value = Mathf.Abs(val) / span;
                     LeftCurLabel.text = string.Format("{0:0}", Mathf.Abs(val));
                 }
                 else
@@ -274,7 +276,7 @@ namespace zalroVex.UI.Pad
                     LeftCurSlider.value = 0;
                     LeftCurLabel.text = string.Empty;
 
-                    RightCurSlider.value = Mathf.Abs(val) / (data.Max - data.Min);
+                    RightCurSlider.value = Mathf.Abs(val) / span;
                     RightCurLabel.text = string.Format("{0:0}", Mathf.Abs(val));
                 }
             }
@@ -311,12 +313,13 @@ namespace zalroVex.UI.Pad
                     TitleLabel.text = data.Title + ":" + UIUtils.ScreenValueRangeStr(tempVal, data);
                 }
 
+                float span = data.ChangeType == (int)TestGaugeSliderType.ThreeRange ? data.Max : data.Max - data.Min;
                 if (tempVal < 0)//当前的速度显示
                 {
                     RightCurSlider.value = 0;
                     RightCurLabel.text = string.Empty;
 
-                    LeftCurSlider.value = Mathf.Abs(tempVal) / (data.Max - data.Min);
+                    LeftCurSlider.value = Mathf.Abs(tempVal) / span;
                     LeftCurLabel.text = string.Format("{0:0}", Mathf.Abs(tempVal));
                 }
                 else
@@ -324,7 +327,7 @@ namespace zalroVex.UI.Pad
                     LeftCurSlider.value = 0;
                     LeftCurLabel.text = string.Empty;
 
-                    RightCurSlider.value = Mathf.Abs(tempVal) / (data.Max - data.Min);
+                    RightCurSlider.value = Mathf.Abs(tempVal) / span;
                     RightCurLabel.text = string.Format("{0:0}", Mathf.Abs(tempVal));
                 }
             }
