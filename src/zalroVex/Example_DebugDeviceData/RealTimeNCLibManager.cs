@@ -84,14 +84,15 @@ namespace zalroVex.Example_DebugDeviceData
             PnMobile.NclibAdapter.NCSetHumanSize(ncAvatarId, dimens);
         }
 
-        public void Calibrate( List<List<float>> apose_quat, List<List<float>> apose_acce, List<List<byte>> apose_lost,
+        public int Calibrate( List<List<float>> apose_quat, List<List<float>> apose_acce, List<List<byte>> apose_lost,
                 List<List<float>> tpose_quat, List<List<float>> tpose_acce, List<List<byte>> tpose_lost,
                 List<List<float>> spose_quat, List<List<byte>> spose_lost )
         {
             // Pose calibration runs first and the realtime state is reset after it, so tracking
-            // restarts from the calibrated pose.
+            // restarts from the calibrated pose. The library's result goes back to the caller.
             int result = NclibAdapter.NCRunATSVPoseBase(ncAvatarId, apose_quat, apose_acce, apose_lost, tpose_quat, tpose_acce, tpose_lost, spose_quat, spose_lost);
             NclibAdapter.NCRunRealtimeReset(ncAvatarId);
+            return result;
         }
 
         void OfflineRun()
