@@ -175,6 +175,12 @@ namespace zalroVex.UI.Pad
 
         public void OnClickPrevious()
         {
+            // While a page slides its counters are not yet updated, so a second turn would
+            // recycle cards against stale counts; it waits for the move to end.
+            if (MonoSingleton<Utils2>.Instance.isRunAnimation_move)
+            {
+                return;
+            }
             // A negative value means fewer hidden cards on the left than one page needs, so the
             // loop moves cards from the right end around to the left first.
             int remainCount = previousNumCount - MoveCountEveryTap;
@@ -213,6 +219,10 @@ namespace zalroVex.UI.Pad
         // 点击下一组
         public void OnClikNextBtn()
         {
+            if (MonoSingleton<Utils2>.Instance.isRunAnimation_move)
+            {
+                return;
+            }
             // Mirror of OnClickPrevious: a negative value means too few hidden cards on the right,
             // so the left-most cards are moved after the right edge.
             int remainCount = nextNumCount - MoveCountEveryTap;
@@ -412,7 +422,7 @@ namespace zalroVex.UI.Pad
 
         /// <summary>
         /// Drags under 2 px sideways are ignored; a right drag pages back and a left drag pages
-        /// forward, so each drag event turns one page.
+        /// forward, so each drag event turns one page once the last page move has ended.
         /// </summary>
         public void ResposeSlide(Vector2 delta)
         {
