@@ -147,12 +147,24 @@ namespace zalroVex.Tests
         // cards show the shot, its compound shape (Push_Fade) too. A device that goes away ends the reader: the raw
         // log stops growing after the closed link's one empty read. A swing recorded after it, with no new shot, is saved
         // with no radar: no icon on its row, blank cards on review (and the row the list hands on when it is sorted again
-        // shows the first one's icon).
+        // shows the first one's icon). The first shot comes in two zero-ended pieces: the start piece is held, and no
+        // empty message reaches the radar's parser.
         [Fact]
         public void TrackMan_ShotsShow_ARecordedSwingKeepsTheLastShot_AClosedDeviceEndsTheReader()
         {
-            TcpListener device = Device("trackman-shots.xml");
+            string shots = Path.Combine(TestRun.RunDir, "trackman-split-shots.xml");
+            string text = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("ZALROVEX_ROOT"), "stubs/RadarDevice/trackman-shots.xml"));
+            int split = text.IndexOf("</LaunchData>");
+            File.WriteAllText(shots, text.Substring(0, split) + "\0" + text.Substring(split));
+            TcpListener device = Device(shots);
             string rawLog = Path.Combine(TestRun.RunDir, "radar-raw-log.txt");
+            List<string> unparsed = new List<string>();
+            Application.LogCallback log = (message, stack, type) =>
+            {
+                if (message.StartsWith("trackMan实时数据解析错误"))
+                    unparsed.Add(message);
+            };
+            Application.logMessageReceived += log;
             try
             {
                 SwingsTests.Connect();
@@ -160,6 +172,7 @@ namespace zalroVex.Tests
                 RadarDataShow list = MonoSingleton<RadarMonitor>.Instance.ReviewList.GetComponent<RadarDataShow>();
                 Submit(OpenWindow(list), "2TrackMan", Port(device));
                 Assert.Equal(new[] { "Club Speed - - mph, Carry - - yds", "Club Speed 93.5 mph, Carry 199.8 yds", "Club Speed 101.1 mph, Carry 224.7 yds" }, Cards(list, 3));
+                Assert.Empty(unparsed);
                 SwingsTests.RecordSwing("Radar take");
 
                 MonoSingleton<RadarDataManager>.Instance.strpath = rawLog;
@@ -184,6 +197,7 @@ namespace zalroVex.Tests
             }
             finally
             {
+                Application.logMessageReceived -= log;
                 Base.It.ConfigData.isLogRawRadarData = false;
                 MonoSingleton<RadarDataManager>.Instance.EndTask();
                 device.Stop();

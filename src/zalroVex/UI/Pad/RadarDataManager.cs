@@ -483,7 +483,10 @@ namespace zalroVex.UI.Pad
                             {
                                 if (str.StartsWith(value1) && arrayList.Length != 1)
                                 {
-                                    this.list.AddFirst(value1 + arrayList[0]);
+                                    lock (this.list)
+                                    {
+                                        this.list.AddFirst(value1 + arrayList[0]);
+                                    }
                                 }
 
                                 // Every piece between the first and the last is queued. Example: 4
@@ -491,7 +494,10 @@ namespace zalroVex.UI.Pad
                                 // with the marker).
                                 for (int j = 1; j < arrayList.Length - 1; j++)
                                 {
-                                    this.list.AddFirst(value1 + arrayList[j]);
+                                    lock (this.list)
+                                    {
+                                        this.list.AddFirst(value1 + arrayList[j]);
+                                    }
                                 }
                             }
                             this.memoryStream = new MemoryStream();
@@ -535,9 +541,10 @@ namespace zalroVex.UI.Pad
 
                                 if (str != string.Empty)
                                 {
-                                    // Added without locking the list, while Update reads it under
-                                    // lock.
-                                    this.list.AddFirst(str);
+                                    lock (this.list)
+                                    {
+                                        this.list.AddFirst(str);
+                                    }
                                 }
                             }
                             else
@@ -685,9 +692,15 @@ namespace zalroVex.UI.Pad
                                     string info = System.Text.Encoding.UTF8.GetString(this.memoryStream.ToArray());
                                     info = this.processStr_TrackMan(info);
                                     this.processedCount++;
-                                    // Queued even when processing returns empty, and without
-                                    // locking the list, which Update locks.
-                                    this.list.AddFirst(info);
+                                    // Only a finished document is queued, under the lock Update
+                                    // takes.
+                                    if (info != string.Empty)
+                                    {
+                                        lock (this.list)
+                                        {
+                                            this.list.AddFirst(info);
+                                        }
+                                    }
                                     this.memoryStream = new MemoryStream();
 
                                     start = i + 1;
