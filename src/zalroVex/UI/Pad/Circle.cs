@@ -59,6 +59,7 @@ namespace zalroVex.UI.Pad
             Messenger.AddListener ("m_ui_evt_mainui_current_opendatatype_changed", OnOpenDataChange);
 			Messenger.AddListener ("m_ui_evt_mainui_current_page_changed", OnPageChange);
 			Messenger.AddListener ("m_evt_people_current_playertrainstate_change", OnTrainStateChange);
+			Messenger.AddListener ("m_ui_evt_current_trainobject_changed", OnTrainObjectChange);
 			Messenger.AddListener ("m_evt_current_apply_user_id_changed", OnCurrentApplyUserChange);
         }
 
