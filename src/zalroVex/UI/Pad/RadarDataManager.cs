@@ -117,13 +117,17 @@ namespace zalroVex.UI.Pad
             // terminator arrives.
             if (this.isIdle && this.sbF != null && this.sbF.Length > 0)
             {
-                var aa = this.sbF.ToString();
+                string aa;
+                lock (this.sbF)
+                {
+                    aa = this.sbF.ToString();
+                }
                 this.NulPos = aa.IndexOf('\0');
                 if (this.NulPos != -1)
                 {
                     string v = aa.Substring(0, this.NulPos);
-                    // An empty segment (a leading '\0') is neither delivered nor removed, so sbF
-                    // stays blocked on it.
+                    // An empty segment (a leading '\0') is not delivered; only its terminator is
+                    // removed, as the byte queue below drops it.
                     if (v.Length > 0)
                     {
                         try
@@ -131,10 +135,20 @@ namespace zalroVex.UI.Pad
                             // Removal happens only after the callback returns; if the callback
                             // throws, the segment stays and is retried next frame.
                             this.isIdle = this.backMemoryStream(v);
-                            this.sbF.Remove(0, this.NulPos + 1);
+                            lock (this.sbF)
+                            {
+                                this.sbF.Remove(0, this.NulPos + 1);
+                            }
                         }
                         catch (Exception ex)
                         {
+                        }
+                    }
+                    else
+                    {
+                        lock (this.sbF)
+                        {
+                            this.sbF.Remove(0, 1);
                         }
                     }
                 }
@@ -308,7 +322,10 @@ namespace zalroVex.UI.Pad
                             this.memoryStream.Write(this.buf, 0, readCount);
                             var str = System.Text.Encoding.UTF8.GetString(this.memoryStream.ToArray());
                             this.LogSave(str);
-                            this.sbF.Append(str);
+                            lock (this.sbF)
+                            {
+                                this.sbF.Append(str);
+                            }
                             // The stream is replaced on every read, so it never carries bytes into
                             // the next read.
                             this.memoryStream.Dispose();
